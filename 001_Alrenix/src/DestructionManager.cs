@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Alrenix.Baseball;
 using UnityEngine;
-using UnityEngine.Animations;
 
 /// <summary>
 /// Scene-wide point that decides whether a ball smashes a Destructible and spawns the fragment

@@ -46,7 +46,7 @@ public class GhostBall : MonoBehaviour
     public void StartPlayBack(float distanceUpgrades)
     {
         // With the feature off, both the ghost and its indicator are hidden.
-        if (!Alrenix.Baseball.GameSettings.Features.GhostBall)
+        if (!GameSettings.Features.GhostBall)
         {
             gameObject.SetActive(false);
             bestDistanceIndicator.SetActive(false);

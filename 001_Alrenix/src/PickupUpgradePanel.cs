@@ -43,7 +43,7 @@ public class PickupUpgradePanel : MonoBehaviour
             PickupUpgradeManager.Instance.IncreaseUpgradeLevel(pickupType);
             UpdateUI(true);
             // Refreshes all panels, since the lower balance may make other upgrades unaffordable.
-            PickupUpgradeUI.Instance.ForceUpdateUI();
+            Alrenix.Baseball.PickupUpgradeUI.Instance.ForceUpdateUI();
             DOTween.Restart(purchaseButton.gameObject, "buttonDown");
         }
     }

@@ -1,6 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using Alrenix.Baseball.Pickups;
 
 namespace Alrenix.Baseball
 {    

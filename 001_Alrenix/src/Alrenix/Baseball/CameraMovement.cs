@@ -1,4 +1,3 @@
-using PG.Util;
 using UnityEngine;
 using VacuumShaders.CurvedWorld;
 

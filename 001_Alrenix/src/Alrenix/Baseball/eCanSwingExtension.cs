@@ -1,4 +1,3 @@
-using PG.Core;
 using UnityEngine;
 
 namespace Alrenix.Baseball

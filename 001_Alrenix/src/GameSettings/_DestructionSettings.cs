@@ -1,0 +1,10 @@
+using System;
+
+namespace GameSettings
+{
+    [Serializable]
+    public class _DestructionSettings
+    {
+        public float minimumBallVelocity;
+    }
+}

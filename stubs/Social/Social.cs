@@ -1,0 +1,46 @@
+// Stand-in for Unity's Social API (UnityEngine.Social, UnityEngine.SocialPlatforms.ILocalUser),
+// the Game Center / Google Play sign-in and leaderboards: the local player signs in at once and
+// each leaderboard keeps the best score reported on this device.
+using System;
+using System.Collections.Generic;
+using UnityEngine.SocialPlatforms;
+
+namespace UnityEngine.SocialPlatforms
+{
+    public interface ILocalUser
+    {
+        bool authenticated { get; }
+        void Authenticate(Action<bool> callback);
+    }
+}
+
+namespace UnityEngine
+{
+    public static class Social
+    {
+        private class LocalUser : ILocalUser
+        {
+            public bool authenticated { get; private set; }
+
+            public void Authenticate(Action<bool> callback)
+            {
+                authenticated = true;
+                if (callback != null) callback(true);
+            }
+        }
+
+        /// <summary>Best score per leaderboard id (not Unity API; for the host and tests).</summary>
+        public static readonly Dictionary<string, long> Scores = new Dictionary<string, long>();
+
+        public static ILocalUser localUser { get; } = new LocalUser();
+
+        public static void ReportScore(long score, string board, Action<bool> callback)
+        {
+            bool ok = localUser.authenticated;
+            if (ok && (!Scores.TryGetValue(board, out long best) || score > best))
+                Scores[board] = score;
+            Debug.Log("Leaderboard " + board + ": reported " + score + (ok ? "" : " (not signed in)"));
+            if (callback != null) callback(ok);
+        }
+    }
+}

@@ -1,0 +1,416 @@
+// Stand-in for Unity's player loop plus the static engine APIs: Time, Input (+KeyCode), Screen, Application
+// (+RuntimePlatform, NetworkReachability, SystemLanguage), SystemInfo and Debug. EngineHost (not Unity API) is
+// how the start program and tests drive it: scenes, prefabs, frames, pause/quit and input.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using UnityEngine.SceneManagement;
+
+namespace UnityEngine
+{
+    public static class EngineHost
+    {
+        public static bool LogToConsole;
+        public static readonly List<string> OpenedUrls = new List<string>();
+
+        public static string PersistentDataPath
+        {
+            get { return Application.persistentDataPath; }
+            set { Directory.CreateDirectory(value); Application.dataFolder = value; PlayerPrefs.Reload(); }
+        }
+        public static NetworkReachability InternetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
+        public static void SetScreenSize(int width, int height) { Screen.w = width; Screen.h = height; }
+
+        public static void RegisterScene(int buildIndex, string name, Action<Scene> build) { SceneManager.Register(buildIndex, name, build); }
+        /// Loads the scene at once (no frame runs).
+        public static void Start(int sceneIndex) { SceneManager.LoadNow(sceneIndex, LoadSceneMode.Single); }
+
+        /// A prefab asset: it and everything parented under it never run scripts and are not found in the scene.
+        public static GameObject NewPrefab(string name)
+        {
+            var go = new GameObject(name) { isAsset = true };
+            return go;
+        }
+        /// Makes `prefab` (marked as an asset) what Resources.Load returns for `resourcesPath`.
+        public static void RegisterPrefab(string resourcesPath, GameObject prefab)
+        {
+            prefab.transform.SetParent(null, true);
+            if (!prefab.isAsset) { prefab.isAsset = true; prefab.RefreshTree(); }
+            Resources.prefabs[resourcesPath] = prefab;
+        }
+
+        public static void Frame(float unscaledDeltaTime) { Engine.Frame(unscaledDeltaTime); }
+        public static void RunSeconds(float seconds)
+        {
+            int frames = (int)Math.Round(seconds * 60f);
+            for (int i = 0; i < frames; i++) Engine.Frame(1f / 60f);
+        }
+
+        public static void Pause(bool paused)
+        {
+            foreach (MonoBehaviour b in Engine.behaviours.ToArray())
+                if (!b.destroyed && b.go.activeInHierarchy) Engine.Call(b, "OnApplicationPause", paused);
+        }
+        /// OnApplicationQuit to every live script, then every object is torn down (OnDisable, OnDestroy).
+        public static void Quit()
+        {
+            foreach (MonoBehaviour b in Engine.behaviours.ToArray())
+                if (!b.destroyed && b.go.activeInHierarchy) Engine.Call(b, "OnApplicationQuit", null);
+            foreach (GameObject go in Engine.objects.ToArray())
+                if (!go.destroyed && go.transform.parent == null) Engine.DestroyNow(go);
+        }
+
+        /// Mouse button 0 goes down at `screenPos` in the next frame and up in the frame after.
+        public static void Tap(Vector2 screenPos) { MouseDown(screenPos); MouseUp(screenPos); }
+        public static void MouseDown(Vector2 screenPos) { Input.queue.Add(new Input.Event { mouse = true, down = true, pos = screenPos }); }
+        public static void MouseUp(Vector2 screenPos) { Input.queue.Add(new Input.Event { mouse = true, down = false, pos = screenPos }); }
+        /// The key is down in the next frame and up in the frame after.
+        public static void Press(KeyCode key) { Input.queue.Add(new Input.Event { key = key }); }
+    }
+
+    internal static class Engine
+    {
+        internal static readonly List<GameObject> objects = new List<GameObject>();
+        internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
+        internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
+        internal static readonly List<PendingInvoke> invokes = new List<PendingInvoke>();
+        internal static readonly List<KeyValuePair<Object, float>> destroyQueue = new List<KeyValuePair<Object, float>>();
+        internal static readonly List<AsyncOperation> pendingOps = new List<AsyncOperation>();
+        internal static readonly List<MonoBehaviour> deferred = new List<MonoBehaviour>();
+        internal static int suspend;
+        static double fixedAccumulator;
+
+        internal class PendingInvoke { internal MonoBehaviour owner; internal string method; internal float due, repeat; }
+
+        /// Ends a suspension (scene build, Instantiate): the scripts it held back get Awake/OnEnable now.
+        internal static void Resume()
+        {
+            if (--suspend > 0) return;
+            while (deferred.Count > 0)
+            {
+                MonoBehaviour[] batch = deferred.ToArray();
+                deferred.Clear();
+                var seen = new HashSet<MonoBehaviour>();
+                foreach (MonoBehaviour b in batch) if (seen.Add(b)) b.Refresh();
+            }
+        }
+
+        static readonly Dictionary<(Type, string, int), MethodInfo> methodCache = new Dictionary<(Type, string, int), MethodInfo>();
+
+        /// A method by name on the script's class or its bases, private included; paramCount -1 takes 0 or 1.
+        internal static MethodInfo FindMethod(Type type, string name, int paramCount = -1)
+        {
+            var key = (type, name, paramCount);
+            if (methodCache.TryGetValue(key, out MethodInfo found)) return found;
+            for (Type t = type; t != null && t != typeof(MonoBehaviour) && found == null; t = t.BaseType)
+                foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    int n = m.GetParameters().Length;
+                    if (m.Name == name && (paramCount < 0 ? n <= 1 : n == paramCount) && !m.IsGenericMethodDefinition) { found = m; break; }
+                }
+            methodCache[key] = found;
+            return found;
+        }
+
+        /// Calls a lifecycle message taking no parameters; returns what it returned.
+        internal static object Call(MonoBehaviour b, string message)
+        {
+            MethodInfo m = FindMethod(b.GetType(), message, 0);
+            return m == null ? null : Invoke(b, m, null);
+        }
+        internal static void Call(MonoBehaviour b, string message, object arg)
+        {
+            MethodInfo m = FindMethod(b.GetType(), message, 1);
+            if (m != null) Invoke(b, m, new[] { arg });
+            else Call(b, message);
+        }
+        /// SendMessage delivery: true when the script had a method of that name.
+        internal static bool CallMessage(MonoBehaviour b, string message, object arg)
+        {
+            MethodInfo m = FindMethod(b.GetType(), message);
+            if (m == null) return false;
+            Invoke(b, m, m.GetParameters().Length == 1 ? new[] { arg } : null);
+            return true;
+        }
+        static object Invoke(MonoBehaviour b, MethodInfo m, object[] args)
+        {
+            try { return m.Invoke(b, args); }
+            catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); return null; }
+            catch (ArgumentException e) { Debug.LogException(e); return null; }
+        }
+
+        internal static void Frame(float unscaledDeltaTime)
+        {
+            Time.BeginFrame(unscaledDeltaTime);
+            Input.BeginFrame();
+            behaviours.RemoveAll(b => b.destroyed);
+            objects.RemoveAll(g => g.destroyed);
+            foreach (AsyncOperation op in pendingOps.ToArray()) op.Complete();
+            pendingOps.Clear();
+
+            RunStarts();
+            fixedAccumulator += Time.deltaTime;
+            while (fixedAccumulator >= Time.fixedDeltaTime - 1e-6)
+            {
+                fixedAccumulator -= Time.fixedDeltaTime;
+                Time.BeginFixedStep();
+                ForEachLive("FixedUpdate");
+                Physics.Simulate(Time.fixedDeltaTime);
+                foreach (Coroutine co in coroutines.ToArray())
+                    if (!co.finished && co.waitFor is WaitForFixedUpdate) co.Step();
+                Time.EndFixedStep();
+            }
+
+            RunStarts();
+            ForEachLive("Update");
+            foreach (Coroutine co in coroutines.ToArray())
+                if (co.ReadyInFramePhase()) co.Step();
+            RunInvokes();
+            ForEachLive("LateUpdate");
+            foreach (Coroutine co in coroutines.ToArray())
+                if (!co.finished && co.waitFor is WaitForEndOfFrame) co.Step();
+
+            var due = destroyQueue.FindAll(p => p.Value <= Time.time);
+            destroyQueue.RemoveAll(p => p.Value <= Time.time);
+            foreach (var pair in due) if (pair.Key) DestroyNow(pair.Key);
+            SceneManager.RunPendingLoad();
+        }
+
+        static void RunStarts()
+        {
+            foreach (MonoBehaviour b in behaviours.ToArray())
+            {
+                if (!b.live || b.started || b.destroyed) continue;
+                b.started = true;
+                if (Call(b, "Start") is IEnumerator routine) b.StartCoroutine(routine);
+            }
+        }
+
+        static void ForEachLive(string message)
+        {
+            foreach (MonoBehaviour b in behaviours.ToArray())
+                if (b.live && b.started && !b.destroyed) Call(b, message);
+        }
+
+        static void RunInvokes()
+        {
+            foreach (PendingInvoke inv in invokes.ToArray())
+            {
+                if (!invokes.Contains(inv)) continue;
+                if (inv.owner.destroyed) { invokes.Remove(inv); continue; }
+                if (inv.due > Time.time) continue;
+                if (inv.repeat < 0f) invokes.Remove(inv);
+                else inv.due += Math.Max(inv.repeat, 0.001f);
+                MethodInfo m = FindMethod(inv.owner.GetType(), inv.method, 0);
+                if (m != null) Invoke(inv.owner, m, null);
+                else Debug.LogError("Trying to Invoke method: " + inv.owner.GetType().Name + "." + inv.method + " couldn't be called.");
+            }
+        }
+
+        internal static void DestroyNow(Object obj)
+        {
+            if (obj.destroyed) return;
+            if (obj is GameObject go)
+            {
+                var tree = new List<GameObject>();
+                CollectTree(go, tree);
+                foreach (GameObject g in tree)
+                    foreach (Component c in g.components.ToArray())
+                        if (c is MonoBehaviour mb && mb.live) { mb.live = false; Call(mb, "OnDisable"); }
+                foreach (GameObject g in tree)
+                    foreach (Component c in g.components.ToArray())
+                        if (c is MonoBehaviour mb && mb.awoken && !mb.destroyed) Call(mb, "OnDestroy");
+                Transform t = go.transform;
+                if (t.parentT != null) { t.parentT.children.Remove(t); t.parentT = null; }
+                foreach (GameObject g in tree)
+                {
+                    g.destroyed = true;
+                    foreach (Component c in g.components) Forget(c);
+                }
+            }
+            else if (obj is Component comp)
+            {
+                if (comp is Transform) { Debug.LogError("Can't destroy Transform component of '" + comp.name + "'."); return; }
+                if (comp is MonoBehaviour mb)
+                {
+                    if (mb.live) { mb.live = false; Call(mb, "OnDisable"); }
+                    if (mb.awoken) Call(mb, "OnDestroy");
+                }
+                comp.go.components.Remove(comp);
+                Forget(comp);
+            }
+            else obj.destroyed = true;
+        }
+
+        static void CollectTree(GameObject go, List<GameObject> into)
+        {
+            into.Add(go);
+            foreach (Transform child in go.transform.children) CollectTree(child.gameObject, into);
+        }
+
+        static void Forget(Component c)
+        {
+            c.destroyed = true;
+            if (c is MonoBehaviour mb)
+            {
+                mb.live = false;
+                mb.StopAllCoroutines();
+                mb.CancelInvoke();
+            }
+            c.OnDestroyedInternal();
+        }
+    }
+
+    public static class Time
+    {
+        static float scaledTime, scaledDelta, unscaledClock, unscaledDelta, fixedClock;
+        static bool inFixedStep;
+
+        public static float time { get { return inFixedStep ? fixedClock : scaledTime; } }
+        public static float deltaTime { get { return inFixedStep ? fixedDeltaTime : scaledDelta; } }
+        public static float unscaledTime { get { return unscaledClock; } }
+        public static float unscaledDeltaTime { get { return unscaledDelta; } }
+        public static float fixedTime { get { return fixedClock; } }
+        public static float fixedDeltaTime { get; set; } = 0.02f;
+        public static float fixedUnscaledDeltaTime { get { return timeScale == 0f ? fixedDeltaTime : fixedDeltaTime / timeScale; } }
+        public static float maximumDeltaTime { get; set; } = 1f / 3f;
+        public static float timeScale { get; set; } = 1f;
+        public static int frameCount { get; private set; }
+        public static float realtimeSinceStartup { get { return unscaledClock; } }
+        public static float timeSinceLevelLoad { get { return scaledTime - levelLoadTime; } }
+        public static float smoothDeltaTime { get { return deltaTime; } }
+        internal static float levelLoadTime;
+
+        internal static void BeginFrame(float dt)
+        {
+            frameCount++;
+            unscaledDelta = dt;
+            unscaledClock += dt;
+            scaledDelta = Math.Min(dt, maximumDeltaTime) * timeScale;
+            scaledTime += scaledDelta;
+        }
+        internal static void BeginFixedStep() { fixedClock += fixedDeltaTime; inFixedStep = true; }
+        internal static void EndFixedStep() { inFixedStep = false; }
+    }
+
+    public enum KeyCode
+    {
+        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
+        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
+        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
+        UpArrow = 273, DownArrow, RightArrow, LeftArrow,
+        F1 = 282, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12,
+        Mouse0 = 323, Mouse1, Mouse2
+    }
+
+    /// Input as the host feeds it: one mouse change per frame (so a tap is down one frame, up the next) and keys.
+    public static class Input
+    {
+        internal struct Event { internal bool mouse, down; internal Vector2 pos; internal KeyCode key; }
+        internal static readonly List<Event> queue = new List<Event>();
+        static bool held, downNow, upNow;
+        static Vector2 mousePos;
+        static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>(), keysUp = new HashSet<KeyCode>();
+
+        internal static void BeginFrame()
+        {
+            downNow = upNow = false;
+            keysUp.Clear();
+            keysUp.UnionWith(keysDown);
+            keysDown.Clear();
+            bool mouseDone = false;
+            for (int i = 0; i < queue.Count; i++)
+            {
+                Event e = queue[i];
+                if (!e.mouse) { keysDown.Add(e.key); keysUp.Remove(e.key); }
+                else if (mouseDone) continue;
+                else
+                {
+                    mouseDone = true;
+                    mousePos = e.pos;
+                    if (e.down) { downNow = true; held = true; } else { upNow = held; held = false; }
+                }
+                queue.RemoveAt(i--);
+            }
+        }
+
+        public static Vector3 mousePosition { get { return new Vector3(mousePos.x, mousePos.y, 0f); } }
+        public static bool GetMouseButtonDown(int button) { return button == 0 && downNow; }
+        public static bool GetMouseButtonUp(int button) { return button == 0 && upNow; }
+        public static bool GetMouseButton(int button) { return button == 0 && held; }
+        public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
+        public static bool GetKey(KeyCode key) { return keysDown.Contains(key); }
+        public static bool GetKeyUp(KeyCode key) { return keysUp.Contains(key); }
+        public static bool anyKeyDown { get { return keysDown.Count > 0 || downNow; } }
+    }
+
+    public static class Screen
+    {
+        internal static int w = 1080, h = 1920;
+        public static int width { get { return w; } }
+        public static int height { get { return h; } }
+        public static float dpi { get { return 420f; } }
+    }
+
+    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
+    public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
+    public enum SystemLanguage { English = 10, French = 14, German = 15, Italian = 21, Japanese = 22, Korean = 23, Portuguese = 28, Russian = 30, Spanish = 34, ChineseSimplified = 40, Unknown = 42 }
+
+    public static class Application
+    {
+        internal static string dataFolder = Path.Combine(Path.GetTempPath(), "Alrenix");
+
+        public static string persistentDataPath { get { Directory.CreateDirectory(dataFolder); return dataFolder; } }
+        public static string identifier { get { return "com.example.alrenix"; } }
+        public static string version { get { return "1.0"; } }
+        public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
+        public static bool isMobilePlatform { get { return true; } }
+        public static bool isEditor { get { return false; } }
+        public static bool isPlaying { get { return true; } }
+        public static NetworkReachability internetReachability { get { return EngineHost.InternetReachability; } }
+        public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
+        public static int targetFrameRate { get; set; } = -1;
+
+        /// No browser here: the URL is recorded for the host and printed.
+        public static void OpenURL(string url)
+        {
+            EngineHost.OpenedUrls.Add(url);
+            Console.WriteLine("[open url] " + url);
+        }
+    }
+
+    public static class SystemInfo
+    {
+        public static string deviceUniqueIdentifier { get { return "standin-" + Environment.MachineName.GetHashCode().ToString("x8"); } }
+        public static string deviceModel { get { return "Stand-in phone"; } }
+        public static string operatingSystem { get { return "Android OS (stand-in)"; } }
+    }
+
+    public static class Debug
+    {
+        public static bool isDebugBuild { get { return false; } }
+
+        static void Write(string kind, object message)
+        {
+            if (EngineHost.LogToConsole) Console.Error.WriteLine(kind + message);
+        }
+        public static void Log(object message) { Write("", message); }
+        public static void Log(object message, Object context) { Write("", message); }
+        public static void LogFormat(string format, params object[] args) { Write("", string.Format(format, args)); }
+        public static void LogWarning(object message) { Write("Warning: ", message); }
+        public static void LogWarning(object message, Object context) { Write("Warning: ", message); }
+        public static void LogError(object message) { Write("Error: ", message); }
+        public static void LogError(object message, Object context) { Write("Error: ", message); }
+        /// Exceptions always reach stderr, as Unity's console always shows them.
+        public static void LogException(Exception exception) { Console.Error.WriteLine("Exception: " + exception); }
+        public static void LogException(Exception exception, Object context) { LogException(exception); }
+        // Nothing is drawn here.
+        public static void DrawLine(Vector3 start, Vector3 end) { }
+        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
+        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
+        public static void DrawRay(Vector3 start, Vector3 dir) { }
+        public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
+    }
+}
