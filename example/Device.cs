@@ -9,6 +9,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using VoxelBusters.NativePlugins;
+using Object = UnityEngine.Object;
 
 namespace Alrenix.Example
 {
@@ -78,16 +79,22 @@ namespace Alrenix.Example
             if (clickable == null) { Console.WriteLine("no visible button '" + name + "'"); return; }
             var selectable = go.GetComponent<Selectable>();
             if (selectable && !selectable.IsInteractable()) { Console.WriteLine("'" + name + "' can't be pressed now"); return; }
-            clickable.OnPointerClick(new PointerEventData(EventSystem.current));
+            // As Unity does, an exception in the handler is logged and the app goes on.
+            try { clickable.OnPointerClick(new PointerEventData(EventSystem.current)); }
+            catch (Exception e) { Console.Error.WriteLine(e); }
         }
 
         static void Pointer(string name, bool down)
         {
             GameObject go = FindVisible(name);
             var data = new PointerEventData(EventSystem.current);
-            if (down && go && go.GetComponent<IPointerDownHandler>() != null) go.GetComponent<IPointerDownHandler>().OnPointerDown(data);
-            else if (!down && go && go.GetComponent<IPointerUpHandler>() != null) go.GetComponent<IPointerUpHandler>().OnPointerUp(data);
-            else Console.WriteLine("no visible button '" + name + "' to " + (down ? "hold" : "release"));
+            try
+            {
+                if (down && go && go.GetComponent<IPointerDownHandler>() != null) go.GetComponent<IPointerDownHandler>().OnPointerDown(data);
+                else if (!down && go && go.GetComponent<IPointerUpHandler>() != null) go.GetComponent<IPointerUpHandler>().OnPointerUp(data);
+                else Console.WriteLine("no visible button '" + name + "' to " + (down ? "hold" : "release"));
+            }
+            catch (Exception e) { Console.Error.WriteLine(e); }
         }
 
         /// Active, and no CanvasGroup above it is faded out.

@@ -1,6 +1,9 @@
-// Stand-in for I2 Localization (I2.Loc). No language source ships with this project, so no term has a
-// translation: GetTermTranslation answers null (the game's fallbacks then run) and Localize writes the term
-// itself into the Text (or TextMesh Pro text) on its GameObject.
+// Stand-in for I2 Localization (I2.Loc). The language source is the TextAsset Resources/I2Languages (one
+// language: {"terms":[{"term":..,"translation":..}]}). GetTermTranslation answers null for a term with no
+// translation (the game's fallbacks then run), and Localize writes the translation, else the term itself, into the
+// Text (or TextMesh Pro text) on its GameObject.
+using System;
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -12,7 +15,25 @@ namespace I2.Loc
             bool ignoreRTLnumbers = true, bool applyParameters = false, GameObject localParametersRoot = null,
             string overrideLanguage = null)
         {
-            return null; // no language source is loaded, so the term has no translation
+            string translation;
+            return Term != null && Source.TryGetValue(Term, out translation) ? translation : null;
+        }
+
+        [Serializable] class TermData { public string term; public string translation; }
+        [Serializable] class LanguageSource { public List<TermData> terms = new List<TermData>(); }
+
+        static Dictionary<string, string> source;
+        static Dictionary<string, string> Source
+        {
+            get
+            {
+                if (source != null) return source;
+                source = new Dictionary<string, string>();
+                TextAsset asset = Resources.Load<TextAsset>("I2Languages");
+                if (asset != null && !string.IsNullOrEmpty(asset.text))
+                    foreach (TermData t in JsonUtility.FromJson<LanguageSource>(asset.text).terms) source[t.term] = t.translation;
+                return source;
+            }
         }
     }
 

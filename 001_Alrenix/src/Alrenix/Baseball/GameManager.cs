@@ -86,6 +86,7 @@ namespace Alrenix.Baseball
         void SaveLeaveTime()
         {
             ES2.Save(GetCurrentTime().Ticks, "LeaveTime");
+            DailyChallengeManager.SaveChallengeData();
         }
 
         /// <summary>

@@ -38,7 +38,7 @@ namespace Alrenix.Baseball
 
         private void Start()
         {
-            isEnabled = false;
+            isEnabled = debugForceEnable;
             arrowAnimation.gameObject.SetActive(false);
         }
 

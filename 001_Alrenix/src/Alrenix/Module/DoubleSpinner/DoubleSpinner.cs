@@ -745,6 +745,10 @@ namespace Alrenix.Module.DoubleSpinner
         public void OnDoubleSpinnerReward(float value)
         {
             Debug.Log("Received reward: " + value);
+            if (cumulativeReward.GetType() == RewardType.HardCurrency)
+                Alrenix.Baseball.HardCurrency.instance.AddCurrency(value);
+            else
+                Alrenix.Baseball.Currency.instance.AddCurrency(value);
         }
     }
 }
