@@ -49,6 +49,10 @@ namespace Alrenix.Example
             Button privacyButton = Kit.Btn("Privacy", settings.menu.transform);
             var privacy = privacyButton.gameObject.AddComponent<HUDSettingsPrivacy>();
             privacyButton.onClick.AddListener(privacy.OpenPrivacySettings);
+            // Without audio the privacy button moves into the hidden toggle's place.
+            var move = privacyButton.gameObject.AddComponent<MoveOnSplitTest>();
+            move.splitTestToActivate = "withoutAudio";
+            move.newXPosition = audio.audioToggle.GetComponent<RectTransform>().anchoredPosition.x;
         }
 
         // Shop: its top-bar button and screen (free gift, gem packs, remove ads, subscription entry, restore)

@@ -10,7 +10,7 @@ namespace Alrenix.Example
 {
     public static partial class Scenes
     {
-        // Pickup prefabs the balance tables list (BalanceSettings.pickupProperties), and the marker chunks carry.
+        // Prefabs: the pickups the balance tables list, the ground pickup marker, a smashed prop's explosion.
         static GameObject[] groundPickups, airPickups;
         static GameObject groundMarker, explosionPrefab;
 
@@ -46,7 +46,7 @@ namespace Alrenix.Example
 
         static void BuildLevel(GameRefs refs)
         {
-            // The pickup prefabs go into every balance version's tables.
+            // The balance tables (on scene 1's kept Managers object) list the pickup prefabs.
             foreach (BalanceSettings balance in Object.FindObjectsOfType<BalanceSettings>())
                 foreach (BalanceSettings.BalanceVersionHolder version in balance.versions)
                 {

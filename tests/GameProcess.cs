@@ -1,0 +1,52 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+
+namespace Alrenix.Tests
+{
+    /// <summary>
+    /// Plays the game as a player would: the built start program in its own process, with its own save folder,
+    /// the commands piped in. The game keeps static state, so each play is a fresh process.
+    /// </summary>
+    public sealed class GameProcess : IDisposable
+    {
+        public readonly string Saves = Path.Combine(Path.GetTempPath(), "alrenix-job-" + Guid.NewGuid().ToString("N"));
+
+        /// Runs the commands (then quits) and returns what the game printed.
+        public string Play(params string[] commands)
+        {
+            var info = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Alrenix.Example.dll") + "\"")
+            {
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true,
+                RedirectStandardError = true,
+                UseShellExecute = false,
+            };
+            info.Environment["ALRENIX_SAVES"] = Saves;
+            using (Process process = Process.Start(info))
+            {
+                var error = process.StandardError.ReadToEndAsync();
+                process.StandardInput.Write(string.Join("\n", commands) + "\nquit\n");
+                process.StandardInput.Close();
+                string output = process.StandardOutput.ReadToEnd();
+                if (!process.WaitForExit(300000)) { process.Kill(true); throw new TimeoutException(output); }
+                return output + error.Result;
+            }
+        }
+
+        /// The text after "Name: " on the last screen printed, or null.
+        public static string Last(string output, string name)
+        {
+            int at = output.LastIndexOf("  " + name + ": ", StringComparison.Ordinal);
+            if (at < 0) return null;
+            int start = at + name.Length + 4;
+            int end = output.IndexOf('\n', start);
+            return output.Substring(start, (end < 0 ? output.Length : end) - start).Trim();
+        }
+
+        public void Dispose()
+        {
+            if (Directory.Exists(Saves)) Directory.Delete(Saves, true);
+        }
+    }
+}
