@@ -50,9 +50,10 @@ namespace Alrenix.Example
             var privacy = privacyButton.gameObject.AddComponent<HUDSettingsPrivacy>();
             privacyButton.onClick.AddListener(privacy.OpenPrivacySettings);
             // Without audio the privacy button moves into the hidden toggle's place.
+            privacyButton.gameObject.AddComponent<RectTransform>();
             var move = privacyButton.gameObject.AddComponent<MoveOnSplitTest>();
             move.splitTestToActivate = "withoutAudio";
-            move.newXPosition = audio.audioToggle.GetComponent<RectTransform>().anchoredPosition.x;
+            move.newXPosition = audio.audioToggle.transform.localPosition.x;
         }
 
         // Shop: its top-bar button and screen (free gift, gem packs, remove ads, subscription entry, restore)
