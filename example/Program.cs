@@ -14,6 +14,7 @@ namespace Alrenix.Example
             string saves = Environment.GetEnvironmentVariable("ALRENIX_SAVES");
             if (string.IsNullOrEmpty(saves)) saves = Path.Combine(Environment.CurrentDirectory, "saves");
             EngineHost.PersistentDataPath = Path.GetFullPath(saves);
+            EngineHost.LogToConsole = Environment.GetEnvironmentVariable("ALRENIX_LOG") == "1";
 
             Scenes.Register();
             EngineHost.Start(0);

@@ -11,6 +11,8 @@ namespace Alrenix.Tests
     public sealed class GameProcess : IDisposable
     {
         public readonly string Saves = Path.Combine(Path.GetTempPath(), "alrenix-job-" + Guid.NewGuid().ToString("N"));
+        /// The game's own log lines (and the sounds it plays) go to the output too.
+        public bool Log;
 
         /// Runs the commands (then quits) and returns what the game printed.
         public string Play(params string[] commands)
@@ -23,6 +25,7 @@ namespace Alrenix.Tests
                 UseShellExecute = false,
             };
             info.Environment["ALRENIX_SAVES"] = Saves;
+            info.Environment["ALRENIX_LOG"] = Log ? "1" : "0";
             using (Process process = Process.Start(info))
             {
                 var error = process.StandardError.ReadToEndAsync();

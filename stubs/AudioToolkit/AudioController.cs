@@ -1,5 +1,5 @@
 // Stand-in for Audio Toolkit's AudioController and SingletonMonoBehaviour<T>: nothing is heard; each
-// sound that would be heard is recorded in AudioController.Played (a muted controller records nothing).
+// sound that would be heard is recorded in AudioController.Played and logged (a muted controller records nothing).
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -55,6 +55,7 @@ public class AudioController : SingletonMonoBehaviour<AudioController>
     {
         if (Instance.soundMuted) return null;
         Played.Add(audioID);
+        Debug.Log("[sound] " + audioID);
         return new AudioObject { audioID = audioID, volume = volume, delay = delay };
     }
 }

@@ -39,7 +39,7 @@ namespace UnityEngine
             bool ok = localUser.authenticated;
             if (ok && (!Scores.TryGetValue(board, out long best) || score > best))
                 Scores[board] = score;
-            Debug.Log("Leaderboard " + board + ": reported " + score + (ok ? "" : " (not signed in)"));
+            System.Console.WriteLine("[leaderboard] " + board + ": reported " + score + (ok ? "" : " (not signed in)"));
             if (callback != null) callback(ok);
         }
     }

@@ -65,7 +65,7 @@ namespace VoxelBusters.NativePlugins
         public void OpenStoreLink(string _applicationID)
         {
             OpenedStoreLinks.Add(_applicationID);
-            Debug.Log("Store page opened for " + _applicationID);
+            System.Console.WriteLine("[store page] " + _applicationID);
         }
     }
 }
