@@ -157,6 +157,21 @@ namespace Alrenix.Tests
             Assert.Equal("False", Saved(game, "IAPSubscribed"));
         }
 
+        // Job 11: a saved subscription the store no longer confirms ends: the premium ball goes back to the first
+        // ball and the ads the subscription turned off come back.
+        [Fact]
+        public void ExpiredSubscriptionSwapsThePremiumBallBackAndReEnablesAds()
+        {
+            using var game = new GameProcess();
+            Save(game, "IAPSubscribed", true);
+            Save(game, "BallID", 5);          // Golden, premium in GameSettings.json
+            Save(game, "playerprefs.json", "{\"AdsDisabledBySubscription\":[\"i\",\"1\"]}");
+            game.Play("wait 3");
+            Assert.Equal("False", Saved(game, "IAPSubscribed"));
+            Assert.Equal("0", Saved(game, "BallID"));
+            Assert.Contains("\"AdsDisabledBySubscription\":[\"i\",\"0\"]", Saved(game, "playerprefs.json"));
+        }
+
         // Job 12: claim pays the reward and fills the main reward; a reroll uses the last one; a run's meters
         // advance Long Haul; all of it survives a second start (saved on quit).
         [Fact]
@@ -257,8 +272,10 @@ namespace Alrenix.Tests
             string output = game.Play("wait 3", "tap", "wait 1", "screen", "wait 19", "screen");
             Assert.Null(GameProcess.Last(output, "TutorialHint"));   // swung
             Assert.DoesNotContain("[KTPlay]", output);
-            string best = GameProcess.Last(output, "BestDistance").TrimEnd('m');
-            Assert.Contains("[leaderboard] distance: reported " + best, output);
+            int best = Digits(GameProcess.Last(output, "BestDistance"));
+            Match reported = Regex.Match(output, @"\[leaderboard\] distance: reported (\d+)");
+            Assert.True(reported.Success);
+            Assert.InRange(int.Parse(reported.Groups[1].Value, CultureInfo.InvariantCulture), best - 1, best);   // shown rounded, sent cut
         }
 
         // Job 23: the challenge tester's P key sends 1-9 perfect hits to the active Perfect Batter challenge.

@@ -1,0 +1,147 @@
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using DailyChallenges;
+using UnityEngine;
+using Xunit;
+
+namespace Alrenix.Tests
+{
+    /// The selection and challenge rules the jobs rest on, played from the start program with prepared saves.
+    public class RuleTests
+    {
+        static void Save(GameProcess game, string key, object value)
+        {
+            Directory.CreateDirectory(game.Saves);
+            File.WriteAllText(Path.Combine(game.Saves, key), Convert.ToString(value, CultureInfo.InvariantCulture));
+        }
+
+        static string Saved(GameProcess game, string key)
+        {
+            string file = Path.Combine(game.Saves, key);
+            return File.Exists(file) ? File.ReadAllText(file).Trim() : null;
+        }
+
+        /// The lines under a menu panel such as "[BatSteel]" on the last screen, up to the next item.
+        static string Panel(string output, string name)
+        {
+            int at = output.LastIndexOf("  [" + name + "]", StringComparison.Ordinal);
+            Assert.True(at >= 0, name + " not shown:\n" + output);
+            int end = output.IndexOf("  [", at + 3, StringComparison.Ordinal);
+            return output.Substring(at, (end < 0 ? output.Length : end) - at);
+        }
+
+        /// A challenge slot as saved: open, completed, or collected and cooling down until the reset time.
+        enum Slot { Open, Completed, Cooling }
+
+        /// A challenge save as the game writes it (through its own DataController); main reward 0 ("New Ball").
+        static void SaveChallenges(GameProcess game, int mainRewardProgress, params (string name, Slot state, DateTime reset)[] slots)
+        {
+            Save(game, "playerprefs.json", "{\"DailyChallengeFirstLaunchKey\":[\"i\",\"1\"]}");
+            ChallengeData data = ChallengeData.Instance;
+            var save = new ChallengeSaveData
+            {
+                mainRewardActive = true, currentReward = data.mainRewards[0], mainRewardAmount = 1, mainRewardProgress = mainRewardProgress,
+                reRollsActive = true, reRollsRemaining = 3,
+            };
+            save.SetLastRerollTime(DateTime.Now.Date);
+            save.activeChallenges = slots.Select((slot, i) =>
+            {
+                Challenge c = data.GetAllChallenges().First(x => x.challengeName == slot.name);
+                bool done = slot.state != Slot.Open;
+                return new ActiveChallenge(c, slot.state == Slot.Cooling, slot.reset, i, done, slot.state == Slot.Cooling)
+                {
+                    finalChallengeGoal = c.goalData.statValue, challengeProgress = done ? c.goalData.statValue : 0,
+                    finalRewardValue = c.dailyReward.generalRewardData.variableData.statValue,
+                };
+            }).ToArray();
+            EngineHost.PersistentDataPath = game.Saves;
+            DataController.Save(save);
+        }
+
+        // Issue 4: a run that lifts the record from level 2 (249 m) past 250 m (level 3, Aluminium's UnlockLevel)
+        // unlocks Aluminium after the run, whose unlock sequence selects it; Steel (level 5) stays locked and
+        // can't be selected.
+        [Fact]
+        public void RunReachingABatsLevelUnlocksItAndHigherBatsStayLocked()
+        {
+            using var game = new GameProcess();
+            Save(game, "DistanceRecord", 249);
+            Save(game, "UpgradeLevel_strength", 11);                                  // a run of about 350 m
+            Save(game, "voodoosauce.json", "{\"cohort\":\"UpgradeablePickups\",\"gdprConsent\":false}");
+            Save(game, "upgradeLevel_BOUNCER", 0);                                    // no bouncers: a steady run
+            string output = game.Play("wait 3", "tap", "wait 30", "press CharactersButton", "wait 1", "press BatSteel", "wait 1", "screen");
+            Assert.InRange(int.Parse(GameProcess.Last(output, "Level")), 3, 4);
+            string aluminium = Panel(output, "BatAluminium");
+            Assert.DoesNotContain("QuestionMark", aluminium);
+            Assert.Contains("Selected: selected", aluminium);
+            Assert.Equal("1", Saved(game, "BatID"));
+            string steel = Panel(output, "BatSteel");
+            Assert.Contains("QuestionMark: ?", steel);
+            Assert.DoesNotContain("Selected", steel);
+        }
+
+        // Issue 4: with random chosen for bats, characters and balls, only item 0 is unlocked and allowed: the
+        // others are locked, and the premium ones are saved as unlocked but there is no subscription. Each start
+        // picks at random, so three starts must all pick item 0.
+        [Fact]
+        public void RandomChoiceNeverPicksALockedOrPremiumItemWithoutSubscription()
+        {
+            using var game = new GameProcess();
+            foreach (string kind in new[] { "Bat", "Character", "Ball" })
+                Save(game, kind + "Random", "True");
+            Save(game, "CharacterUnlocked4", "True");                                 // Astronaut, premium
+            Save(game, "BallUnlocked5", "True");                                      // Golden, premium
+            for (int start = 0; start < 3; start++)
+            {
+                Save(game, "BatID", 4);
+                Save(game, "CharacterID", 3);
+                Save(game, "BallID", 4);
+                string output = game.Play("wait 3", "press CharactersButton", "wait 1", "screen");
+                Assert.Equal("0", Saved(game, "BatID"));
+                Assert.Equal("0", Saved(game, "CharacterID"));
+                Assert.Equal("0", Saved(game, "BallID"));
+                Assert.Contains("Selected: selected", Panel(output, "BatRandom"));
+                Assert.Equal("True", Saved(game, "BallRandom"));
+            }
+        }
+
+        // Issues 4 and 5: claiming the completed Perfect Collector pays its ball reward (the first locked ball,
+        // Beach, as Tennis is unlocked) and adds 3 to the main reward's 2, reaching its goal of 5: the main reward
+        // (a ball) unlocks the next locked ball, Soccer, and the progress starts again. The claim button goes and
+        // a second press pays nothing.
+        [Fact]
+        public void ClaimPaysOnceAndAMainRewardReachingItsGoalUnlocksTheFirstLockedBall()
+        {
+            using var game = new GameProcess();
+            Save(game, "BallUnlocked1", "True");
+            SaveChallenges(game, 2, ("Perfect Collector", Slot.Completed, DateTime.Now), ("Gem Collector", Slot.Open, DateTime.Now),
+                ("Long Haul", Slot.Open, DateTime.Now));
+            string output = game.Play("wait 3", "press Challenges", "wait 1", "press Claim1", "press Claim1", "wait 4", "screen");
+            Assert.Equal("True", Saved(game, "BallUnlocked2"));
+            Assert.Equal("True", Saved(game, "BallUnlocked3"));
+            Assert.Null(Saved(game, "BallUnlocked4"));
+            Assert.Equal("0/5", GameProcess.Last(output, "MainRewardProgress"));
+            Assert.Equal("New Ball", GameProcess.Last(output, "MainRewardTitle"));   // balls are left to win
+            Assert.DoesNotContain("[Claim1]", output.Substring(output.LastIndexOf("---- screen", StringComparison.Ordinal)));
+            Assert.StartsWith("00:59:", GameProcess.Last(output, "ChallengeNextIn1"));   // ChallengeResetTime 60
+        }
+
+        // Issue 5: on start a collected challenge whose reset time has passed is replaced by a new, different
+        // challenge that can be rerolled; one whose reset time is still ahead shows the time left.
+        [Fact]
+        public void CollectedChallengeIsReplacedOnlyAfterItsResetTime()
+        {
+            using var game = new GameProcess();
+            SaveChallenges(game, 0, ("Long Haul", Slot.Cooling, DateTime.Now.AddMinutes(-1)),
+                ("Gem Collector", Slot.Cooling, DateTime.Now.AddMinutes(30)), ("Perfect Batter", Slot.Open, DateTime.Now));
+            string output = game.Play("wait 3", "press Challenges", "wait 1", "screen");
+            string name = GameProcess.Last(output, "ChallengeName1");
+            Assert.DoesNotContain(name, new[] { null, "Long Haul", "Gem Collector", "Perfect Batter" });
+            Assert.Contains("[Reroll1]", output);
+            Assert.Null(GameProcess.Last(output, "ChallengeNextIn1"));
+            Assert.StartsWith("00:29:", GameProcess.Last(output, "ChallengeNextIn2"));
+        }
+    }
+}
