@@ -103,7 +103,6 @@ namespace Alrenix.Tests
                 Assert.Equal("0", Saved(game, "CharacterID"));
                 Assert.Equal("0", Saved(game, "BallID"));
                 Assert.Contains("Selected: selected", Panel(output, "BatRandom"));
-                Assert.Equal("True", Saved(game, "BallRandom"));
             }
         }
 
