@@ -18,12 +18,6 @@ public abstract class SingletonMonoBehaviour<T> : MonoBehaviour where T : MonoBe
         }
     }
 
-    public static T DoesInstanceExist()
-    {
-        if (instance == null) instance = FindObjectOfType<T>();
-        return instance;
-    }
-
     protected virtual void Awake()
     {
         if (instance == null) instance = this as T;

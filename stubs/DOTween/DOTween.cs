@@ -43,7 +43,6 @@ namespace DG.Tweening
         public static int PlayBackwards(object target, object id) => Do(target, id, t => t.PlayBackwards());
         public static int Rewind(object targetOrId, bool includeDelay = true) => Do(targetOrId, null, t => t.Rewind(includeDelay));
         public static int Complete(object targetOrId) => Do(targetOrId, null, t => t.Complete());
-        public static int Kill(object targetOrId, bool complete = false) => Do(targetOrId, null, t => t.Kill(complete));
         public static int Goto(object targetOrId, float to, bool andPlay = false) => Do(targetOrId, null, t => t.Goto(to, andPlay));
 
         public static int Restart(object targetOrId, bool includeDelay = true, float changeDelayTo = -1f)

@@ -139,7 +139,6 @@ namespace DG.Tweening
         public void DOPlay() => DOTween.Play(gameObject);
         public void DOPlayBackwards() => DOTween.PlayBackwards(gameObject);
         public void DOComplete() => DOTween.Complete(gameObject);
-        public void DOKill() { DOTween.Kill(gameObject); tween = null; }
         public void DORewind() => DOTween.Rewind(gameObject);
 
         // fromHere re-reads a relative tween's start from where the target is now.

@@ -47,12 +47,6 @@ namespace DG.Tweening
             if (!autoPlay) t.Pause();
         }
 
-        public void DOPlay()
-        {
-            EnsureTween();
-            tween?.Play();
-        }
-
         public void DORestart(bool fromHere = false)
         {
             if (fromHere && relative && tween != null) tween.Kill();

@@ -42,8 +42,6 @@ namespace I2.Loc
         [SerializeField] private string mTerm = "";
         private bool localized;
 
-        public string Term { get => mTerm; set => SetTerm(value); }
-
         public void SetTerm(string primary)
         {
             if (!string.IsNullOrEmpty(primary)) mTerm = primary;

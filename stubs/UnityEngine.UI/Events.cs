@@ -15,7 +15,6 @@ namespace UnityEngine.Events
 
         public void AddListener(UnityAction call) { calls += call; }
         public void RemoveListener(UnityAction call) { calls -= call; }
-        public void RemoveAllListeners() { calls = null; }
         public void Invoke() { calls?.Invoke(); }
     }
 
@@ -25,8 +24,6 @@ namespace UnityEngine.Events
         [NonSerialized] private UnityAction<T0> calls;
 
         public void AddListener(UnityAction<T0> call) { calls += call; }
-        public void RemoveListener(UnityAction<T0> call) { calls -= call; }
-        public void RemoveAllListeners() { calls = null; }
         public void Invoke(T0 arg0) { calls?.Invoke(arg0); }
     }
 }

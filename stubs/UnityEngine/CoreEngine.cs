@@ -1,5 +1,5 @@
 // Stand-in for Unity's player loop plus the static engine APIs: Time, Input (+KeyCode), Screen, Application
-// (+RuntimePlatform, NetworkReachability, SystemLanguage), SystemInfo and Debug. EngineHost (not Unity API) is
+// (+NetworkReachability) and Debug. EngineHost (not Unity API) is
 // how the start program and tests drive it: scenes, prefabs, frames, pause/quit and input.
 using System;
 using System.Collections;
@@ -21,7 +21,6 @@ namespace UnityEngine
             set { Directory.CreateDirectory(value); Application.dataFolder = value; PlayerPrefs.Reload(); }
         }
         public static NetworkReachability InternetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
-        public static void SetScreenSize(int width, int height) { Screen.w = width; Screen.h = height; }
 
         public static void RegisterScene(int buildIndex, string name, Action<Scene> build) { SceneManager.Register(buildIndex, name, build); }
         /// Loads the scene at once (no frame runs).
@@ -41,7 +40,6 @@ namespace UnityEngine
             Resources.prefabs[resourcesPath] = prefab;
         }
 
-        public static void Frame(float unscaledDeltaTime) { Engine.Frame(unscaledDeltaTime); }
         public static void RunSeconds(float seconds)
         {
             int frames = (int)Math.Round(seconds * 60f);
@@ -62,10 +60,12 @@ namespace UnityEngine
                 if (!go.destroyed && go.transform.parent == null) Engine.DestroyNow(go);
         }
 
-        /// Mouse button 0 goes down at `screenPos` in the next frame and up in the frame after.
-        public static void Tap(Vector2 screenPos) { MouseDown(screenPos); MouseUp(screenPos); }
-        public static void MouseDown(Vector2 screenPos) { Input.queue.Add(new Input.Event { mouse = true, down = true, pos = screenPos }); }
-        public static void MouseUp(Vector2 screenPos) { Input.queue.Add(new Input.Event { mouse = true, down = false, pos = screenPos }); }
+        /// Mouse button 0 goes down in the next frame and up in the frame after (no script reads the position).
+        public static void Tap(Vector2 screenPos)
+        {
+            Input.queue.Add(new Input.Event { mouse = true, down = true });
+            Input.queue.Add(new Input.Event { mouse = true, down = false });
+        }
         /// The key is down in the next frame and up in the frame after.
         public static void Press(KeyCode key) { Input.queue.Add(new Input.Event { key = key }); }
     }
@@ -270,18 +270,12 @@ namespace UnityEngine
 
         public static float time { get { return inFixedStep ? fixedClock : scaledTime; } }
         public static float deltaTime { get { return inFixedStep ? fixedDeltaTime : scaledDelta; } }
-        public static float unscaledTime { get { return unscaledClock; } }
         public static float unscaledDeltaTime { get { return unscaledDelta; } }
-        public static float fixedTime { get { return fixedClock; } }
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float fixedUnscaledDeltaTime { get { return timeScale == 0f ? fixedDeltaTime : fixedDeltaTime / timeScale; } }
         public static float maximumDeltaTime { get; set; } = 1f / 3f;
         public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; private set; }
         public static float realtimeSinceStartup { get { return unscaledClock; } }
-        public static float timeSinceLevelLoad { get { return scaledTime - levelLoadTime; } }
-        public static float smoothDeltaTime { get { return deltaTime; } }
-        internal static float levelLoadTime;
 
         internal static void BeginFrame(float dt)
         {
@@ -308,42 +302,32 @@ namespace UnityEngine
     /// Input as the host feeds it: one mouse change per frame (so a tap is down one frame, up the next) and keys.
     public static class Input
     {
-        internal struct Event { internal bool mouse, down; internal Vector2 pos; internal KeyCode key; }
+        internal struct Event { internal bool mouse, down; internal KeyCode key; }
         internal static readonly List<Event> queue = new List<Event>();
-        static bool held, downNow, upNow;
-        static Vector2 mousePos;
-        static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>(), keysUp = new HashSet<KeyCode>();
+        static bool downNow;
+        static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
 
         internal static void BeginFrame()
         {
-            downNow = upNow = false;
-            keysUp.Clear();
-            keysUp.UnionWith(keysDown);
+            downNow = false;
             keysDown.Clear();
             bool mouseDone = false;
             for (int i = 0; i < queue.Count; i++)
             {
                 Event e = queue[i];
-                if (!e.mouse) { keysDown.Add(e.key); keysUp.Remove(e.key); }
+                if (!e.mouse) keysDown.Add(e.key);
                 else if (mouseDone) continue;
                 else
                 {
                     mouseDone = true;
-                    mousePos = e.pos;
-                    if (e.down) { downNow = true; held = true; } else { upNow = held; held = false; }
+                    if (e.down) downNow = true;
                 }
                 queue.RemoveAt(i--);
             }
         }
 
-        public static Vector3 mousePosition { get { return new Vector3(mousePos.x, mousePos.y, 0f); } }
         public static bool GetMouseButtonDown(int button) { return button == 0 && downNow; }
-        public static bool GetMouseButtonUp(int button) { return button == 0 && upNow; }
-        public static bool GetMouseButton(int button) { return button == 0 && held; }
         public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
-        public static bool GetKey(KeyCode key) { return keysDown.Contains(key); }
-        public static bool GetKeyUp(KeyCode key) { return keysUp.Contains(key); }
-        public static bool anyKeyDown { get { return keysDown.Count > 0 || downNow; } }
     }
 
     public static class Screen
@@ -351,12 +335,9 @@ namespace UnityEngine
         internal static int w = 1080, h = 1920;
         public static int width { get { return w; } }
         public static int height { get { return h; } }
-        public static float dpi { get { return 420f; } }
     }
 
-    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
     public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
-    public enum SystemLanguage { English = 10, French = 14, German = 15, Italian = 21, Japanese = 22, Korean = 23, Portuguese = 28, Russian = 30, Spanish = 34, ChineseSimplified = 40, Unknown = 42 }
 
     public static class Application
     {
@@ -364,14 +345,7 @@ namespace UnityEngine
 
         public static string persistentDataPath { get { Directory.CreateDirectory(dataFolder); return dataFolder; } }
         public static string identifier { get { return "com.example.alrenix"; } }
-        public static string version { get { return "1.0"; } }
-        public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-        public static bool isMobilePlatform { get { return true; } }
-        public static bool isEditor { get { return false; } }
-        public static bool isPlaying { get { return true; } }
         public static NetworkReachability internetReachability { get { return EngineHost.InternetReachability; } }
-        public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
-        public static int targetFrameRate { get; set; } = -1;
 
         /// No browser here: the URL is recorded for the host and printed.
         public static void OpenURL(string url)
@@ -381,36 +355,18 @@ namespace UnityEngine
         }
     }
 
-    public static class SystemInfo
-    {
-        public static string deviceUniqueIdentifier { get { return "standin-" + Environment.MachineName.GetHashCode().ToString("x8"); } }
-        public static string deviceModel { get { return "Stand-in phone"; } }
-        public static string operatingSystem { get { return "Android OS (stand-in)"; } }
-    }
-
     public static class Debug
     {
-        public static bool isDebugBuild { get { return false; } }
-
         static void Write(string kind, object message)
         {
             if (EngineHost.LogToConsole) Console.Error.WriteLine(kind + message);
         }
         public static void Log(object message) { Write("", message); }
-        public static void Log(object message, Object context) { Write("", message); }
-        public static void LogFormat(string format, params object[] args) { Write("", string.Format(format, args)); }
         public static void LogWarning(object message) { Write("Warning: ", message); }
-        public static void LogWarning(object message, Object context) { Write("Warning: ", message); }
         public static void LogError(object message) { Write("Error: ", message); }
-        public static void LogError(object message, Object context) { Write("Error: ", message); }
         /// Exceptions always reach stderr, as Unity's console always shows them.
         public static void LogException(Exception exception) { Console.Error.WriteLine("Exception: " + exception); }
-        public static void LogException(Exception exception, Object context) { LogException(exception); }
         // Nothing is drawn here.
-        public static void DrawLine(Vector3 start, Vector3 end) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
     }
 }

@@ -2,8 +2,6 @@
 // tags, layers, GetComponent(s) in self/children/parents (classes and interfaces), AddComponent, SendMessage.
 using System;
 using System.Collections.Generic;
-using System.Reflection;
-using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
@@ -13,20 +11,16 @@ namespace UnityEngine
         internal bool active = true;
         internal bool dontDestroyOnLoad;
         internal bool isAsset;
-        internal int sceneHandle;
         string tagName = "Untagged";
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name, params Type[] components)
         {
             this.name = name;
-            sceneHandle = SceneManager.activeScene.handle;
             ReplaceTransform(new Transform());
             Engine.objects.Add(this);
             foreach (Type t in components) AddComponent(t);
         }
 
-        public GameObject gameObject { get { return this; } }
         public Transform transform { get { return (Transform)components[0]; } }
         public bool activeSelf { get { return active; } }
         public bool activeInHierarchy
@@ -40,7 +34,6 @@ namespace UnityEngine
         }
         public string tag { get { return tagName; } set { tagName = value ?? "Untagged"; } }
         public int layer { get; set; }
-        public Scene scene { get { return new Scene(SceneManager.SceneIndexOf(transform.root.gameObject.sceneHandle), transform.root.gameObject.sceneHandle); } }
 
         public bool CompareTag(string tag) { return tagName == tag; }
 
@@ -85,8 +78,7 @@ namespace UnityEngine
             }
             if (type == typeof(Transform)) return transform;
             foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (Type r in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-                    if (r != null && GetComponent(r) == null) AddComponent(r);
+                if (req.m_Type0 != null && GetComponent(req.m_Type0) == null) AddComponent(req.m_Type0);
             var c = (Component)Activator.CreateInstance(type, true);
             c.go = this;
             components.Add(c);
@@ -114,14 +106,6 @@ namespace UnityEngine
             return result.ToArray();
         }
 
-        public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
-        public T GetComponentInChildren<T>(bool includeInactive) { return (T)(object)GetComponentInChildren(typeof(T), includeInactive); }
-        public Component GetComponentInChildren(Type type) { return GetComponentInChildren(type, false); }
-        public Component GetComponentInChildren(Type type, bool includeInactive)
-        {
-            Component[] all = GetComponentsInChildren(type, includeInactive);
-            return all.Length > 0 ? all[0] : null;
-        }
         public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return Cast<T>(GetComponentsInChildren(typeof(T), includeInactive)); }
         public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
@@ -166,9 +150,6 @@ namespace UnityEngine
             return result;
         }
 
-        public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
             bool received = false;
@@ -189,21 +170,9 @@ namespace UnityEngine
         public bool CompareTag(string tag) { return go.CompareTag(tag); }
 
         public T GetComponent<T>() { return go.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return go.GetComponent(type); }
         public T[] GetComponents<T>() { return go.GetComponents<T>(); }
-        public Component[] GetComponents(Type type) { return go.GetComponents(type); }
-        public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(false); }
-        public T GetComponentInChildren<T>(bool includeInactive) { return go.GetComponentInChildren<T>(includeInactive); }
-        public Component GetComponentInChildren(Type type) { return go.GetComponentInChildren(type, false); }
         public T[] GetComponentsInChildren<T>() { return go.GetComponentsInChildren<T>(false); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return go.GetComponentsInChildren<T>(includeInactive); }
-        public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
-        public Component GetComponentInParent(Type type) { return go.GetComponentInParent(type); }
-        public T[] GetComponentsInParent<T>(bool includeInactive = false) { return go.GetComponentsInParent<T>(includeInactive); }
-
-        public void SendMessage(string methodName) { go.SendMessage(methodName); }
-        public void SendMessage(string methodName, object value) { go.SendMessage(methodName, value); }
-        public void SendMessage(string methodName, object value, SendMessageOptions options) { go.SendMessage(methodName, value, options); }
 
         /// Hook for stand-in components that keep a registry (physics, UI): called when added or cloned.
         internal virtual void OnAddedInternal() { }

@@ -17,17 +17,6 @@ namespace UnityEngine.SceneManagement
         public int buildIndex { get { return index; } }
         public int handle { get { return sceneHandle; } }
         public string name { get { return SceneManager.NameOf(index); } }
-        public bool isLoaded { get { return sceneHandle != 0 && SceneManager.IsLoaded(sceneHandle); } }
-        public bool IsValid() { return sceneHandle != 0; }
-        public int rootCount { get { return GetRootGameObjects().Length; } }
-
-        public GameObject[] GetRootGameObjects()
-        {
-            var roots = new List<GameObject>();
-            foreach (GameObject go in Engine.objects)
-                if (!go.destroyed && !go.isAsset && go.transform.parent == null && !go.dontDestroyOnLoad && go.sceneHandle == sceneHandle) roots.Add(go);
-            return roots.ToArray();
-        }
 
         public static bool operator ==(Scene a, Scene b) { return a.sceneHandle == b.sceneHandle; }
         public static bool operator !=(Scene a, Scene b) { return a.sceneHandle != b.sceneHandle; }
@@ -47,16 +36,11 @@ namespace UnityEngine.SceneManagement
         public static event Action<Scene, LoadSceneMode> sceneLoaded;
         public static event Action<Scene> sceneUnloaded;
 
-        public static int sceneCount { get { return loaded.Count; } }
-        public static int sceneCountInBuildSettings { get { return registered.Count; } }
-
         internal static void Register(int buildIndex, string name, Action<Scene> build)
         {
             registered[buildIndex] = new KeyValuePair<string, Action<Scene>>(name, build);
         }
         internal static string NameOf(int buildIndex) { return registered.TryGetValue(buildIndex, out var s) ? s.Key : ""; }
-        internal static bool IsLoaded(int handle) { return loaded.ContainsKey(handle); }
-        internal static int SceneIndexOf(int handle) { return loaded.TryGetValue(handle, out int i) ? i : -1; }
 
         public static Scene GetActiveScene() { return activeScene; }
 
@@ -70,13 +54,6 @@ namespace UnityEngine.SceneManagement
             }
             pendingIndex = sceneBuildIndex;
             pendingMode = mode;
-        }
-        public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
-        public static void LoadScene(string sceneName, LoadSceneMode mode)
-        {
-            foreach (var pair in registered)
-                if (pair.Value.Key == sceneName) { LoadScene(pair.Key, mode); return; }
-            Debug.LogError("Scene '" + sceneName + "' couldn't be loaded because it has not been added to the build settings.");
         }
 
         internal static void RunPendingLoad()
@@ -100,7 +77,6 @@ namespace UnityEngine.SceneManagement
             var scene = new Scene(buildIndex, nextHandle++);
             loaded[scene.handle] = buildIndex;
             if (mode == LoadSceneMode.Single || activeScene.handle == 0) activeScene = scene;
-            Time.levelLoadTime = Time.time;
             Scene previous = activeScene;
             activeScene = scene;
             Engine.suspend++;

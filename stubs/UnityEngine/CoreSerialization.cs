@@ -323,8 +323,7 @@ namespace UnityEngine
                     {
                         var entry = (List<object>)pair.Value;
                         string kind = (string)entry[0], text = (string)entry[1];
-                        data[pair.Key] = kind == "i" ? int.Parse(text, CultureInfo.InvariantCulture)
-                            : kind == "f" ? float.Parse(text, CultureInfo.InvariantCulture) : (object)text;
+                        data[pair.Key] = kind == "i" ? int.Parse(text, CultureInfo.InvariantCulture) : (object)text;
                     }
                 return data;
             }
@@ -334,14 +333,10 @@ namespace UnityEngine
         static T Get<T>(string key, T defaultValue) { return Data.TryGetValue(key, out object v) && v is T t ? t : defaultValue; }
 
         public static void SetInt(string key, int value) { Set(key, value); }
-        public static void SetFloat(string key, float value) { Set(key, value); }
         public static void SetString(string key, string value) { Set(key, value ?? ""); }
         public static int GetInt(string key, int defaultValue = 0) { return Get(key, defaultValue); }
-        public static float GetFloat(string key, float defaultValue = 0f) { return Get(key, defaultValue); }
         public static string GetString(string key, string defaultValue = "") { return Get(key, defaultValue); }
         public static bool HasKey(string key) { return Data.ContainsKey(key); }
-        public static void DeleteKey(string key) { if (Data.Remove(key)) Save(); }
-        public static void DeleteAll() { Data.Clear(); Save(); }
 
         public static void Save()
         {
@@ -351,8 +346,8 @@ namespace UnityEngine
                 if (sb.Length > 1) sb.Append(',');
                 sb.Append('\n');
                 JsonUtility.WriteString(sb, pair.Key);
-                string kind = pair.Value is int ? "i" : pair.Value is float ? "f" : "s";
-                string text = pair.Value is float f ? f.ToString("R", CultureInfo.InvariantCulture) : Convert.ToString(pair.Value, CultureInfo.InvariantCulture);
+                string kind = pair.Value is int ? "i" : "s";
+                string text = Convert.ToString(pair.Value, CultureInfo.InvariantCulture);
                 sb.Append(":[\"").Append(kind).Append("\",");
                 JsonUtility.WriteString(sb, text);
                 sb.Append(']');

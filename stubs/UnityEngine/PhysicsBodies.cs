@@ -1,13 +1,10 @@
-// Stand-in for Unity's physics components: Rigidbody, the colliders (box, sphere, capsule, mesh),
+// Stand-in for Unity's physics components: Rigidbody, the colliders (box, sphere, mesh),
 // PhysicMaterial, and the Collision / ContactPoint / RaycastHit results. Physics.Simulate moves them.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
     public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
-    public enum RigidbodyInterpolation { None = 0, Interpolate = 1, Extrapolate = 2 }
-    public enum CollisionDetectionMode { Discrete = 0, Continuous = 1, ContinuousDynamic = 2, ContinuousSpeculative = 3 }
     public enum QueryTriggerInteraction { UseGlobal = 0, Ignore = 1, Collide = 2 }
     public enum PhysicMaterialCombine { Average = 0, Multiply = 1, Minimum = 2, Maximum = 3 }
 
@@ -23,9 +20,8 @@ namespace UnityEngine
     {
         Vector3 linearVelocity, spin;
         bool kinematic;
-        internal Vector3 pendingForce, pendingImpulse, pendingTorque;
+        internal Vector3 pendingForce, pendingImpulse;
         internal Vector3? pendingPosition;
-        internal Quaternion? pendingRotation;
         internal bool sleeping;
         internal Vector3 restPosition;
 
@@ -36,8 +32,6 @@ namespace UnityEngine
         public bool useGravity = true;
         public bool detectCollisions = true;
         public RigidbodyConstraints constraints;
-        public RigidbodyInterpolation interpolation;
-        public CollisionDetectionMode collisionDetectionMode;
 
         public Vector3 velocity { get { return linearVelocity; } set { linearVelocity = value; if (value != Vector3.zero) sleeping = false; } }
         public Vector3 angularVelocity { get { return spin; } set { spin = value; if (value != Vector3.zero) sleeping = false; } }
@@ -46,13 +40,12 @@ namespace UnityEngine
             get { return kinematic; }
             set
             {
-                if (value && !kinematic) { linearVelocity = spin = pendingForce = pendingImpulse = pendingTorque = Vector3.zero; }
+                if (value && !kinematic) { linearVelocity = spin = pendingForce = pendingImpulse = Vector3.zero; }
                 kinematic = value;
                 sleeping = false;
             }
         }
         public Vector3 position { get { return transform.position; } set { transform.position = value; sleeping = false; } }
-        public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
 
         /// <summary>Applied at the next physics step: Force over that step (F/m*dt), Acceleration (F*dt),
         /// Impulse (F/m), VelocityChange (F).</summary>
@@ -69,28 +62,9 @@ namespace UnityEngine
             }
             sleeping = false;
         }
-        public void AddForce(float x, float y, float z, ForceMode mode = ForceMode.Force) { AddForce(new Vector3(x, y, z), mode); }
-
-        /// <summary>Torque in the same modes (inertia taken as the mass, plainly).</summary>
-        public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force)
-        {
-            if (kinematic) return;
-            float m = mass > 0 ? mass : 1f, dt = Time.fixedDeltaTime;
-            switch (mode)
-            {
-                case ForceMode.Force: pendingTorque += torque / m * dt; break;
-                case ForceMode.Acceleration: pendingTorque += torque * dt; break;
-                case ForceMode.Impulse: pendingTorque += torque / m; break;
-                default: pendingTorque += torque; break;
-            }
-            sleeping = false;
-        }
 
         public void MovePosition(Vector3 position) { pendingPosition = position; sleeping = false; }
-        public void MoveRotation(Quaternion rotation) { pendingRotation = rotation; }
         public void Sleep() { sleeping = true; linearVelocity = spin = Vector3.zero; restPosition = transform.position; }
-        public void WakeUp() { sleeping = false; }
-        public bool IsSleeping() { return sleeping; }
 
         internal override void OnAddedInternal() { Physics.bodies.Add(this); }
         internal override void OnDestroyedInternal() { Physics.bodies.Remove(this); }
@@ -105,7 +79,6 @@ namespace UnityEngine
         public PhysicMaterialCombine bounceCombine = PhysicMaterialCombine.Average;
         public PhysicMaterialCombine frictionCombine = PhysicMaterialCombine.Average;
 
-        public PhysicMaterial() { }
         public PhysicMaterial(string name) { this.name = name; }
     }
 
@@ -183,25 +156,9 @@ namespace UnityEngine
         }
     }
 
-    public class CapsuleCollider : Collider
-    {
-        public Vector3 center;
-        public float radius = 0.5f;
-        public float height = 2f;
-        /// <summary>Axis of the height: 0 = X, 1 = Y, 2 = Z.</summary>
-        public int direction = 1;
-        internal override Bounds LocalBox()
-        {
-            var size = Vector3.one * (radius * 2f);
-            size[direction] = Mathf.Max(height, radius * 2f);
-            return new Bounds(center, size);
-        }
-    }
-
     public class MeshCollider : Collider
     {
         public Mesh sharedMesh;
-        public bool convex;
         internal override Bounds LocalBox() { return sharedMesh != null ? sharedMesh.bounds : base.LocalBox(); }
     }
 
@@ -221,11 +178,6 @@ namespace UnityEngine
         public Rigidbody rigidbody { get; internal set; }
         public Vector3 relativeVelocity { get; internal set; }
         public Vector3 impulse { get; internal set; }
-        public GameObject gameObject => collider != null ? collider.gameObject : null;
-        public Transform transform => collider != null ? collider.transform : null;
-        public ContactPoint[] contacts => (ContactPoint[])contactList.Clone();
-        public int contactCount => contactList.Length;
-        public ContactPoint GetContact(int index) { return contactList[index]; }
     }
 
     public struct RaycastHit
@@ -233,7 +185,6 @@ namespace UnityEngine
         public Vector3 point, normal;
         public float distance;
         public Collider collider { get; internal set; }
-        public Rigidbody rigidbody => collider != null ? collider.attachedRigidbody : null;
         public Transform transform => collider != null ? collider.transform : null;
     }
 }

@@ -4,7 +4,7 @@
 // and static solid colliders (no Rigidbody); bounce from the body's PhysicMaterial bounciness above
 // Unity's bounceThreshold (2), impact friction, then rolling resistance until the body rests.
 // Messages: OnCollisionEnter/Stay/Exit and OnTriggerEnter/Stay/Exit both ways via SendMessage.
-// Queries: Raycast and SphereCast over the colliders' world shapes (spheres, else world boxes) and the ground.
+// Queries: SphereCast over the colliders' world shapes (spheres, else world boxes) and the ground.
 using System;
 using System.Collections.Generic;
 
@@ -12,9 +12,7 @@ namespace UnityEngine
 {
     public static class Physics
     {
-        public const int IgnoreRaycastLayer = 4;
         public const int DefaultRaycastLayers = -5;
-        public const int AllLayers = -1;
 
         public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
         public static float bounceThreshold = 2f;
@@ -81,14 +79,13 @@ namespace UnityEngine
             Transform t = rb.transform;
             if (rb.sleeping && t.position != rb.restPosition) rb.sleeping = false;
             if (rb.pendingPosition.HasValue) { t.position = rb.pendingPosition.Value; rb.pendingPosition = null; }
-            if (rb.pendingRotation.HasValue) { t.rotation = rb.pendingRotation.Value; rb.pendingRotation = null; }
             if (rb.isKinematic || rb.sleeping) return;
 
             Vector3 v = rb.velocity + rb.pendingImpulse + (rb.pendingForce + (rb.useGravity ? gravity : Vector3.zero)) * dt;
             v *= Mathf.Max(0f, 1f - rb.drag * dt);
-            Vector3 w = (rb.angularVelocity + rb.pendingTorque) * Mathf.Max(0f, 1f - rb.angularDrag * dt);
+            Vector3 w = rb.angularVelocity * Mathf.Max(0f, 1f - rb.angularDrag * dt);
             w = Vector3.ClampMagnitude(w, rb.maxAngularVelocity);
-            rb.pendingForce = rb.pendingImpulse = rb.pendingTorque = Vector3.zero;
+            rb.pendingForce = rb.pendingImpulse = Vector3.zero;
 
             RigidbodyConstraints k = rb.constraints;
             if ((k & RigidbodyConstraints.FreezePositionX) != 0) v.x = 0;
@@ -264,25 +261,9 @@ namespace UnityEngine
 
         // ---- Queries ----
 
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction query = QueryTriggerInteraction.UseGlobal)
-        {
-            return Cast(origin, 0f, direction, out RaycastHit hit, maxDistance, layerMask, query);
-        }
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction query = QueryTriggerInteraction.UseGlobal)
-        {
-            return Cast(origin, 0f, direction, out hitInfo, maxDistance, layerMask, query);
-        }
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction query = QueryTriggerInteraction.UseGlobal)
-        {
-            return Cast(ray.origin, 0f, ray.direction, out hitInfo, maxDistance, layerMask, query);
-        }
         public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction query = QueryTriggerInteraction.UseGlobal)
         {
             return Cast(origin, radius, direction, out hitInfo, maxDistance, layerMask, query);
-        }
-        public static bool SphereCast(Ray ray, float radius, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction query = QueryTriggerInteraction.UseGlobal)
-        {
-            return Cast(ray.origin, radius, ray.direction, out hitInfo, maxDistance, layerMask, query);
         }
 
         /// <summary>Nearest hit of a swept sphere (radius 0 = ray); shapes already overlapping the start are skipped, as in Unity.</summary>

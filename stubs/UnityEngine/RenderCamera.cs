@@ -1,6 +1,5 @@
-// Stand-in for Unity's Camera, Skybox and AudioListener (the global listener volume/pause the audio stand-in can read): camera settings and the projection math between world, viewport
+// Stand-in for Unity's Camera, Skybox and AudioListener (the global listener volume the audio stand-in can read): camera settings and the projection math from world to viewport
 // and screen (screen size from Screen, portrait 1080 x 1920). Nothing is drawn.
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -13,10 +12,8 @@ namespace UnityEngine
 
         public float fieldOfView = 60f;
         public float nearClipPlane = 0.3f;
-        public float farClipPlane = 1000f;
         public bool orthographic;
         public float orthographicSize = 5f;
-        public float depth;
         public int cullingMask = -1;
         public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
         public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0f);
@@ -52,37 +49,10 @@ namespace UnityEngine
             return new Vector3((local.x / half.x + 1f) * 0.5f, (local.y / half.y + 1f) * 0.5f, local.z);
         }
 
-        public Vector3 ViewportToWorldPoint(Vector3 v)
-        {
-            Vector2 half = HalfView(v.z);
-            var local = new Vector3((v.x * 2f - 1f) * half.x, (v.y * 2f - 1f) * half.y, v.z);
-            return transform.position + transform.rotation * local;
-        }
-
         public Vector3 WorldToScreenPoint(Vector3 position)
         {
             Vector3 v = WorldToViewportPoint(position);
             return new Vector3(rect.x * Screen.width + v.x * pixelWidth, rect.y * Screen.height + v.y * pixelHeight, v.z);
-        }
-
-        public Vector3 ScreenToWorldPoint(Vector3 position) { return ViewportToWorldPoint(ScreenToViewportPoint(position)); }
-
-        public Vector3 ScreenToViewportPoint(Vector3 p)
-        {
-            return new Vector3((p.x - rect.x * Screen.width) / pixelWidth, (p.y - rect.y * Screen.height) / pixelHeight, p.z);
-        }
-
-        public Ray ScreenPointToRay(Vector3 position)
-        {
-            Vector3 v = ScreenToViewportPoint(position);
-            v.z = nearClipPlane;
-            Vector3 origin = ViewportToWorldPoint(v);
-            return new Ray(origin, orthographic ? transform.forward : origin - transform.position);
-        }
-
-        public Ray ViewportPointToRay(Vector3 position)
-        {
-            return ScreenPointToRay(new Vector3(position.x * pixelWidth + rect.x * Screen.width, position.y * pixelHeight + rect.y * Screen.height, 0f));
         }
 
         internal override void OnAddedInternal() { cameras.Add(this); }
@@ -97,6 +67,5 @@ namespace UnityEngine
     public class AudioListener : Behaviour
     {
         public static float volume = 1f;
-        public static bool pause;
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's ParticleSystem (with its main, emission and trigger modules) and
+// Stand-in for Unity's ParticleSystem (with its main and trigger modules) and
 // ParticleSystemRenderer. Particles are simulated lazily on the scaled clock whenever the system is read:
 // emitted at rateOverTime while playing (after startDelay, for duration unless looping) or by Emit, moved
 // by their velocity and removed when their lifetime runs out. Nothing is drawn.
@@ -42,23 +42,10 @@ namespace UnityEngine
         {
             readonly ParticleSystem ps;
             internal MainModule(ParticleSystem ps) { this.ps = ps; }
-            public float duration { get { return ps.duration; } set { ps.duration = value; } }
-            public bool loop { get { return ps.loop; } set { ps.loop = value; } }
             public MinMaxCurve startDelay { get { return ps.startDelay; } set { ps.startDelay = value; } }
-            public MinMaxCurve startLifetime { get { return ps.startLifetime; } set { ps.startLifetime = value; } }
-            public MinMaxCurve startSpeed { get { return ps.startSpeed; } set { ps.startSpeed = value; } }
-            public MinMaxCurve startSize { get { return ps.startSize; } set { ps.startSize = value; } }
             public MinMaxGradient startColor { get { return ps.startColor; } set { ps.startColor = value; } }
             public int maxParticles { get { return ps.maxParticles; } set { ps.maxParticles = value; } }
             public ParticleSystemSimulationSpace simulationSpace { get { return ps.simulationSpace; } set { ps.simulationSpace = value; } }
-        }
-
-        public struct EmissionModule
-        {
-            readonly ParticleSystem ps;
-            internal EmissionModule(ParticleSystem ps) { this.ps = ps; }
-            public bool enabled { get { return ps.emissionEnabled; } set { ps.emissionEnabled = value; } }
-            public MinMaxCurve rateOverTime { get { return ps.rateOverTime; } set { ps.rateOverTime = value; } }
         }
 
         /// <summary>The colliders particles report hitting (nothing here reacts to them).</summary>
@@ -66,14 +53,11 @@ namespace UnityEngine
         {
             readonly ParticleSystem ps;
             internal TriggerModule(ParticleSystem ps) { this.ps = ps; }
-            public bool enabled { get { return ps.triggerEnabled; } set { ps.triggerEnabled = value; } }
-            public int colliderCount => ps.triggerColliders.Count;
             public void SetCollider(int index, Component collider)
             {
                 while (ps.triggerColliders.Count <= index) ps.triggerColliders.Add(null);
                 ps.triggerColliders[index] = collider;
             }
-            public Component GetCollider(int index) { return index < ps.triggerColliders.Count ? ps.triggerColliders[index] : null; }
         }
 
         // Settings, as in the inspector.
@@ -83,7 +67,7 @@ namespace UnityEngine
         public MinMaxGradient startColor = Color.white;
         public int maxParticles = 1000;
         public ParticleSystemSimulationSpace simulationSpace = ParticleSystemSimulationSpace.Local;
-        public bool emissionEnabled = true, triggerEnabled;
+        public bool emissionEnabled = true;
         List<Component> triggerColliders = new List<Component>();
 
         List<Particle> particles = new List<Particle>();
@@ -91,15 +75,11 @@ namespace UnityEngine
         float elapsed, lastTick, emitDebt;
 
         public MainModule main => new MainModule(this);
-        public EmissionModule emission => new EmissionModule(this);
         public TriggerModule trigger => new TriggerModule(this);
 
         public bool isPlaying { get { Tick(); return playing && (Emitting || particles.Count > 0); } }
-        public bool isEmitting { get { Tick(); return playing && Emitting; } }
         public bool isPaused { get { Tick(); return paused; } }
-        public bool isStopped { get { Tick(); return !paused && !(playing && (Emitting || particles.Count > 0)); } }
         public int particleCount { get { Tick(); return particles.Count; } }
-        public float time { get { Tick(); return Mathf.Clamp(elapsed - startDelay.constant, 0f, duration); } }
 
         bool Emitting => emitOn && emissionEnabled && elapsed >= startDelay.constant && (loop || elapsed < startDelay.constant + duration);
 
@@ -172,11 +152,6 @@ namespace UnityEngine
                 ps.playing = ps.particles.Count > 0 && stopBehavior == ParticleSystemStopBehavior.StopEmitting;
                 if (stopBehavior == ParticleSystemStopBehavior.StopEmittingAndClear) ps.particles.Clear();
             }
-        }
-
-        public void Clear(bool withChildren = true)
-        {
-            foreach (ParticleSystem ps in Systems(withChildren)) ps.particles.Clear();
         }
 
         /// <summary>Emits count particles at once (at the system's position in world space).</summary>

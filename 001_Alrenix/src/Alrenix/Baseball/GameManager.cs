@@ -83,6 +83,9 @@ namespace Alrenix.Baseball
             SaveLeaveTime();
         }
 
+        /// <summary>
+        /// The time the player left, and the challenge progress made since the last save.
+        /// </summary>
         void SaveLeaveTime()
         {
             ES2.Save(GetCurrentTime().Ticks, "LeaveTime");
