@@ -14,6 +14,17 @@ namespace Alrenix.Tests
         /// The game's own log lines (and the sounds it plays) go to the output too.
         public bool Log;
 
+        /// A play whose runs repeat exactly: bouncer pickups (a random ground pickup kind that changes a run's path)
+        /// are left out, in the UpgradeablePickups cohort with the bouncer not unlocked.
+        public static GameProcess Steady()
+        {
+            var game = new GameProcess();
+            Directory.CreateDirectory(game.Saves);
+            File.WriteAllText(Path.Combine(game.Saves, "voodoosauce.json"), "{\"cohort\":\"UpgradeablePickups\",\"gdprConsent\":false}");
+            File.WriteAllText(Path.Combine(game.Saves, "upgradeLevel_BOUNCER"), "0");
+            return game;
+        }
+
         /// Runs the commands (then quits) and returns what the game printed.
         public string Play(params string[] commands)
         {

@@ -66,7 +66,7 @@ namespace Alrenix.Tests
         [Fact]
         public void FreeUpgradeIsOfferedAfterTheRunIntervalAndGrantedByVideo()
         {
-            using var game = new GameProcess();
+            using var game = GameProcess.Steady();
             Save(game, "FreeUpgradeRunCounter", 1);
             Save(game, "FreeUpgradeID", 0);
             Save(game, "UpgradeLevel_strength", 2);   // MinUpgradeLevel
@@ -177,7 +177,7 @@ namespace Alrenix.Tests
         [Fact]
         public void ChallengesAdvanceFromPlayPayOnClaimRerollAndSurviveARestart()
         {
-            using var game = new GameProcess();
+            using var game = GameProcess.Steady();
             SaveChallenges(game, 2, 1, "Long Haul", "Gem Collector", "Perfect Batter");
             string first = game.Play("wait 3", "press Challenges", "wait 1", "press Claim2", "press Reroll3", "wait 2", "screen");
             Assert.Equal("5", GameProcess.Last(first, "Gems"));
@@ -220,7 +220,7 @@ namespace Alrenix.Tests
         [InlineData("Later", "1")]
         public void RateUsAsksWhenTheRunsAreUsedUpAndRemembersTheAnswer(string answer, string enabled)
         {
-            using var game = new GameProcess();
+            using var game = GameProcess.Steady();
             Save(game, "playerprefs.json", "{\"rateUsRequestCount\":[\"i\",\"1\"],\"TutorialDone\":[\"i\",\"1\"]}");   // MinimumRuns - 1 runs played
             string output = game.Play("wait 3", "tap", "wait 20", "screen", "answer " + answer, "screen");
             string[] s = Screens(output);
@@ -268,7 +268,7 @@ namespace Alrenix.Tests
         [Fact]
         public void KTPlayButtonStaysHiddenAndTheRecordGoesToTheLeaderboard()
         {
-            using var game = new GameProcess();
+            using var game = GameProcess.Steady();
             string output = game.Play("wait 3", "tap", "wait 1", "screen", "wait 19", "screen");
             Assert.Null(GameProcess.Last(output, "TutorialHint"));   // swung
             Assert.DoesNotContain("[KTPlay]", output);

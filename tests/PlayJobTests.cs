@@ -42,16 +42,6 @@ namespace Alrenix.Tests
             Save(game, "voodoosauce.json", "{\"cohort\":\"" + cohort + "\",\"gdprConsent\":false}");
         }
 
-        /// Bouncer pickups (a random ground pickup kind) change a run's path; runs whose length or distance matters
-        /// are played without them: in the UpgradeablePickups cohort with the bouncer not unlocked.
-        static GameProcess Steady()
-        {
-            var game = new GameProcess();
-            Cohort(game, "UpgradeablePickups");
-            Save(game, "upgradeLevel_BOUNCER", 0);
-            return game;
-        }
-
         static JsonElement Meter => JsonDocument.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "BalanceSettings.json")))
             .RootElement.GetProperty("versions")[0].GetProperty("data").GetProperty("forceMeter");
         static double MeterDuration => Meter.GetProperty("duration").GetDouble();
@@ -88,9 +78,9 @@ namespace Alrenix.Tests
         {
             double edgeAt = MeterDuration - 1;
 
-            using var perfect = Steady();
+            using var perfect = GameProcess.Steady();
             string hit = perfect.Play(PerfectTap, "tap", "screen", "wait 20", "screen");
-            using var edge = Steady();
+            using var edge = GameProcess.Steady();
             string miss = edge.Play(FormattableString.Invariant($"wait {edgeAt:0.00}"), "tap", "screen", "wait 15", "screen");
 
             Assert.Equal("PERFECT!", GameProcess.Last(Screens(hit)[0], "Perfect"));
@@ -103,7 +93,7 @@ namespace Alrenix.Tests
         [Fact]
         public void Job03_BallFliesBouncesJumpsOnATapAtTheGroundAndSpeedsUpWhileHeld()
         {
-            using var plain = Steady();
+            using var plain = GameProcess.Steady();
             double plainDistance = Num(GameProcess.Last(plain.Play("tap", "wait 14", "screen"), "BestDistance"));
             // The saved run: launch, every ground contact, the rest point (frames of 0.02 s after the launch).
             JsonElement run = JsonDocument.Parse(File.ReadAllText(Path.Combine(plain.Saves, "BestRunGhost"))).RootElement;
@@ -118,7 +108,7 @@ namespace Alrenix.Tests
             int rolling = Array.FindIndex(hits, 1, h => h.GetProperty("velocity").GetProperty("y").GetDouble() == 0);
             double launch = 0.25 + 0.5;   // CharacterSwingDelay, then the pitch path
             double from = launch + frames[rolling] * 0.02 + 0.1, taps = (frames[^1] - frames[rolling]) * 0.02 / 0.1 - 3;
-            using var jumping = Steady();
+            using var jumping = GameProcess.Steady();
             string[] commands = new[] { "tap", FormattableString.Invariant($"wait {from:0.00}") }
                 .Concat(Enumerable.Repeat("tap", (int)taps)).Concat(new[] { "wait 12", "screen" }).ToArray();
             Assert.True(Num(GameProcess.Last(jumping.Play(commands), "BestDistance")) > plainDistance);
@@ -136,7 +126,7 @@ namespace Alrenix.Tests
         [Fact]
         public void Job04_RunEndShowsAndSavesTheRecordThenPaysAfterTheDelay()
         {
-            using var game = Steady();
+            using var game = GameProcess.Steady();
             string[] screens = Screens(game.Play(new[] { "tap" }.Concat(Enumerable.Repeat(new[] { "wait 0.5", "screen" }, 26).SelectMany(c => c)).ToArray()));
             int end = Array.FindIndex(screens, s => GameProcess.Last(s, "BestDistance") != "0m");
             Assert.True(end > 0);
@@ -154,7 +144,7 @@ namespace Alrenix.Tests
         [Fact]
         public void Job04_EveryFifthRunOpensTheRunEndScreenAndCollectPays()
         {
-            using var game = Steady();
+            using var game = GameProcess.Steady();
             string[] screens = Screens(game.Play(FiveRuns.Concat(new[] { "screen", "press RunEndCollect", "wait 3", "screen" }).ToArray()));
             double amount = Num(GameProcess.Last(screens[0], "RunEndCollectAmount"));
             Assert.True(amount > 0);
@@ -223,7 +213,7 @@ namespace Alrenix.Tests
         [Fact]
         public void Job17_InterstitialAfterRunsOnceAllowedAndRewardedVideoDoublesTheRunEarnings()
         {
-            using var game = Steady();
+            using var game = GameProcess.Steady();
             string output = game.Play(FiveRuns.Concat(new[] { "screen", "press RunEndDouble", "wait 3", "screen" }).ToArray());
             // No interstitial in the first 30 s (display conditions) nor after the tutorial run: the 3rd run shows one.
             int third = Enumerable.Range(0, 3).Aggregate(-1, (at, _) => output.IndexOf("> tap", at + 1, StringComparison.Ordinal));
@@ -239,7 +229,7 @@ namespace Alrenix.Tests
         [Fact]
         public void Job18_BestRunIsSavedForTheGhostAndItsMarkerShowsOnTheNextRun()
         {
-            using var game = Steady();
+            using var game = GameProcess.Steady();
             string[] screens = Screens(game.Play("screen", "tap", "wait 14", "tap", "wait 1", "screen"));
             Assert.Null(GameProcess.Last(screens[0], "GhostBestRun"));
             Assert.Equal("best run", GameProcess.Last(screens[1], "GhostBestRun"));
@@ -253,10 +243,10 @@ namespace Alrenix.Tests
         [Fact]
         public void Job19_OnlyABurningBallDestroysWhatItPasses()
         {
-            using var perfect = Steady();
+            using var perfect = GameProcess.Steady();
             perfect.Log = true;
             string burning = perfect.Play(PerfectTap, "tap", "wait 20");
-            using var edge = Steady();
+            using var edge = GameProcess.Steady();
             edge.Log = true;
             string plain = edge.Play(FormattableString.Invariant($"wait {MeterDuration - 1:0.00}"), "tap", "wait 15");
 

@@ -66,11 +66,9 @@ namespace Alrenix.Tests
         [Fact]
         public void RunReachingABatsLevelUnlocksItAndHigherBatsStayLocked()
         {
-            using var game = new GameProcess();
+            using var game = GameProcess.Steady();
             Save(game, "DistanceRecord", 249);
             Save(game, "UpgradeLevel_strength", 11);                                  // a run of about 350 m
-            Save(game, "voodoosauce.json", "{\"cohort\":\"UpgradeablePickups\",\"gdprConsent\":false}");
-            Save(game, "upgradeLevel_BOUNCER", 0);                                    // no bouncers: a steady run
             string output = game.Play("wait 3", "tap", "wait 30", "press CharactersButton", "wait 1", "press BatSteel", "wait 1", "screen");
             Assert.InRange(int.Parse(GameProcess.Last(output, "Level")), 3, 4);
             string aluminium = Panel(output, "BatAluminium");
