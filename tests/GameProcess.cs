@@ -1,6 +1,8 @@
 using System;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
+using System.Linq;
 
 namespace Alrenix.Tests
 {
@@ -19,9 +21,8 @@ namespace Alrenix.Tests
         public static GameProcess Steady()
         {
             var game = new GameProcess();
-            Directory.CreateDirectory(game.Saves);
-            File.WriteAllText(Path.Combine(game.Saves, "voodoosauce.json"), "{\"cohort\":\"UpgradeablePickups\",\"gdprConsent\":false}");
-            File.WriteAllText(Path.Combine(game.Saves, "upgradeLevel_BOUNCER"), "0");
+            game.Save("voodoosauce.json", "{\"cohort\":\"UpgradeablePickups\",\"gdprConsent\":false}");
+            game.Save("upgradeLevel_BOUNCER", 0);
             return game;
         }
 
@@ -46,6 +47,26 @@ namespace Alrenix.Tests
                 if (!process.WaitForExit(300000)) { process.Kill(true); throw new TimeoutException(output); }
                 return output + error.Result;
             }
+        }
+
+        /// Writes a save file (an ES2 key, playerprefs.json, voodoosauce.json) before the play.
+        public void Save(string key, object value)
+        {
+            Directory.CreateDirectory(Saves);
+            File.WriteAllText(Path.Combine(Saves, key), Convert.ToString(value, CultureInfo.InvariantCulture));
+        }
+
+        /// A save file's text, or null when the game wrote none.
+        public string Saved(string key)
+        {
+            string file = Path.Combine(Saves, key);
+            return File.Exists(file) ? File.ReadAllText(file).Trim() : null;
+        }
+
+        /// The printed screens in order.
+        public static string[] Screens(string output)
+        {
+            return output.Split("---- screen (").Skip(1).ToArray();
         }
 
         /// The text after "Name: " on the last screen printed, or null.

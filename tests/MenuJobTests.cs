@@ -12,23 +12,12 @@ namespace Alrenix.Tests
     /// Jobs 6-23 played from the start program, some from a prepared save folder.
     public class MenuJobTests
     {
-        static void Save(GameProcess game, string key, object value)
-        {
-            Directory.CreateDirectory(game.Saves);
-            File.WriteAllText(Path.Combine(game.Saves, key), Convert.ToString(value, CultureInfo.InvariantCulture));
-        }
-
-        static string Saved(GameProcess game, string key) => File.ReadAllText(Path.Combine(game.Saves, key)).Trim();
-
-        /// The printed screens in order.
-        static string[] Screens(string output) => output.Split("---- screen").Skip(1).ToArray();
-
         static int Digits(string text) => int.Parse(Regex.Replace(text, "[^0-9]", ""), CultureInfo.InvariantCulture);
 
         /// A challenge save as the game writes it: the named challenges, one completed, main reward at 0.
         static void SaveChallenges(GameProcess game, int completedSlot, int rerolls, params string[] names)
         {
-            Save(game, "playerprefs.json", "{\"DailyChallengeFirstLaunchKey\":[\"i\",\"1\"]}");
+            game.Save("playerprefs.json", "{\"DailyChallengeFirstLaunchKey\":[\"i\",\"1\"]}");
             ChallengeData data = ChallengeData.Instance;
             var save = new ChallengeSaveData { mainRewardActive = true, currentReward = data.mainRewards[0], mainRewardAmount = 1, reRollsActive = true, reRollsRemaining = rerolls };
             save.SetLastRerollTime(DateTime.Now.Date);
@@ -51,9 +40,9 @@ namespace Alrenix.Tests
         public void StatUpgradeIsPaidWithSoftCurrencyUntilTooDear()
         {
             using var game = new GameProcess();
-            Save(game, "CurrencyValue", 100);
-            Save(game, "CurrencyExpo", 0);
-            string[] s = Screens(game.Play("wait 3", "press Upgrade", "press Upgrade", "press Upgrade", "screen", "press TabSpeed", "screen"));
+            game.Save("CurrencyValue", 100);
+            game.Save("CurrencyExpo", 0);
+            string[] s = GameProcess.Screens(game.Play("wait 3", "press Upgrade", "press Upgrade", "press Upgrade", "screen", "press TabSpeed", "screen"));
             Assert.Equal("strength (3)", GameProcess.Last(s[0], "UpgradeLevel"));
             Assert.Equal("$29", GameProcess.Last(s[0], "SoftCurrency"));
             Assert.Equal("$55", GameProcess.Last(s[0], "UpgradePrice"));
@@ -67,10 +56,10 @@ namespace Alrenix.Tests
         public void FreeUpgradeIsOfferedAfterTheRunIntervalAndGrantedByVideo()
         {
             using var game = GameProcess.Steady();
-            Save(game, "FreeUpgradeRunCounter", 1);
-            Save(game, "FreeUpgradeID", 0);
-            Save(game, "UpgradeLevel_strength", 2);   // MinUpgradeLevel
-            string[] s = Screens(game.Play("wait 3", "tap", "wait 20", "screen", "press FreeUpgrade", "wait 2", "screen"));
+            game.Save("FreeUpgradeRunCounter", 1);
+            game.Save("FreeUpgradeID", 0);
+            game.Save("UpgradeLevel_strength", 2);   // MinUpgradeLevel
+            string[] s = GameProcess.Screens(game.Play("wait 3", "tap", "wait 20", "screen", "press FreeUpgrade", "wait 2", "screen"));
             Assert.Contains("[FreeUpgrade]", s[0]);
             int money = Digits(GameProcess.Last(s[0], "SoftCurrency"));
             Assert.Equal("strength (3)", GameProcess.Last(s[1], "UpgradeLevel"));
@@ -83,16 +72,16 @@ namespace Alrenix.Tests
         public void PickupUpgradeIsBoughtWithGems()
         {
             using var game = new GameProcess();
-            Save(game, "HardCurrencyValue", 100);
-            Save(game, "HardCurrencyExpo", 0);
-            string[] s = Screens(game.Play("wait 3", "screen", "press PickupUpgradesButton", "wait 1", "press BuyLuck", "screen",
+            game.Save("HardCurrencyValue", 100);
+            game.Save("HardCurrencyExpo", 0);
+            string[] s = GameProcess.Screens(game.Play("wait 3", "screen", "press PickupUpgradesButton", "wait 1", "press BuyLuck", "screen",
                 "press PickupUpgradesClose", "wait 2", "screen"));
             Assert.Equal("!", GameProcess.Last(s[0], "PickupUpgradeAvailable"));
             Assert.Equal("*", GameProcess.Last(s[1], "LuckLevel1"));
             Assert.Equal("30", GameProcess.Last(s[1], "LuckCost"));
             Assert.Null(GameProcess.Last(s[2], "LuckCost"));
             Assert.Equal("85", GameProcess.Last(s[2], "Gems"));
-            Assert.Equal("1", Saved(game, "upgradeLevel_LUCK"));
+            Assert.Equal("1", game.Saved("upgradeLevel_LUCK"));
         }
 
         // Job 7: below the cheapest price (10) the marker is off and the buy buttons are disabled.
@@ -100,8 +89,8 @@ namespace Alrenix.Tests
         public void PickupUpgradeMarkerIsOffWhenNothingIsAffordable()
         {
             using var game = new GameProcess();
-            Save(game, "HardCurrencyValue", 9);
-            Save(game, "HardCurrencyExpo", 0);
+            game.Save("HardCurrencyValue", 9);
+            game.Save("HardCurrencyExpo", 0);
             string output = game.Play("wait 3", "press PickupUpgradesButton", "wait 1", "press BuyCoins", "screen");
             Assert.Null(GameProcess.Last(output, "PickupUpgradeAvailable"));
             Assert.Contains("'BuyCoins' can't be pressed now", output);
@@ -115,7 +104,7 @@ namespace Alrenix.Tests
             using var game = new GameProcess();
             string output = game.Play("wait 3", "press ShopButton", "wait 1", "tap", "wait 1", "press BuyGemPack1", "press BuyNoAds",
                 "press RestorePurchases", "wait 1", "screen", "press ShopClose", "wait 1", "tap", "wait 2", "screen");
-            string[] s = Screens(output);
+            string[] s = GameProcess.Screens(output);
             Assert.Equal("Tap to swing!", GameProcess.Last(s[0], "TutorialHint"));
             Assert.Equal("$0.99", GameProcess.Last(s[0], "GemPack1Price"));
             Assert.Contains("purchase of com.miterix.ta3.gems1 failed: PaymentDeclined", output);
@@ -132,9 +121,9 @@ namespace Alrenix.Tests
         public void DueFreeGiftIsClaimedOnce()
         {
             using var game = new GameProcess();
-            Save(game, "giftCountdownStartTime", DateTime.Now.AddHours(-5).Ticks);
-            Save(game, "giftValue", 25);
-            string[] s = Screens(game.Play("wait 3", "press ShopButton", "wait 1", "screen", "press ClaimGift", "wait 2", "press ClaimGift", "screen"));
+            game.Save("giftCountdownStartTime", DateTime.Now.AddHours(-5).Ticks);
+            game.Save("giftValue", 25);
+            string[] s = GameProcess.Screens(game.Play("wait 3", "press ShopButton", "wait 1", "screen", "press ClaimGift", "wait 2", "press ClaimGift", "screen"));
             Assert.Equal("Free gift available!", GameProcess.Last(s[0], "FreeGiftHeader"));
             Assert.Equal("25", GameProcess.Last(s[0], "FreeGiftGemsAmount"));
             Assert.Equal("25", GameProcess.Last(s[1], "Gems"));
@@ -150,11 +139,11 @@ namespace Alrenix.Tests
             using var game = new GameProcess();
             string output = game.Play("wait 3", "press ShopButton", "wait 1", "press PremiumOpen", "wait 1", "screen",
                 "press Subscribe", "wait 1", "press SubscriptionClose", "wait 1", "screen");
-            string[] s = Screens(output);
+            string[] s = GameProcess.Screens(output);
             Assert.Equal("20 gems every day, no ads", GameProcess.Last(s[0], "SubscriptionDailyGems"));
             Assert.Contains("purchase of com.miterix.ta3.subscription failed: PaymentDeclined", output);
             Assert.DoesNotContain("[Subscribe]", s[1]);
-            Assert.Equal("False", Saved(game, "IAPSubscribed"));
+            Assert.Equal("False", game.Saved("IAPSubscribed"));
         }
 
         // Job 11: a saved subscription the store no longer confirms ends: the premium ball goes back to the first
@@ -163,13 +152,13 @@ namespace Alrenix.Tests
         public void ExpiredSubscriptionSwapsThePremiumBallBackAndReEnablesAds()
         {
             using var game = new GameProcess();
-            Save(game, "IAPSubscribed", true);
-            Save(game, "BallID", 5);          // Golden, premium in GameSettings.json
-            Save(game, "playerprefs.json", "{\"AdsDisabledBySubscription\":[\"i\",\"1\"]}");
+            game.Save("IAPSubscribed", true);
+            game.Save("BallID", 5);          // Golden, premium in GameSettings.json
+            game.Save("playerprefs.json", "{\"AdsDisabledBySubscription\":[\"i\",\"1\"]}");
             game.Play("wait 3");
-            Assert.Equal("False", Saved(game, "IAPSubscribed"));
-            Assert.Equal("0", Saved(game, "BallID"));
-            Assert.Contains("\"AdsDisabledBySubscription\":[\"i\",\"0\"]", Saved(game, "playerprefs.json"));
+            Assert.Equal("False", game.Saved("IAPSubscribed"));
+            Assert.Equal("0", game.Saved("BallID"));
+            Assert.Contains("\"AdsDisabledBySubscription\":[\"i\",\"0\"]", game.Saved("playerprefs.json"));
         }
 
         // Job 12: claim pays the reward and fills the main reward; a reroll uses the last one; a run's meters
@@ -201,16 +190,16 @@ namespace Alrenix.Tests
         public void CharacterIsBoughtWithEnoughGemsOnlyAndRandomBallIsSelected()
         {
             using var game = new GameProcess();
-            Save(game, "HardCurrencyValue", 60);
-            Save(game, "HardCurrencyExpo", 0);
+            game.Save("HardCurrencyValue", 60);
+            game.Save("HardCurrencyExpo", 0);
             string output = game.Play("wait 3", "press CharactersButton", "wait 1", "press TabCharacters", "press BuyGirl", "wait 2",
                 "press BuyRobot", "wait 1", "screen", "press TabBalls", "press BallRandom", "wait 1");
             Assert.Equal("10", GameProcess.Last(output, "Gems"));
             Assert.Equal("75", GameProcess.Last(output, "GemPrice"));
-            Assert.Equal("True", Saved(game, "CharacterUnlocked1"));
-            Assert.Equal("1", Saved(game, "CharacterID"));
+            Assert.Equal("True", game.Saved("CharacterUnlocked1"));
+            Assert.Equal("1", game.Saved("CharacterID"));
             Assert.False(File.Exists(Path.Combine(game.Saves, "CharacterUnlocked2")));
-            Assert.Equal("True", Saved(game, "BallRandom"));
+            Assert.Equal("True", game.Saved("BallRandom"));
         }
 
         // Job 15: the run that uses up the count asks; the count restarts at IntervalRuns; "No" turns the
@@ -221,12 +210,12 @@ namespace Alrenix.Tests
         public void RateUsAsksWhenTheRunsAreUsedUpAndRemembersTheAnswer(string answer, string enabled)
         {
             using var game = GameProcess.Steady();
-            Save(game, "playerprefs.json", "{\"rateUsRequestCount\":[\"i\",\"1\"],\"TutorialDone\":[\"i\",\"1\"]}");   // MinimumRuns - 1 runs played
+            game.Save("playerprefs.json", "{\"rateUsRequestCount\":[\"i\",\"1\"],\"TutorialDone\":[\"i\",\"1\"]}");   // MinimumRuns - 1 runs played
             string output = game.Play("wait 3", "tap", "wait 20", "screen", "answer " + answer, "screen");
-            string[] s = Screens(output);
+            string[] s = GameProcess.Screens(output);
             Assert.Contains("dialog: Having fun? - Do you want to rate us? <Yes> <No> <Later>", s[0]);
             Assert.DoesNotContain("dialog:", s[1]);
-            string prefs = Saved(game, "playerprefs.json");
+            string prefs = game.Saved("playerprefs.json");
             Assert.Contains("\"rateUsRequestCount\":[\"i\",\"10\"]", prefs);
             Assert.Contains("\"rateUsEnabled\":[\"i\",\"" + enabled + "\"]", prefs);
         }
@@ -237,12 +226,12 @@ namespace Alrenix.Tests
         {
             using var game = new GameProcess();
             game.Play("wait 3", "press SettingsButton", "wait 1", "press Audio", "press Privacy", "answer Accept");
-            Assert.Contains("\"gdprConsent\":true", Saved(game, "voodoosauce.json"));
+            Assert.Contains("\"gdprConsent\":true", game.Saved("voodoosauce.json"));
             string again = game.Play("wait 3", "press SettingsButton", "wait 1", "screen");
             Assert.Contains("[Audio] off", again);
 
             using var cohort = new GameProcess();
-            Save(cohort, "voodoosauce.json", "{\"cohort\":\"withoutAudio\",\"gdprConsent\":false}");
+            cohort.Save("voodoosauce.json", "{\"cohort\":\"withoutAudio\",\"gdprConsent\":false}");
             string hidden = cohort.Play("wait 3", "press SettingsButton", "wait 1", "screen");
             Assert.Contains("[Privacy]", hidden);
             Assert.DoesNotContain("[Audio]", hidden);
@@ -253,7 +242,7 @@ namespace Alrenix.Tests
         public void SpinnerMultipliesTheInnerPrizeAndCollectPaysIt()
         {
             using var game = new GameProcess();
-            string[] s = Screens(game.Play("wait 3", "press Spin", "wait 10", "screen", "press Spin", "wait 10", "screen", "press SpinCollect", "wait 2", "screen"));
+            string[] s = GameProcess.Screens(game.Play("wait 3", "press Spin", "wait 10", "screen", "press Spin", "wait 10", "screen", "press SpinCollect", "wait 2", "screen"));
             Assert.Equal("Spins: 4", GameProcess.Last(s[0], "SpinCount"));
             int inner = Digits(GameProcess.Last(s[0], "SpinCollectLabel"));
             int total = Digits(GameProcess.Last(s[1], "SpinCollectLabel"));

@@ -19,27 +19,16 @@ namespace Alrenix.Tests
             return double.Parse(new string(text.Where(c => char.IsDigit(c) || c == '.').ToArray()), CultureInfo.InvariantCulture);
         }
 
-        static string[] Screens(string output)
-        {
-            return output.Split("---- screen (").Skip(1).ToArray();
-        }
-
-        static void Save(GameProcess game, string name, object value)
-        {
-            Directory.CreateDirectory(game.Saves);
-            File.WriteAllText(Path.Combine(game.Saves, name), Convert.ToString(value, CultureInfo.InvariantCulture));
-        }
-
         /// A record of 200 m (level 2) and a leave time one hour back: the start offers offline earnings.
         static void AwayAnHour(GameProcess game)
         {
-            Save(game, "DistanceRecord", 200);
-            Save(game, "LeaveTime", DateTime.Now.AddHours(-1).Ticks);
+            game.Save("DistanceRecord", 200);
+            game.Save("LeaveTime", DateTime.Now.AddHours(-1).Ticks);
         }
 
         static void Cohort(GameProcess game, string cohort)
         {
-            Save(game, "voodoosauce.json", "{\"cohort\":\"" + cohort + "\",\"gdprConsent\":false}");
+            game.Save("voodoosauce.json", "{\"cohort\":\"" + cohort + "\",\"gdprConsent\":false}");
         }
 
         static JsonElement Meter => JsonDocument.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "BalanceSettings.json")))
@@ -67,7 +56,7 @@ namespace Alrenix.Tests
         {
             using var game = new GameProcess();
             Cohort(game, cohort);
-            Save(game, "DistanceRecord", 120);
+            game.Save("DistanceRecord", 120);
             string output = game.Play("screen");
             Assert.Contains("---- screen (Game,", output);
             Assert.Equal("120m", GameProcess.Last(output, "BestDistance"));
@@ -83,8 +72,8 @@ namespace Alrenix.Tests
             using var edge = GameProcess.Steady();
             string miss = edge.Play(FormattableString.Invariant($"wait {edgeAt:0.00}"), "tap", "screen", "wait 15", "screen");
 
-            Assert.Equal("PERFECT!", GameProcess.Last(Screens(hit)[0], "Perfect"));
-            Assert.Null(GameProcess.Last(Screens(miss)[0], "Perfect"));
+            Assert.Equal("PERFECT!", GameProcess.Last(GameProcess.Screens(hit)[0], "Perfect"));
+            Assert.Null(GameProcess.Last(GameProcess.Screens(miss)[0], "Perfect"));
             double missed = Num(GameProcess.Last(miss, "BestDistance"));
             Assert.True(missed > 0);
             Assert.True(Num(GameProcess.Last(hit, "BestDistance")) > missed);
@@ -115,8 +104,8 @@ namespace Alrenix.Tests
 
             // Strength level 3 (GameSettings speedUpSettings.requiredStrengthLevel) shows the speed-up button.
             using var fast = new GameProcess();
-            Save(fast, "UpgradeLevel_strength", 3);
-            string[] screens = Screens(fast.Play("tap", "wait 1", "screen", "hold SpeedUp", "wait 1", "screen", "release SpeedUp", "wait 1", "screen", "wait 1", "screen"));
+            fast.Save("UpgradeLevel_strength", 3);
+            string[] screens = GameProcess.Screens(fast.Play("tap", "wait 1", "screen", "hold SpeedUp", "wait 1", "screen", "release SpeedUp", "wait 1", "screen", "wait 1", "screen"));
             double[] time = screens.Select(s => Num(s.Substring(s.IndexOf("time"), 12))).ToArray();
             Assert.Contains("[SpeedUp] (hold)", screens[0]);
             Assert.True(time[1] - time[0] > 2.5);                  // held: time runs 3x (acceleratedTimeScale)
@@ -127,7 +116,7 @@ namespace Alrenix.Tests
         public void Job04_RunEndShowsAndSavesTheRecordThenPaysAfterTheDelay()
         {
             using var game = GameProcess.Steady();
-            string[] screens = Screens(game.Play(new[] { "tap" }.Concat(Enumerable.Repeat(new[] { "wait 0.5", "screen" }, 26).SelectMany(c => c)).ToArray()));
+            string[] screens = GameProcess.Screens(game.Play(new[] { "tap" }.Concat(Enumerable.Repeat(new[] { "wait 0.5", "screen" }, 26).SelectMany(c => c)).ToArray()));
             int end = Array.FindIndex(screens, s => GameProcess.Last(s, "BestDistance") != "0m");
             Assert.True(end > 0);
             double record = double.Parse(File.ReadAllText(Path.Combine(game.Saves, "DistanceRecord")), CultureInfo.InvariantCulture);
@@ -145,7 +134,7 @@ namespace Alrenix.Tests
         public void Job04_EveryFifthRunOpensTheRunEndScreenAndCollectPays()
         {
             using var game = GameProcess.Steady();
-            string[] screens = Screens(game.Play(FiveRuns.Concat(new[] { "screen", "press RunEndCollect", "wait 3", "screen" }).ToArray()));
+            string[] screens = GameProcess.Screens(game.Play(FiveRuns.Concat(new[] { "screen", "press RunEndCollect", "wait 3", "screen" }).ToArray()));
             double amount = Num(GameProcess.Last(screens[0], "RunEndCollectAmount"));
             Assert.True(amount > 0);
             double paid = Num(GameProcess.Last(screens[1], "SoftCurrency")) - Num(GameProcess.Last(screens[0], "SoftCurrency"));
@@ -172,9 +161,9 @@ namespace Alrenix.Tests
         {
             using var game = new GameProcess();
             AwayAnHour(game);
-            Save(game, "HardCurrencyValue", 15);
-            Save(game, "HardCurrencyExpo", 0);
-            Save(game, "playerprefs.json", "{\"AdsRemoved\":[\"i\",\"1\"]}");   // no video: the prompt offers doubling for gems
+            game.Save("HardCurrencyValue", 15);
+            game.Save("HardCurrencyExpo", 0);
+            game.Save("playerprefs.json", "{\"AdsRemoved\":[\"i\",\"1\"]}");   // no video: the prompt offers doubling for gems
             string first = game.Play("press OfflineDoubleGems", "wait 1", "screen");
             Assert.Equal("5", GameProcess.Last(first, "Gems"));   // 15 - PremiumHardCurrencyDoublePrice 10
             Assert.Equal(Num(GameProcess.Last(first, "OfflineDoubleGemsAmount")), Num(GameProcess.Last(first, "SoftCurrency")));
@@ -189,7 +178,7 @@ namespace Alrenix.Tests
         {
             using var game = new GameProcess();
             AwayAnHour(game);
-            string[] screens = Screens(game.Play("screen", "press OfflineCollect", "wait 1", "screen"));
+            string[] screens = GameProcess.Screens(game.Play("screen", "press OfflineCollect", "wait 1", "screen"));
             // record 200 x CurrencyPerDistanceGained 0.5 x level-2 bonus 1.1 x OfflineRunsPerHour 6 x 1 h
             double earnings = Num(GameProcess.Last(screens[0], "OfflineEarnings"));
             Assert.InRange(earnings, 659, 662);
@@ -203,7 +192,7 @@ namespace Alrenix.Tests
             // DistanceForLevel ends at 1000 (level 6); then +400 -> 1400 (7), the increment grows by 100 after
             // PerAmountLevels -> 1900 (8), 2400 (9). The old curve would give 2000 / 1000 + 5 = 7.
             using var game = new GameProcess();
-            Save(game, "DistanceRecord", 2000);
+            game.Save("DistanceRecord", 2000);
             string output = game.Play("screen");
             Assert.Equal("8", GameProcess.Last(output, "Level"));
             Assert.Equal("9", GameProcess.Last(output, "NextLevel"));
@@ -220,7 +209,7 @@ namespace Alrenix.Tests
             int ad = output.IndexOf("[ad] interstitial shown", StringComparison.Ordinal);
             Assert.True(ad > third && ad < output.IndexOf("> tap", third + 1, StringComparison.Ordinal));
             Assert.Contains("[ad] rewarded video watched to the end", output);
-            string[] screens = Screens(output);
+            string[] screens = GameProcess.Screens(output);
             double paid = Num(GameProcess.Last(screens[1], "SoftCurrency")) - Num(GameProcess.Last(screens[0], "SoftCurrency"));
             double collect = Num(GameProcess.Last(screens[0], "RunEndCollectAmount"));
             Assert.InRange(paid, 2 * collect - 1, 2 * collect + 1);   // the texts are rounded
@@ -230,7 +219,7 @@ namespace Alrenix.Tests
         public void Job18_BestRunIsSavedForTheGhostAndItsMarkerShowsOnTheNextRun()
         {
             using var game = GameProcess.Steady();
-            string[] screens = Screens(game.Play("screen", "tap", "wait 14", "tap", "wait 1", "screen"));
+            string[] screens = GameProcess.Screens(game.Play("screen", "tap", "wait 14", "tap", "wait 1", "screen"));
             Assert.Null(GameProcess.Last(screens[0], "GhostBestRun"));
             Assert.Equal("best run", GameProcess.Last(screens[1], "GhostBestRun"));
             JsonElement last = JsonDocument.Parse(File.ReadAllText(Path.Combine(game.Saves, "BestRunGhost"))).RootElement

@@ -11,18 +11,6 @@ namespace Alrenix.Tests
     /// The selection and challenge rules the jobs rest on, played from the start program with prepared saves.
     public class RuleTests
     {
-        static void Save(GameProcess game, string key, object value)
-        {
-            Directory.CreateDirectory(game.Saves);
-            File.WriteAllText(Path.Combine(game.Saves, key), Convert.ToString(value, CultureInfo.InvariantCulture));
-        }
-
-        static string Saved(GameProcess game, string key)
-        {
-            string file = Path.Combine(game.Saves, key);
-            return File.Exists(file) ? File.ReadAllText(file).Trim() : null;
-        }
-
         /// The lines under a menu panel such as "[BatSteel]" on the last screen, up to the next item.
         static string Panel(string output, string name)
         {
@@ -38,7 +26,7 @@ namespace Alrenix.Tests
         /// A challenge save as the game writes it (through its own DataController); main reward 0 ("New Ball").
         static void SaveChallenges(GameProcess game, int mainRewardProgress, params (string name, Slot state, DateTime reset)[] slots)
         {
-            Save(game, "playerprefs.json", "{\"DailyChallengeFirstLaunchKey\":[\"i\",\"1\"]}");
+            game.Save("playerprefs.json", "{\"DailyChallengeFirstLaunchKey\":[\"i\",\"1\"]}");
             ChallengeData data = ChallengeData.Instance;
             var save = new ChallengeSaveData
             {
@@ -67,14 +55,14 @@ namespace Alrenix.Tests
         public void RunReachingABatsLevelUnlocksItAndHigherBatsStayLocked()
         {
             using var game = GameProcess.Steady();
-            Save(game, "DistanceRecord", 249);
-            Save(game, "UpgradeLevel_strength", 11);                                  // a run of about 350 m
+            game.Save("DistanceRecord", 249);
+            game.Save("UpgradeLevel_strength", 11);                                  // a run of about 350 m
             string output = game.Play("wait 3", "tap", "wait 30", "press CharactersButton", "wait 1", "press BatSteel", "wait 1", "screen");
             Assert.InRange(int.Parse(GameProcess.Last(output, "Level")), 3, 4);
             string aluminium = Panel(output, "BatAluminium");
             Assert.DoesNotContain("QuestionMark", aluminium);
             Assert.Contains("Selected: selected", aluminium);
-            Assert.Equal("1", Saved(game, "BatID"));
+            Assert.Equal("1", game.Saved("BatID"));
             string steel = Panel(output, "BatSteel");
             Assert.Contains("QuestionMark: ?", steel);
             Assert.DoesNotContain("Selected", steel);
@@ -88,18 +76,18 @@ namespace Alrenix.Tests
         {
             using var game = new GameProcess();
             foreach (string kind in new[] { "Bat", "Character", "Ball" })
-                Save(game, kind + "Random", "True");
-            Save(game, "CharacterUnlocked4", "True");                                 // Astronaut, premium
-            Save(game, "BallUnlocked5", "True");                                      // Golden, premium
+                game.Save(kind + "Random", "True");
+            game.Save("CharacterUnlocked4", "True");                                 // Astronaut, premium
+            game.Save("BallUnlocked5", "True");                                      // Golden, premium
             for (int start = 0; start < 3; start++)
             {
-                Save(game, "BatID", 4);
-                Save(game, "CharacterID", 3);
-                Save(game, "BallID", 4);
+                game.Save("BatID", 4);
+                game.Save("CharacterID", 3);
+                game.Save("BallID", 4);
                 string output = game.Play("wait 3", "press CharactersButton", "wait 1", "screen");
-                Assert.Equal("0", Saved(game, "BatID"));
-                Assert.Equal("0", Saved(game, "CharacterID"));
-                Assert.Equal("0", Saved(game, "BallID"));
+                Assert.Equal("0", game.Saved("BatID"));
+                Assert.Equal("0", game.Saved("CharacterID"));
+                Assert.Equal("0", game.Saved("BallID"));
                 Assert.Contains("Selected: selected", Panel(output, "BatRandom"));
             }
         }
@@ -112,13 +100,13 @@ namespace Alrenix.Tests
         public void ClaimPaysOnceAndAMainRewardReachingItsGoalUnlocksTheFirstLockedBall()
         {
             using var game = new GameProcess();
-            Save(game, "BallUnlocked1", "True");
+            game.Save("BallUnlocked1", "True");
             SaveChallenges(game, 2, ("Perfect Collector", Slot.Completed, DateTime.Now), ("Gem Collector", Slot.Open, DateTime.Now),
                 ("Long Haul", Slot.Open, DateTime.Now));
             string output = game.Play("wait 3", "press Challenges", "wait 1", "press Claim1", "press Claim1", "wait 4", "screen");
-            Assert.Equal("True", Saved(game, "BallUnlocked2"));
-            Assert.Equal("True", Saved(game, "BallUnlocked3"));
-            Assert.Null(Saved(game, "BallUnlocked4"));
+            Assert.Equal("True", game.Saved("BallUnlocked2"));
+            Assert.Equal("True", game.Saved("BallUnlocked3"));
+            Assert.Null(game.Saved("BallUnlocked4"));
             Assert.Equal("0/5", GameProcess.Last(output, "MainRewardProgress"));
             Assert.Equal("New Ball", GameProcess.Last(output, "MainRewardTitle"));   // balls are left to win
             Assert.DoesNotContain("[Claim1]", output.Substring(output.LastIndexOf("---- screen", StringComparison.Ordinal)));
