@@ -3,9 +3,14 @@ using System.Diagnostics;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using DailyChallenges;
+using UnityEngine;
 
 namespace Alrenix.Tests
 {
+    /// A challenge slot as saved: open, completed, or collected and cooling down until its reset time.
+    public enum ChallengeSlot { Open, Completed, Cooling }
+
     /// <summary>
     /// Plays the game as a player would: the built start program in its own process, with its own save folder,
     /// the commands piped in. The game keeps static state, so each play is a fresh process.
@@ -61,6 +66,32 @@ namespace Alrenix.Tests
         {
             string file = Path.Combine(Saves, key);
             return File.Exists(file) ? File.ReadAllText(file).Trim() : null;
+        }
+
+        /// A challenge save as the game writes it (through its own DataController): the slots in order, the
+        /// first main reward at the given progress, rerolls left today.
+        public void SaveChallenges(int mainRewardProgress, int rerolls, params (string name, ChallengeSlot state, DateTime reset)[] slots)
+        {
+            Save("playerprefs.json", "{\"DailyChallengeFirstLaunchKey\":[\"i\",\"1\"]}");
+            ChallengeData data = ChallengeData.Instance;
+            var save = new ChallengeSaveData
+            {
+                mainRewardActive = true, currentReward = data.mainRewards[0], mainRewardAmount = 1, mainRewardProgress = mainRewardProgress,
+                reRollsActive = true, reRollsRemaining = rerolls,
+            };
+            save.SetLastRerollTime(DateTime.Now.Date);
+            save.activeChallenges = slots.Select((slot, i) =>
+            {
+                Challenge c = data.GetAllChallenges().First(x => x.challengeName == slot.name);
+                bool done = slot.state != ChallengeSlot.Open;
+                return new ActiveChallenge(c, slot.state == ChallengeSlot.Cooling, slot.reset, i, done, slot.state == ChallengeSlot.Cooling)
+                {
+                    finalChallengeGoal = c.goalData.statValue, challengeProgress = done ? c.goalData.statValue : 0,
+                    finalRewardValue = c.dailyReward.generalRewardData.variableData.statValue,
+                };
+            }).ToArray();
+            EngineHost.PersistentDataPath = Saves;
+            DataController.Save(save);
         }
 
         /// The printed screens in order.

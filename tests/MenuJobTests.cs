@@ -3,8 +3,6 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
-using DailyChallenges;
-using UnityEngine;
 using Xunit;
 
 namespace Alrenix.Tests
@@ -13,27 +11,6 @@ namespace Alrenix.Tests
     public class MenuJobTests
     {
         static int Digits(string text) => int.Parse(Regex.Replace(text, "[^0-9]", ""), CultureInfo.InvariantCulture);
-
-        /// A challenge save as the game writes it: the named challenges, one completed, main reward at 0.
-        static void SaveChallenges(GameProcess game, int completedSlot, int rerolls, params string[] names)
-        {
-            game.Save("playerprefs.json", "{\"DailyChallengeFirstLaunchKey\":[\"i\",\"1\"]}");
-            ChallengeData data = ChallengeData.Instance;
-            var save = new ChallengeSaveData { mainRewardActive = true, currentReward = data.mainRewards[0], mainRewardAmount = 1, reRollsActive = true, reRollsRemaining = rerolls };
-            save.SetLastRerollTime(DateTime.Now.Date);
-            save.activeChallenges = names.Select((name, i) =>
-            {
-                Challenge c = data.GetAllChallenges().First(x => x.challengeName == name);
-                bool done = i + 1 == completedSlot;
-                return new ActiveChallenge(c, false, DateTime.Now, i, done, false)
-                {
-                    finalChallengeGoal = c.goalData.statValue, challengeProgress = done ? c.goalData.statValue : 0,
-                    finalRewardValue = c.dailyReward.generalRewardData.variableData.statValue,
-                };
-            }).ToArray();
-            EngineHost.PersistentDataPath = game.Saves;
-            DataController.Save(save);
-        }
 
         // Job 6: strength costs $30 then $41 (x1.35); $29 left can't buy the $55 level; the speed tab shows its own.
         [Fact]
@@ -167,7 +144,8 @@ namespace Alrenix.Tests
         public void ChallengesAdvanceFromPlayPayOnClaimRerollAndSurviveARestart()
         {
             using var game = GameProcess.Steady();
-            SaveChallenges(game, 2, 1, "Long Haul", "Gem Collector", "Perfect Batter");
+            game.SaveChallenges(0, 1, ("Long Haul", ChallengeSlot.Open, DateTime.Now), ("Gem Collector", ChallengeSlot.Completed, DateTime.Now),
+                ("Perfect Batter", ChallengeSlot.Open, DateTime.Now));
             string first = game.Play("wait 3", "press Challenges", "wait 1", "press Claim2", "press Reroll3", "wait 2", "screen");
             Assert.Equal("5", GameProcess.Last(first, "Gems"));
             Assert.Equal("1/5", GameProcess.Last(first, "MainRewardProgress"));
@@ -272,7 +250,8 @@ namespace Alrenix.Tests
         public void ChallengeTesterKeyAdvancesAChallenge()
         {
             using var game = new GameProcess();
-            SaveChallenges(game, 0, 3, "Perfect Batter", "Gem Collector", "Long Haul");
+            game.SaveChallenges(0, 3, ("Perfect Batter", ChallengeSlot.Open, DateTime.Now), ("Gem Collector", ChallengeSlot.Open, DateTime.Now),
+                ("Long Haul", ChallengeSlot.Open, DateTime.Now));
             string output = game.Play("wait 3", "key P", "press Challenges", "wait 1", "screen");
             string progress = GameProcess.Last(output, "ChallengeProgress1");
             Assert.EndsWith("/10", progress);

@@ -2,8 +2,6 @@ using System;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using DailyChallenges;
-using UnityEngine;
 using Xunit;
 
 namespace Alrenix.Tests
@@ -18,34 +16,6 @@ namespace Alrenix.Tests
             Assert.True(at >= 0, name + " not shown:\n" + output);
             int end = output.IndexOf("  [", at + 3, StringComparison.Ordinal);
             return output.Substring(at, (end < 0 ? output.Length : end) - at);
-        }
-
-        /// A challenge slot as saved: open, completed, or collected and cooling down until the reset time.
-        enum Slot { Open, Completed, Cooling }
-
-        /// A challenge save as the game writes it (through its own DataController); main reward 0 ("New Ball").
-        static void SaveChallenges(GameProcess game, int mainRewardProgress, params (string name, Slot state, DateTime reset)[] slots)
-        {
-            game.Save("playerprefs.json", "{\"DailyChallengeFirstLaunchKey\":[\"i\",\"1\"]}");
-            ChallengeData data = ChallengeData.Instance;
-            var save = new ChallengeSaveData
-            {
-                mainRewardActive = true, currentReward = data.mainRewards[0], mainRewardAmount = 1, mainRewardProgress = mainRewardProgress,
-                reRollsActive = true, reRollsRemaining = 3,
-            };
-            save.SetLastRerollTime(DateTime.Now.Date);
-            save.activeChallenges = slots.Select((slot, i) =>
-            {
-                Challenge c = data.GetAllChallenges().First(x => x.challengeName == slot.name);
-                bool done = slot.state != Slot.Open;
-                return new ActiveChallenge(c, slot.state == Slot.Cooling, slot.reset, i, done, slot.state == Slot.Cooling)
-                {
-                    finalChallengeGoal = c.goalData.statValue, challengeProgress = done ? c.goalData.statValue : 0,
-                    finalRewardValue = c.dailyReward.generalRewardData.variableData.statValue,
-                };
-            }).ToArray();
-            EngineHost.PersistentDataPath = game.Saves;
-            DataController.Save(save);
         }
 
         // Issue 4: a run that lifts the record from level 2 (249 m) past 250 m (level 3, Aluminium's UnlockLevel)
@@ -101,8 +71,8 @@ namespace Alrenix.Tests
         {
             using var game = new GameProcess();
             game.Save("BallUnlocked1", "True");
-            SaveChallenges(game, 2, ("Perfect Collector", Slot.Completed, DateTime.Now), ("Gem Collector", Slot.Open, DateTime.Now),
-                ("Long Haul", Slot.Open, DateTime.Now));
+            game.SaveChallenges(2, 3, ("Perfect Collector", ChallengeSlot.Completed, DateTime.Now), ("Gem Collector", ChallengeSlot.Open, DateTime.Now),
+                ("Long Haul", ChallengeSlot.Open, DateTime.Now));
             string output = game.Play("wait 3", "press Challenges", "wait 1", "press Claim1", "press Claim1", "wait 4", "screen");
             Assert.Equal("True", game.Saved("BallUnlocked2"));
             Assert.Equal("True", game.Saved("BallUnlocked3"));
@@ -119,8 +89,8 @@ namespace Alrenix.Tests
         public void CollectedChallengeIsReplacedOnlyAfterItsResetTime()
         {
             using var game = new GameProcess();
-            SaveChallenges(game, 0, ("Long Haul", Slot.Cooling, DateTime.Now.AddMinutes(-1)),
-                ("Gem Collector", Slot.Cooling, DateTime.Now.AddMinutes(30)), ("Perfect Batter", Slot.Open, DateTime.Now));
+            game.SaveChallenges(0, 3, ("Long Haul", ChallengeSlot.Cooling, DateTime.Now.AddMinutes(-1)),
+                ("Gem Collector", ChallengeSlot.Cooling, DateTime.Now.AddMinutes(30)), ("Perfect Batter", ChallengeSlot.Open, DateTime.Now));
             string output = game.Play("wait 3", "press Challenges", "wait 1", "screen");
             string name = GameProcess.Last(output, "ChallengeName1");
             Assert.DoesNotContain(name, new[] { null, "Long Haul", "Gem Collector", "Perfect Batter" });
