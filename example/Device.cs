@@ -23,6 +23,12 @@ namespace Alrenix.Example
             string[] parts = line.Split(new[] { ' ' }, 2);
             string cmd = parts[0].ToLowerInvariant();
             string arg = parts.Length > 1 ? parts[1].Trim() : "";
+            // A native alert is modal: the screen under it takes no touch until it is answered.
+            if ((cmd == "tap" || cmd == "press" || cmd == "hold") && NPBinding.UI.CurrentDialog != null)
+            {
+                Console.WriteLine("a dialog is open: answer it first");
+                return true;
+            }
             switch (cmd)
             {
                 case "tap":

@@ -148,7 +148,7 @@ namespace Alrenix.Example
             distance.currencyGain = gain;
             Indicator(world, DistanceIndicator.IndicatorType.CurrentIndicator, "CurrentDistance");
             Indicator(world, DistanceIndicator.IndicatorType.BestIndicator, "BestDistance");
-            Kit.Make<DistanceScaler>("DistanceScaler", world);
+            world.gameObject.AddComponent<DistanceScaler>(); // on the root, so the whole world shifts
             var wind = Kit.Make<ParticleSystem>("WindParticles", world);
             wind.simulationSpace = ParticleSystemSimulationSpace.World;
             wind.gameObject.AddComponent<DistanceScalerParticle>();

@@ -124,7 +124,8 @@ namespace Alrenix.Tests
         }
 
         // Job 11: a saved subscription the store no longer confirms ends: the premium ball goes back to the first
-        // ball and the ads the subscription turned off come back.
+        // ball and the ads the subscription turned off come back; the offline prompt, opened once the store has
+        // answered, offers no subscriber's free double.
         [Fact]
         public void ExpiredSubscriptionSwapsThePremiumBallBackAndReEnablesAds()
         {
@@ -132,7 +133,10 @@ namespace Alrenix.Tests
             game.Save("IAPSubscribed", true);
             game.Save("BallID", 5);          // Golden, premium in GameSettings.json
             game.Save("playerprefs.json", "{\"AdsDisabledBySubscription\":[\"i\",\"1\"]}");
-            game.Play("wait 3");
+            game.Save("DistanceRecord", 200);
+            game.Save("LeaveTime", DateTime.Now.AddHours(-1).Ticks);
+            string output = game.Play("wait 3", "screen");
+            Assert.Contains("[OfflineCollect]", output);
             Assert.Equal("False", game.Saved("IAPSubscribed"));
             Assert.Equal("0", game.Saved("BallID"));
             Assert.Contains("\"AdsDisabledBySubscription\":[\"i\",\"0\"]", game.Saved("playerprefs.json"));
@@ -146,7 +150,8 @@ namespace Alrenix.Tests
             using var game = GameProcess.Steady();
             game.SaveChallenges(0, 1, ("Long Haul", ChallengeSlot.Open, DateTime.Now), ("Gem Collector", ChallengeSlot.Completed, DateTime.Now),
                 ("Perfect Batter", ChallengeSlot.Open, DateTime.Now));
-            string first = game.Play("wait 3", "press Challenges", "wait 1", "press Claim2", "press Reroll3", "wait 2", "screen");
+            string first = game.Play("wait 3", "screen", "press Challenges", "wait 1", "press Claim2", "press Reroll3", "wait 2", "screen");
+            Assert.Equal("!", GameProcess.Last(GameProcess.Screens(first)[0], "ChallengeIndicator"));   // on start
             Assert.Equal("5", GameProcess.Last(first, "Gems"));
             Assert.Equal("1/5", GameProcess.Last(first, "MainRewardProgress"));
             Assert.NotNull(GameProcess.Last(first, "ChallengeNextIn2"));          // cooling down
@@ -189,9 +194,10 @@ namespace Alrenix.Tests
         {
             using var game = GameProcess.Steady();
             game.Save("playerprefs.json", "{\"rateUsRequestCount\":[\"i\",\"1\"],\"TutorialDone\":[\"i\",\"1\"]}");   // MinimumRuns - 1 runs played
-            string output = game.Play("wait 3", "tap", "wait 20", "screen", "answer " + answer, "screen");
+            string output = game.Play("wait 3", "tap", "wait 20", "screen", "tap", "answer " + answer, "screen");
             string[] s = GameProcess.Screens(output);
             Assert.Contains("dialog: Having fun? - Do you want to rate us? <Yes> <No> <Later>", s[0]);
+            Assert.Contains("a dialog is open", s[0]);   // the alert is modal: the tap starts no run
             Assert.DoesNotContain("dialog:", s[1]);
             string prefs = game.Saved("playerprefs.json");
             Assert.Contains("\"rateUsRequestCount\":[\"i\",\"10\"]", prefs);
@@ -220,6 +226,8 @@ namespace Alrenix.Tests
         public void SpinnerMultipliesTheInnerPrizeAndCollectPaysIt()
         {
             using var game = new GameProcess();
+            // 4 spins and the next one due 9 hours ago: the refill stops at SpinMaxCount 5
+            game.Save("playerprefs.json", "{\"SpinCount\":[\"i\",\"4\"],\"SpinCountNew\":[\"s\",\"" + DateTime.Now.AddHours(-9).ToBinary() + "\"]}");
             string[] s = GameProcess.Screens(game.Play("wait 3", "press Spin", "wait 10", "screen", "press Spin", "wait 10", "screen", "press SpinCollect", "wait 2", "screen"));
             Assert.Equal("Spins: 4", GameProcess.Last(s[0], "SpinCount"));
             int inner = Digits(GameProcess.Last(s[0], "SpinCollectLabel"));

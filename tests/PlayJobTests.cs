@@ -112,6 +112,18 @@ namespace Alrenix.Tests
             Assert.InRange(time[3] - time[2], 0.95, 1.05);         // released: back to normal
         }
 
+        // Past 2500 m up the world root shifts back by whole steps of 10,000 with the ball, batter and camera on it,
+        // so a far perfect hit still lands and ends its run.
+        [Fact]
+        public void Job03_FarOutTheWholeWorldShiftsSoAVeryLongHitLands()
+        {
+            using var game = GameProcess.Steady();
+            game.Save("UpgradeLevel_strength", 200);
+            game.Save("UpgradeLevel_speed", 200);
+            string output = game.Play(PerfectTap, "tap", "wait 240", "screen");   // it lands after about 190 s
+            Assert.True(Num(GameProcess.Last(output, "BestDistance")) > 10000);
+        }
+
         [Fact]
         public void Job04_RunEndShowsAndSavesTheRecordThenPaysAfterTheDelay()
         {
@@ -164,7 +176,7 @@ namespace Alrenix.Tests
             game.Save("HardCurrencyValue", 15);
             game.Save("HardCurrencyExpo", 0);
             game.Save("playerprefs.json", "{\"AdsRemoved\":[\"i\",\"1\"]}");   // no video: the prompt offers doubling for gems
-            string first = game.Play("press OfflineDoubleGems", "wait 1", "screen");
+            string first = game.Play("wait 2", "press OfflineDoubleGems", "wait 1", "screen");
             Assert.Equal("5", GameProcess.Last(first, "Gems"));   // 15 - PremiumHardCurrencyDoublePrice 10
             Assert.Equal(Num(GameProcess.Last(first, "OfflineDoubleGemsAmount")), Num(GameProcess.Last(first, "SoftCurrency")));
 
@@ -178,12 +190,16 @@ namespace Alrenix.Tests
         {
             using var game = new GameProcess();
             AwayAnHour(game);
-            string[] screens = GameProcess.Screens(game.Play("screen", "press OfflineCollect", "wait 1", "screen"));
+            string output = game.Play("wait 3", "screen", "press OfflineCollect", "wait 1", "screen");
+            string[] screens = GameProcess.Screens(output);
             // record 200 x CurrencyPerDistanceGained 0.5 x level-2 bonus 1.1 x OfflineRunsPerHour 6 x 1 h
             double earnings = Num(GameProcess.Last(screens[0], "OfflineEarnings"));
             Assert.InRange(earnings, 659, 662);
             Assert.Equal("$0", GameProcess.Last(screens[0], "SoftCurrency"));
             Assert.Equal(earnings, Num(GameProcess.Last(screens[1], "SoftCurrency")));
+            // Job 21: the prompt asks for a cross promo once its container is ready, and takes it down on closing.
+            Assert.True(output.IndexOf("[cross promo] shown", StringComparison.Ordinal) < output.IndexOf("> screen", StringComparison.Ordinal));
+            Assert.Contains("[cross promo] hidden", output);
         }
 
         [Fact]

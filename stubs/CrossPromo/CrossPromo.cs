@@ -1,11 +1,11 @@
 // Stand-in for the cross-promotion SDK (CrossPromo.Unity.CrossPromotion and its models) and the publisher SDK's
-// cross-promo model (FenvaZo.CrossPromo.Models.AssetModel). The network has no campaign: every session start
-// or show request is answered with the error event; nothing is ever shown.
+// cross-promo model (FenvaZo.CrossPromo.Models.AssetModel). The network serves one test campaign: a session start
+// answers initComplete; a show request, once a container is ready, raises shown and prints a "[cross promo]" line.
 using System;
 
 namespace CrossPromo.Unity.Models
 {
-    /// A promoted game's asset (the network never serves one).
+    /// A promoted game's asset.
     public class AssetModel { }
 }
 
@@ -20,6 +20,18 @@ namespace CrossPromo.Unity
         public event Action<AssetModel> click;
         public event Action<AssetModel> downloadFinish;
         public event Action<string> error;
+
+        internal void RaiseInitComplete(string format)
+        {
+            if (initComplete != null)
+                initComplete(format);
+        }
+
+        internal void RaiseShown(AssetModel asset)
+        {
+            if (shown != null)
+                shown(asset);
+        }
 
         internal void RaiseError(string message)
         {
@@ -36,15 +48,16 @@ namespace CrossPromo.Unity
 
         private string format = "BigSquare";
         private bool containerReady;
+        private AssetModel shownAsset;
 
-        /// Starts a session for a format; the network answers that it has no campaign for it.
+        /// Starts a session for a format; the test campaign is ready at once.
         public void Init(string format)
         {
             this.format = format;
-            Callback.RaiseError("No cross promo campaign available for format " + format);
+            Callback.RaiseInitComplete(format);
         }
 
-        /// The panel's container exists; the panel would be laid out in it.
+        /// The panel's container exists; the panel is laid out in it.
         public void ContainerReady()
         {
             containerReady = true;
@@ -52,11 +65,23 @@ namespace CrossPromo.Unity
 
         public void Show()
         {
-            Callback.RaiseError("No cross promo campaign to show (" + format + (containerReady ? ", container ready)" : ", no container)"));
+            if (!containerReady)
+            {
+                Callback.RaiseError("No cross promo container for format " + format);
+                return;
+            }
+            shownAsset = new AssetModel();
+            Console.WriteLine("[cross promo] shown test campaign (" + format + ")");
+            Callback.RaiseShown(shownAsset);
         }
 
-        /// Nothing is ever on screen, so there is nothing to take down.
-        public void Hide() { }
+        public void Hide()
+        {
+            if (shownAsset == null)
+                return;
+            Console.WriteLine("[cross promo] hidden test campaign");
+            shownAsset = null;
+        }
     }
 }
 

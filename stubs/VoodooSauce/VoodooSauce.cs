@@ -1,7 +1,7 @@
 // Stand-in for the publisher SDK's facade (VoodooSauce). On first use it reads its settings (the TextAsset
 // Resources/VoodooSettings.json), initialises the project's FenvaZo.DalmevanAds with the interstitial and rewarded
 // video ad units and display conditions, and connects the billing stand-in (VoodooIAP). Every ad call goes
-// through DalmevanAds; analytics go to GameAnalytics; cross promo asks the CrossPromo stand-in (no campaign).
+// through DalmevanAds; analytics go to GameAnalytics; cross promo asks the CrossPromo stand-in (one test campaign).
 // GDPR applies; its settings open as a native dialog. The player's A/B cohort and consent are kept in
 // Application.persistentDataPath/voodoosauce.json ({"cohort": "", "gdprConsent": false}); no cohort -> null.
 using System;

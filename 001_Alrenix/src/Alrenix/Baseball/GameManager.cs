@@ -53,7 +53,9 @@ namespace Alrenix.Baseball
             yield return null;
 
             DailyChallengeManager.InitializeDailyChallengeManager();
-            CheckOfflineEarnings();
+            DailyChallengePrompt.Instance.UpdateChallengeIndicators.Invoke();
+            // Once the store has answered, so a lapsed subscription no longer counts.
+            IAPManager.instance.AddInitializeFunction(CheckOfflineEarnings);
         }
 
         void Update()

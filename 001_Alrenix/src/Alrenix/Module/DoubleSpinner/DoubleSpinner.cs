@@ -267,14 +267,14 @@ namespace Alrenix.Module.DoubleSpinner
                 else
                 {
                     // Catches up on every interval that elapsed while the game was closed, one
-                    // spin per interval. The count may go past SpinMaxCount here, because the cap
-                    // is only checked before entering the loop.
+                    // spin per interval, up to SpinMaxCount.
                     int i = 0;
                     do
                     {
                         SpinCount += 1;
                         NewSpinTime = NewSpinTime.AddSeconds(NewSpinAfterSeconds);
-                    } while (i < 100 && NewSpinTime <= GetTime());
+                        i++;
+                    } while (i < 100 && SpinCount < SpinMaxCount && NewSpinTime <= GetTime());
                 }
             }
             else
