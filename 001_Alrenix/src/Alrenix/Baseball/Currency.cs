@@ -19,7 +19,7 @@ namespace Alrenix.Baseball
         /// <summary>
         /// Every assignment saves both parts and refreshes the counter.
         /// </summary>
-        public Value CurrencyValue
+        Value CurrencyValue
         {
             get { return currencyValue; }
             set
