@@ -1,6 +1,5 @@
 // Stand-in for Audio Toolkit's AudioController and SingletonMonoBehaviour<T>: nothing is heard; each
-// sound that would be heard is recorded in AudioController.Played and logged (a muted controller records nothing).
-using System.Collections.Generic;
+// sound that would be heard is logged (a muted controller logs nothing).
 using UnityEngine;
 
 public abstract class SingletonMonoBehaviour<T> : MonoBehaviour where T : MonoBehaviour
@@ -38,9 +37,6 @@ public class AudioObject
 
 public class AudioController : SingletonMonoBehaviour<AudioController>
 {
-    // Every audio ID that played unmuted, oldest first (for the host and tests).
-    public static readonly List<string> Played = new List<string>();
-
     public bool soundMuted { get; set; }
 
     public static AudioObject Play(string audioID) => Play(audioID, 1f);
@@ -48,7 +44,6 @@ public class AudioController : SingletonMonoBehaviour<AudioController>
     public static AudioObject Play(string audioID, float volume, float delay = 0f, float startTime = 0f)
     {
         if (Instance.soundMuted) return null;
-        Played.Add(audioID);
         Debug.Log("[sound] " + audioID);
         return new AudioObject { audioID = audioID, volume = volume, delay = delay };
     }

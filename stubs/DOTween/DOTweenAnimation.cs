@@ -13,8 +13,7 @@ namespace DG.Tweening
     {
         public enum AnimationType
         {
-            None, Move, LocalMove, Rotate, LocalRotate, Scale, Color, Fade, PunchPosition, PunchRotation, PunchScale,
-            ShakePosition, ShakeRotation, ShakeScale, CameraFieldOfView, UIWidthHeight, FillAmount
+            None, LocalRotate, Scale, Fade, PunchScale, CameraFieldOfView
         }
 
         public Component target;
@@ -30,11 +29,9 @@ namespace DG.Tweening
 
         public float endValueFloat;
         public Vector3 endValueV3;
-        public Vector2 endValueV2;
-        public Color endValueColor = new Color(1f, 1f, 1f, 1f);
         public bool optionalBool0;          // Scale: uniform scale to endValueFloat
-        public int optionalInt0 = 10;       // punch / shake vibrato
-        public float optionalFloat0 = 1f;   // punch elasticity, shake randomness
+        public int optionalInt0 = 10;       // punch vibrato
+        public float optionalFloat0 = 1f;   // punch elasticity
         public RotateMode optionalRotationMode = RotateMode.Fast;
 
         public UnityEvent onStart, onUpdate, onComplete;
@@ -91,27 +88,10 @@ namespace DG.Tweening
             Transform tr = transform;
             switch (animationType)
             {
-                case AnimationType.Move:
-                    if ((target ?? tr) is RectTransform rt) return rt.DOAnchorPos(new Vector2(endValueV3.x, endValueV3.y), duration);
-                    return tr.DOMove(endValueV3, duration);
-                case AnimationType.LocalMove: return tr.DOLocalMove(endValueV3, duration);
-                case AnimationType.Rotate: return tr.DORotate(endValueV3, duration, optionalRotationMode);
                 case AnimationType.LocalRotate: return tr.DOLocalRotate(endValueV3, duration, optionalRotationMode);
                 case AnimationType.Scale:
                     return tr.DOScale(optionalBool0 ? new Vector3(endValueFloat, endValueFloat, endValueFloat) : endValueV3, duration);
-                case AnimationType.PunchPosition: return tr.DOPunchPosition(endValueV3, duration, optionalInt0, optionalFloat0);
-                case AnimationType.PunchRotation: return tr.DOPunchRotation(endValueV3, duration, optionalInt0, optionalFloat0);
                 case AnimationType.PunchScale: return tr.DOPunchScale(endValueV3, duration, optionalInt0, optionalFloat0);
-                case AnimationType.ShakePosition: return tr.DOShakePosition(duration, endValueV3, optionalInt0, optionalFloat0);
-                case AnimationType.ShakeRotation: return tr.DOShakeRotation(duration, endValueV3, optionalInt0, optionalFloat0);
-                case AnimationType.ShakeScale: return tr.DOShakeScale(duration, endValueV3, optionalInt0, optionalFloat0);
-                case AnimationType.UIWidthHeight:
-                    return tr is RectTransform size ? size.DOSizeDelta(optionalBool0 ? new Vector2(endValueFloat, endValueFloat) : endValueV2, duration) : null;
-                case AnimationType.Color:
-                    Graphic colored = Find<Graphic>();
-                    if (colored != null) return colored.DOColor(endValueColor, duration);
-                    Renderer coloredRenderer = Find<Renderer>();
-                    return coloredRenderer != null ? coloredRenderer.material.DOColor(endValueColor, duration) : null;
                 case AnimationType.Fade:
                     CanvasGroup group = Find<CanvasGroup>();
                     if (group != null) return group.DOFade(endValueFloat, duration);
@@ -122,9 +102,6 @@ namespace DG.Tweening
                 case AnimationType.CameraFieldOfView:
                     Camera cam = Find<Camera>();
                     return cam != null ? cam.DOFieldOfView(endValueFloat, duration) : null;
-                case AnimationType.FillAmount:
-                    Image image = Find<Image>();
-                    return image != null ? image.DOFillAmount(endValueFloat, duration) : null;
                 default: return null;
             }
         }

@@ -1,6 +1,6 @@
 // Stand-in for DOTween's shortcut extensions (DG.Tweening.ShortcutExtensions and the UI module): tweens on
-// Transform (move, rotate, scale, punch, shake, path), RectTransform, UI Graphic and Material colour and fade,
-// CanvasGroup fade, Image fill and Camera field of view. Each tween's target is the component it animates.
+// Transform (local rotate, scale, punch scale, path), UI Graphic, Material and CanvasGroup fade and Camera field
+// of view. Each tween's target is the component it animates.
 using System;
 using UnityEngine;
 using UnityEngine.UI;
@@ -12,56 +12,20 @@ namespace DG.Tweening
 
     public static class ShortcutExtensions
     {
-        private static readonly System.Random random = new System.Random();
-
-        public static Tweener DOMove(this Transform target, Vector3 endValue, float duration)
-            => DOTween.To(() => target.position, v => target.position = v, endValue, duration, Lerp, Add).SetTarget(target);
-
-        public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration)
-            => DOTween.To(() => target.localPosition, v => target.localPosition = v, endValue, duration, Lerp, Add).SetTarget(target);
-
         public static Tweener DOScale(this Transform target, Vector3 endValue, float duration)
             => DOTween.To(() => target.localScale, v => target.localScale = v, endValue, duration, Lerp, Add).SetTarget(target);
-
-        public static Tweener DORotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
-            => Rotate(() => target.eulerAngles, v => target.eulerAngles = v, endValue, duration, mode).SetTarget(target);
 
         public static Tweener DOLocalRotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
             => Rotate(() => target.localEulerAngles, v => target.localEulerAngles = v, endValue, duration, mode).SetTarget(target);
 
-        public static Tweener DOPunchPosition(this Transform target, Vector3 punch, float duration, int vibrato = 10, float elasticity = 1f)
-            => DOTween.Around(() => target.localPosition, (s, e) => s + punch * Punch(e, vibrato, elasticity), v => target.localPosition = v, duration).SetTarget(target);
-
-        public static Tweener DOPunchRotation(this Transform target, Vector3 punch, float duration, int vibrato = 10, float elasticity = 1f)
-            => DOTween.Around(() => target.localEulerAngles, (s, e) => s + punch * Punch(e, vibrato, elasticity), v => target.localEulerAngles = v, duration).SetTarget(target);
-
         public static Tweener DOPunchScale(this Transform target, Vector3 punch, float duration, int vibrato = 10, float elasticity = 1f)
             => DOTween.Around(() => target.localScale, (s, e) => s + punch * Punch(e, vibrato, elasticity), v => target.localScale = v, duration).SetTarget(target);
-
-        public static Tweener DOShakePosition(this Transform target, float duration, Vector3 strength, int vibrato = 10, float randomness = 90f)
-            => DOTween.Around(() => target.localPosition, (s, e) => s + Shake(strength, e), v => target.localPosition = v, duration).SetTarget(target);
-
-        public static Tweener DOShakeRotation(this Transform target, float duration, Vector3 strength, int vibrato = 10, float randomness = 90f)
-            => DOTween.Around(() => target.localEulerAngles, (s, e) => s + Shake(strength, e), v => target.localEulerAngles = v, duration).SetTarget(target);
-
-        public static Tweener DOShakeScale(this Transform target, float duration, Vector3 strength, int vibrato = 10, float randomness = 90f)
-            => DOTween.Around(() => target.localScale, (s, e) => s + Shake(strength, e), v => target.localScale = v, duration).SetTarget(target);
 
         public static Tweener DOPath(this Transform target, Vector3[] path, float duration, PathType pathType = PathType.Linear)
             => Path(() => target.position, v => target.position = v, path, duration, pathType).SetTarget(target);
 
         public static Tweener DOLocalPath(this Transform target, Vector3[] path, float duration, PathType pathType = PathType.Linear)
             => Path(() => target.localPosition, v => target.localPosition = v, path, duration, pathType).SetTarget(target);
-
-        public static Tweener DOAnchorPos(this RectTransform target, Vector2 endValue, float duration)
-            => DOTween.To(() => target.anchoredPosition, v => target.anchoredPosition = v, endValue, duration, (a, b, s) => a + (b - a) * s, (a, b) => a + b).SetTarget(target);
-
-        public static Tweener DOSizeDelta(this RectTransform target, Vector2 endValue, float duration)
-            => DOTween.To(() => target.sizeDelta, v => target.sizeDelta = v, endValue, duration, (a, b, s) => a + (b - a) * s, (a, b) => a + b).SetTarget(target);
-
-        public static Tweener DOColor(this Graphic target, Color endValue, float duration)
-            => DOTween.To(() => target.color, c => target.color = c, endValue, duration, LerpColor,
-                (a, b) => new Color(a.r + b.r, a.g + b.g, a.b + b.b, a.a + b.a)).SetTarget(target);
 
         public static Tweener DOFade(this Graphic target, float endValue, float duration)
             => DOTween.To(() => target.color.a, a => { Color c = target.color; target.color = new Color(c.r, c.g, c.b, a); },
@@ -70,10 +34,6 @@ namespace DG.Tweening
         public static Tweener DOFade(this CanvasGroup target, float endValue, float duration)
             => DOTween.To(() => target.alpha, a => target.alpha = a, endValue, duration, LerpFloat, (a, b) => a + b).SetTarget(target);
 
-        public static Tweener DOColor(this Material target, Color endValue, float duration)
-            => DOTween.To(() => target.color, c => target.color = c, endValue, duration, LerpColor,
-                (a, b) => new Color(a.r + b.r, a.g + b.g, a.b + b.b, a.a + b.a)).SetTarget(target);
-
         public static Tweener DOFade(this Material target, float endValue, float duration)
             => DOTween.To(() => target.color.a, a => { Color c = target.color; target.color = new Color(c.r, c.g, c.b, a); },
                 endValue, duration, LerpFloat, (a, b) => a + b).SetTarget(target);
@@ -81,14 +41,9 @@ namespace DG.Tweening
         public static Tweener DOFieldOfView(this Camera target, float endValue, float duration)
             => DOTween.To(() => target.fieldOfView, f => target.fieldOfView = f, endValue, duration, LerpFloat, (a, b) => a + b).SetTarget(target);
 
-        public static Tweener DOFillAmount(this Image target, float endValue, float duration)
-            => DOTween.To(() => target.fillAmount, f => target.fillAmount = f, endValue, duration, LerpFloat, (a, b) => a + b).SetTarget(target);
-
         private static Vector3 Lerp(Vector3 a, Vector3 b, float s) => a + (b - a) * s;
         private static Vector3 Add(Vector3 a, Vector3 b) => a + b;
         private static float LerpFloat(float a, float b, float s) => a + (b - a) * s;
-        private static Color LerpColor(Color a, Color b, float s)
-            => new Color(a.r + (b.r - a.r) * s, a.g + (b.g - a.g) * s, a.b + (b.b - a.b) * s, a.a + (b.a - a.a) * s);
 
         // Euler tween; in Fast mode (not relative) each axis turns the short way round.
         private static Tweener Rotate(Func<Vector3> getter, Action<Vector3> setter, Vector3 endValue, float duration, RotateMode mode)
@@ -115,15 +70,6 @@ namespace DG.Tweening
             float wave = MathF.Sin(e * MathF.PI * Math.Max(1, vibrato));
             return (wave < 0f ? wave * elasticity : wave) * (1f - e);
         }
-
-        // A random offset within strength, fading out to nothing at the end.
-        private static Vector3 Shake(Vector3 strength, float e)
-        {
-            float fade = e >= 1f ? 0f : 1f - e;
-            return new Vector3(strength.x * R(), strength.y * R(), strength.z * R()) * fade;
-        }
-
-        private static float R() => (float)(random.NextDouble() * 2.0 - 1.0);
 
         // Moves at constant speed through the start position and the waypoints (added to the start when the
         // tween is relative), along straight segments or a Catmull-Rom curve.

@@ -1,5 +1,5 @@
 // Stand-in for the MoPub Unity SDK (MoPub, MoPubManager): a test ad network that fills every request.
-// A requested ad loads LoadSeconds of real time later (it fails while the device is offline). Showing a
+// A requested ad loads LoadSeconds of real time later. Showing a
 // loaded rewarded video raises shown, reward and closed; showing an interstitial raises shown and
 // dismissed. Nothing is drawn: each shown ad prints one "[ad]" line on the console.
 using System;
@@ -143,9 +143,7 @@ public class MoPubManager : MonoBehaviour
         loading.Remove((rewarded ? "rv:" : "fs:") + adUnitId);
 
         string error = null;
-        if (Application.internetReachability == NetworkReachability.NotReachable)
-            error = "No network connection, no ad for ad unit " + adUnitId;
-        else if (rewarded && !rewardedUnits.Contains(adUnitId))
+        if (rewarded && !rewardedUnits.Contains(adUnitId))
             error = "No rewarded video plugins loaded for ad unit " + adUnitId;
 
         if (rewarded)

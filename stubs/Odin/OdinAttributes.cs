@@ -4,42 +4,37 @@ using System;
 
 namespace Sirenix.OdinInspector
 {
-    public enum ButtonSizes { Small = 0, Medium = 22, Large = 31, Gigantic = 62 }
+    public enum ButtonSizes { Small }
 
     [AttributeUsage(AttributeTargets.Method)]
     public class ButtonAttribute : Attribute
     {
-        public int ButtonHeight;
         public ButtonAttribute() { }
-        public ButtonAttribute(ButtonSizes size) { ButtonHeight = (int)size; }
+        public ButtonAttribute(ButtonSizes size) { }
     }
 
     [AttributeUsage(AttributeTargets.All, AllowMultiple = true)]
     public class ShowIfAttribute : Attribute
     {
-        public string Condition; public bool Animate;
-        public ShowIfAttribute(string condition, bool animate = true) { Condition = condition; Animate = animate; }
+        public ShowIfAttribute(string condition, bool animate = true) { }
     }
 
     [AttributeUsage(AttributeTargets.All, AllowMultiple = true)]
     public class HideIfAttribute : Attribute
     {
-        public string Condition; public bool Animate;
-        public HideIfAttribute(string condition, bool animate = true) { Condition = condition; Animate = animate; }
+        public HideIfAttribute(string condition, bool animate = true) { }
     }
 
     [AttributeUsage(AttributeTargets.All, AllowMultiple = true)]
     public class FoldoutGroupAttribute : Attribute
     {
-        public string GroupName; public float Order;
-        public FoldoutGroupAttribute(string groupName, float order = 0) { GroupName = groupName; Order = order; }
+        public FoldoutGroupAttribute(string groupName) { }
     }
 
     [AttributeUsage(AttributeTargets.All)]
     public class ValueDropdownAttribute : Attribute
     {
-        public string ValuesGetter;
-        public ValueDropdownAttribute(string valuesGetter) { ValuesGetter = valuesGetter; }
+        public ValueDropdownAttribute(string valuesGetter) { }
     }
 
     [AttributeUsage(AttributeTargets.All)]

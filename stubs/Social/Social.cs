@@ -1,8 +1,7 @@
 // Stand-in for Unity's Social API (UnityEngine.Social, UnityEngine.SocialPlatforms.ILocalUser),
 // the Game Center / Google Play sign-in and leaderboards: the local player signs in at once and
-// each leaderboard keeps the best score reported on this device.
+// each reported score is printed on the console.
 using System;
-using System.Collections.Generic;
 using UnityEngine.SocialPlatforms;
 
 namespace UnityEngine.SocialPlatforms
@@ -29,16 +28,11 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Best score per leaderboard id (not Unity API; for the host and tests).</summary>
-        public static readonly Dictionary<string, long> Scores = new Dictionary<string, long>();
-
         public static ILocalUser localUser { get; } = new LocalUser();
 
         public static void ReportScore(long score, string board, Action<bool> callback)
         {
             bool ok = localUser.authenticated;
-            if (ok && (!Scores.TryGetValue(board, out long best) || score > best))
-                Scores[board] = score;
             System.Console.WriteLine("[leaderboard] " + board + ": reported " + score + (ok ? "" : " (not signed in)"));
             if (callback != null) callback(ok);
         }

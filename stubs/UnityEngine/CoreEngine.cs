@@ -13,14 +13,12 @@ namespace UnityEngine
     public static class EngineHost
     {
         public static bool LogToConsole;
-        public static readonly List<string> OpenedUrls = new List<string>();
 
         public static string PersistentDataPath
         {
             get { return Application.persistentDataPath; }
             set { Directory.CreateDirectory(value); Application.dataFolder = value; PlayerPrefs.Reload(); }
         }
-        public static NetworkReachability InternetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
 
         public static void RegisterScene(int buildIndex, string name, Action<Scene> build) { SceneManager.Register(buildIndex, name, build); }
         /// Loads the scene at once (no frame runs).
@@ -345,12 +343,11 @@ namespace UnityEngine
 
         public static string persistentDataPath { get { Directory.CreateDirectory(dataFolder); return dataFolder; } }
         public static string identifier { get { return "com.example.alrenix"; } }
-        public static NetworkReachability internetReachability { get { return EngineHost.InternetReachability; } }
+        public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
 
-        /// No browser here: the URL is recorded for the host and printed.
+        /// No browser here: the URL is printed.
         public static void OpenURL(string url)
         {
-            EngineHost.OpenedUrls.Add(url);
             Console.WriteLine("[open url] " + url);
         }
     }

@@ -6,7 +6,6 @@ namespace UnityEngine
 {
     public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
     public enum QueryTriggerInteraction { UseGlobal = 0, Ignore = 1, Collide = 2 }
-    public enum PhysicMaterialCombine { Average = 0, Multiply = 1, Minimum = 2, Maximum = 3 }
 
     [Flags]
     public enum RigidbodyConstraints
@@ -75,9 +74,6 @@ namespace UnityEngine
         internal Collider owner;
         public float bounciness;
         public float dynamicFriction = 0.6f;
-        public float staticFriction = 0.6f;
-        public PhysicMaterialCombine bounceCombine = PhysicMaterialCombine.Average;
-        public PhysicMaterialCombine frictionCombine = PhysicMaterialCombine.Average;
 
         public PhysicMaterial(string name) { this.name = name; }
     }
@@ -103,8 +99,6 @@ namespace UnityEngine
                     if (shared != null)
                     {
                         copy.bounciness = shared.bounciness; copy.dynamicFriction = shared.dynamicFriction;
-                        copy.staticFriction = shared.staticFriction; copy.bounceCombine = shared.bounceCombine;
-                        copy.frictionCombine = shared.frictionCombine;
                     }
                     shared = copy;
                 }

@@ -12,8 +12,6 @@ namespace UnityEngine
 
         public float fieldOfView = 60f;
         public float nearClipPlane = 0.3f;
-        public bool orthographic;
-        public float orthographicSize = 5f;
         public int cullingMask = -1;
         public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
         public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0f);
@@ -35,10 +33,10 @@ namespace UnityEngine
         public int pixelHeight => (int)(Screen.height * rect.height);
         public float aspect => pixelHeight > 0 ? pixelWidth / (float)pixelHeight : 1f;
 
-        // Half extents of the view at distance 1 (perspective) or in world units (orthographic).
+        // Half extents of the view at distance z.
         Vector2 HalfView(float z)
         {
-            float h = orthographic ? orthographicSize : Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad) * z;
+            float h = Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad) * z;
             return new Vector2(h * aspect, h);
         }
 

@@ -89,7 +89,6 @@ namespace UnityEngine
         Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>();
 
         public Shader shader;
-        public int renderQueue = 2000;
 
         public Material(Shader shader) { this.shader = shader; }
         public Material(Material source)
@@ -97,7 +96,6 @@ namespace UnityEngine
             if (source == null) throw new ArgumentNullException(nameof(source));
             name = source.name;
             shader = source.shader;
-            renderQueue = source.renderQueue;
             colors = new Dictionary<string, Color>(source.colors);
             offsets = new Dictionary<string, Vector2>(source.offsets);
         }

@@ -1,6 +1,6 @@
 // Stand-in for VoxelBusters Native Plugins (NPBinding): alert dialogs wait in a queue for the player's
 // answer (the host shows NPBinding.UI.CurrentDialog and calls NPBinding.UI.Answer); store links are
-// recorded in NPBinding.Utility.OpenedStoreLinks and logged.
+// printed on the console.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -58,13 +58,10 @@ namespace VoxelBusters.NativePlugins
 
     public class Utility
     {
-        public readonly List<string> OpenedStoreLinks = new List<string>();
-
         public string GetBundleIdentifier() => Application.identifier;
 
         public void OpenStoreLink(string _applicationID)
         {
-            OpenedStoreLinks.Add(_applicationID);
             System.Console.WriteLine("[store page] " + _applicationID);
         }
     }
