@@ -190,7 +190,11 @@ namespace Alrenix.Example
             Kit.Make<Currency>("Currency", world).counterText = Kit.Label("SoftCurrency", canvas);
             Kit.Make<HardCurrency>("HardCurrency", world);
             Text gems = Kit.Label("Gems", canvas);
-            gems.gameObject.AddComponent<HardCurrencyCounter>().valueText = gems;
+            var gemCounter = gems.gameObject.AddComponent<HardCurrencyCounter>();
+            gemCounter.valueText = gems;
+            gemCounter.entryAnimation = Kit.Anim(gems.gameObject, "punch", 0.3f);
+            gemCounter.entryAnimation.animationType = DOTweenAnimation.AnimationType.PunchScale;
+            gemCounter.entryAnimation.endValueV3 = new Vector3(0.2f, 0.2f, 0.2f);
         }
 
         /// A distance flag with its number and a pop tween (its length is how long the run end waits).

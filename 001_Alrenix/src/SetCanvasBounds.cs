@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Fits the canvas to the screen. Phones with the tall notched screen (aspect above 2:1, as the iPhone X's
+/// Only answers IsIPhoneX: phones with the tall notched screen (aspect above 2:1, as the iPhone X's
 /// 1125 x 2436) get the alternate camera points.
 /// </summary>
 public class SetCanvasBounds : MonoBehaviour
