@@ -61,6 +61,13 @@ namespace Alrenix.Tests
             File.WriteAllText(Path.Combine(Saves, key), Convert.ToString(value, CultureInfo.InvariantCulture));
         }
 
+        /// A record of 200 m (level 2) and a leave time one hour back: the start offers offline earnings.
+        public void AwayAnHour()
+        {
+            Save("DistanceRecord", 200);
+            Save("LeaveTime", DateTime.Now.AddHours(-1).Ticks);
+        }
+
         /// A save file's text, or null when the game wrote none.
         public string Saved(string key)
         {

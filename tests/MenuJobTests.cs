@@ -133,8 +133,7 @@ namespace Alrenix.Tests
             game.Save("IAPSubscribed", true);
             game.Save("BallID", 5);          // Golden, premium in GameSettings.json
             game.Save("playerprefs.json", "{\"AdsDisabledBySubscription\":[\"i\",\"1\"]}");
-            game.Save("DistanceRecord", 200);
-            game.Save("LeaveTime", DateTime.Now.AddHours(-1).Ticks);
+            game.AwayAnHour();
             string output = game.Play("wait 3", "screen");
             Assert.Contains("[OfflineCollect]", output);
             Assert.Equal("False", game.Saved("IAPSubscribed"));

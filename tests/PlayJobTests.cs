@@ -19,13 +19,6 @@ namespace Alrenix.Tests
             return double.Parse(new string(text.Where(c => char.IsDigit(c) || c == '.').ToArray()), CultureInfo.InvariantCulture);
         }
 
-        /// A record of 200 m (level 2) and a leave time one hour back: the start offers offline earnings.
-        static void AwayAnHour(GameProcess game)
-        {
-            game.Save("DistanceRecord", 200);
-            game.Save("LeaveTime", DateTime.Now.AddHours(-1).Ticks);
-        }
-
         static void Cohort(GameProcess game, string cohort)
         {
             game.Save("voodoosauce.json", "{\"cohort\":\"" + cohort + "\",\"gdprConsent\":false}");
@@ -172,7 +165,7 @@ namespace Alrenix.Tests
         public void Job08_BalancesAreSavedAndShownOnTheNextStart()
         {
             using var game = new GameProcess();
-            AwayAnHour(game);
+            game.AwayAnHour();
             game.Save("HardCurrencyValue", 15);
             game.Save("HardCurrencyExpo", 0);
             game.Save("playerprefs.json", "{\"AdsRemoved\":[\"i\",\"1\"]}");   // no video: the prompt offers doubling for gems
@@ -189,7 +182,7 @@ namespace Alrenix.Tests
         public void Job09_OfflinePromptOffersTheEarningsOfTheHourAwayAndCollectPays()
         {
             using var game = new GameProcess();
-            AwayAnHour(game);
+            game.AwayAnHour();
             string output = game.Play("wait 3", "screen", "press OfflineCollect", "wait 1", "screen");
             string[] screens = GameProcess.Screens(output);
             // record 200 x CurrencyPerDistanceGained 0.5 x level-2 bonus 1.1 x OfflineRunsPerHour 6 x 1 h
