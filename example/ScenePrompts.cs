@@ -248,7 +248,7 @@ namespace Alrenix.Example
             spinner.CollectButtonText = Kit.Label("SpinCollectLabel", spinner.CollectButton.transform);
             spinner.CollectButtonImage = Kit.Img("SpinRewardIcon", spinner.CollectButton.transform);
             spinner.InactiveButtonColor = Greyed;
-            spinner.SpinSpeedFallCurve = AnimationCurve.Linear(0f, 1f, 1f, 0.05f);
+            spinner.SpinSpeedFallCurve = AnimationCurve.Linear(0f, 1f, 1f, 0f);
 
             // Each ring and the slot prefab it repeats for every reward
             foreach (DoubleSpinner.SpinLayer layer in spinner.layers)

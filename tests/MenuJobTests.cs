@@ -55,9 +55,26 @@ namespace Alrenix.Tests
                 "press PickupUpgradesClose", "wait 2", "screen"));
             Assert.Equal("!", GameProcess.Last(s[0], "PickupUpgradeAvailable"));
             Assert.Equal("*", GameProcess.Last(s[1], "LuckLevel1"));
+            Assert.Equal("Pickups +1", GameProcess.Last(s[1], "LuckDescription"));   // level 1's value, not level 2's
             Assert.Equal("30", GameProcess.Last(s[1], "LuckCost"));
             Assert.Null(GameProcess.Last(s[2], "LuckCost"));
             Assert.Equal("85", GameProcess.Last(s[2], "Gems"));
+            Assert.Equal("1", game.Saved("upgradeLevel_LUCK"));
+        }
+
+        // Job 7: in the UpgradeablePickups cohort with no ground pickup kind unlocked, no ground batch has been
+        // spawned yet; buying a level still refreshes the pickups without an error.
+        [Fact]
+        public void PickupUpgradeIsBoughtBeforeAnyGroundPickupKindIsUnlocked()
+        {
+            using var game = GameProcess.Steady();
+            game.Save("upgradeLevel_SOFT_CURRENCY", 0);
+            game.Save("upgradeLevel_HARD_CURRENCY", 0);
+            game.Save("HardCurrencyValue", 100);
+            game.Save("HardCurrencyExpo", 0);
+            string output = game.Play("wait 3", "press PickupUpgradesButton", "wait 1", "press BuyLuck", "wait 1", "screen");
+            Assert.DoesNotContain("Exception", output);
+            Assert.Equal("85", GameProcess.Last(output, "Gems"));
             Assert.Equal("1", game.Saved("upgradeLevel_LUCK"));
         }
 
@@ -91,6 +108,16 @@ namespace Alrenix.Tests
             Assert.Contains("[BuyNoAds]", s[0]);
             Assert.DoesNotContain("[ShopClose]", s[1]);
             Assert.Null(GameProcess.Last(s[1], "TutorialHint"));   // closed: the tap swung
+        }
+
+        // Job 10: a shop closed at once after opening gives back the buttons it hid, the challenges button too.
+        [Fact]
+        public void ShopClosedAtOnceGivesTheHiddenButtonsBack()
+        {
+            using var game = new GameProcess();
+            string output = game.Play("wait 3", "press ShopButton", "press ShopClose", "wait 2", "screen");
+            Assert.Contains("[Challenges]", output);
+            Assert.Contains("[ShopButton]", output);
         }
 
         // Job 10: a gift whose countdown ran out is claimed for its saved value and the countdown restarts.
@@ -227,7 +254,8 @@ namespace Alrenix.Tests
             using var game = new GameProcess();
             // 4 spins and the next one due 9 hours ago: the refill stops at SpinMaxCount 5
             game.Save("playerprefs.json", "{\"SpinCount\":[\"i\",\"4\"],\"SpinCountNew\":[\"s\",\"" + DateTime.Now.AddHours(-9).ToBinary() + "\"]}");
-            string[] s = GameProcess.Screens(game.Play("wait 3", "press Spin", "wait 10", "screen", "press Spin", "wait 10", "screen", "press SpinCollect", "wait 2", "screen"));
+            // a ring's approach to its slot can take up to about 12 s at the idle speed, as the scene's slow-down curve ends at zero
+            string[] s = GameProcess.Screens(game.Play("wait 3", "press Spin", "wait 20", "screen", "press Spin", "wait 20", "screen", "press SpinCollect", "wait 2", "screen"));
             Assert.Equal("Spins: 4", GameProcess.Last(s[0], "SpinCount"));
             int inner = Digits(GameProcess.Last(s[0], "SpinCollectLabel"));
             int total = Digits(GameProcess.Last(s[1], "SpinCollectLabel"));

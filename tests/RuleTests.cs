@@ -83,6 +83,20 @@ namespace Alrenix.Tests
             Assert.StartsWith("00:59:", GameProcess.Last(output, "ChallengeNextIn1"));   // ChallengeResetTime 60
         }
 
+        // A save written with two slots, while three are configured, gets a new third challenge on start,
+        // different from the other two; its reroll changes that slot and no other.
+        [Fact]
+        public void SaveWithFewerSlotsThanConfiguredGetsTheMissingSlot()
+        {
+            using var game = new GameProcess();
+            game.SaveChallenges(0, 3, ("Long Haul", ChallengeSlot.Open, DateTime.Now), ("Gem Collector", ChallengeSlot.Open, DateTime.Now));
+            string[] s = GameProcess.Screens(game.Play("wait 3", "press Challenges", "wait 1", "screen", "press Reroll3", "wait 1", "screen"));
+            string added = GameProcess.Last(s[0], "ChallengeName3");
+            Assert.DoesNotContain(added, new[] { null, "Long Haul", "Gem Collector" });
+            Assert.Equal("Long Haul", GameProcess.Last(s[1], "ChallengeName1"));
+            Assert.DoesNotContain(GameProcess.Last(s[1], "ChallengeName3"), new[] { null, added, "Long Haul", "Gem Collector" });
+        }
+
         // Issue 5: on start a collected challenge whose reset time has passed is replaced by a new, different
         // challenge that can be rerolled; one whose reset time is still ahead shows the time left.
         [Fact]

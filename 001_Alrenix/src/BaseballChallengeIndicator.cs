@@ -26,6 +26,17 @@ public class BaseballChallengeIndicator : MonoBehaviour
 
     }
 
+    private void OnDestroy()
+    {
+        // The challenge event is static and outlives this object, so the listeners go with it.
+        DailyChallengeManager.RemoveOnChallengeCompleteListener(CheckChallenges);
+        if (DailyChallengePrompt.Instance)
+        {
+            DailyChallengePrompt.Instance.UpdateChallengeIndicators.RemoveListener(CheckChallenges);
+            DailyChallengePrompt.Instance.DisableChallengeIndicators.RemoveListener(DisableIndicator);
+        }
+    }
+
     public void CheckChallenges()
     {
         Indicator.SetActive(DailyChallengeManager.ChallengesCompleted());

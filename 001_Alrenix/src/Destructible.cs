@@ -50,8 +50,9 @@ public class Destructible : MonoBehaviour {
 	{
         isDestructable = GetDestructible();
 		updateStatOnCollision = GetComponent<DailyChallenges.UpdateStatOnCollision>();
-		Awake();
+		// Set first, so this Awake call subscribes to the scene load that registers the object.
 		initialized = true;
+		Awake();
 	}
 
 	void Awake () {
@@ -110,7 +111,7 @@ public class Destructible : MonoBehaviour {
 	{
 		Debug.Log("DestroyObject Called!");
 		// The daily challenge stat counts only when the manager reports a successful destroy.
-		if(IsDestructible && DestructionManager.Instance.TryDestroy(this, ball) && updateStatOnCollision)
+		if(IsDestructible && DestructionManager.Instance && DestructionManager.Instance.TryDestroy(this, ball) && updateStatOnCollision)
 		{
 			updateStatOnCollision.ObjectDestroyed();
 		}

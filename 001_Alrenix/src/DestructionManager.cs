@@ -100,6 +100,7 @@ public class DestructionManager : MonoBehaviour
         var obj = destructible.gameObject;
         var exp = Instantiate(explosionPrefab, obj.transform.position, obj.transform.rotation);
         spawnedExplosions.Add(exp);
+        hitObjects.Add(obj);
         var meshExploder = exp.GetComponent<MeshExploder>();
         var meshRenderer = exp.GetComponent<MeshRenderer>();
         var meshFilter = exp.GetComponent<MeshFilter>();

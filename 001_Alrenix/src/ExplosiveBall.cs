@@ -14,6 +14,8 @@ public class ExplosiveBall : MonoBehaviour
     void Start()
     {
         layerMask = LayerMask.GetMask("ChallengeColliders");
+        // The first sweep starts where the ball is, not at the world origin.
+        prevPos = transform.position;
     }
 
     private void LateUpdate()

@@ -60,9 +60,9 @@ public class PickupUpgradePanel : MonoBehaviour
         }
         pickupName.text = pickupNameText;
 
-        // Clamped so a maxed pickup still shows its last value. Level 3 with three Values shows
-        // Values[2].
-        int valueIndex = Mathf.Min(upgrade.Values.Length - 1, upgrade.CurrentUpgradeLevel);
+        // Level n shows the value it bought, Values[n - 1]: level 3 with three Values shows
+        // Values[2]. Level 0 shows no value.
+        int valueIndex = Mathf.Min(upgrade.Values.Length - 1, upgrade.CurrentUpgradeLevel - 1);
         if (upgrade.CurrentUpgradeLevel == 0)
         {
             string descriptionText = "buy to unlock";

@@ -30,6 +30,8 @@ public class ProgressBar : MonoBehaviour {
 
 	public void SetFillValueImmediate(float newFillValue){
 		progressBarFill.fillAmount = newFillValue;
+		// The next animated change starts from here.
+		previousFillValue = newFillValue;
 	}
 
 	public void SetColor(Color color){

@@ -90,8 +90,8 @@ namespace DailyChallenges
                         }
                     }
 
-                    //Account for parent offset
-                    if(component.transform.parent.position != Vector3.zero)
+                    //Account for parent offset; an object at the scene root has none
+                    if(component.transform.parent != null && component.transform.parent.position != Vector3.zero)
                     {
                         // Adds the source parent's world position because the copy is instantiated
                         // without that parent; rotation and scale of the parent are not applied.

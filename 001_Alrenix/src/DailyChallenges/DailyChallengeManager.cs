@@ -436,7 +436,7 @@ namespace DailyChallenges
                     {
                         // The slot being replaced still holds its old challenge, so the same
                         // challenge cannot be picked straight back for that slot.
-                        if (challengeSaveData.activeChallenges[j] != null && challengeSaveData.activeChallenges[j].challenge.challengeName == challenges[i].challengeName)
+                        if (challengeSaveData.activeChallenges[j] != null && challengeSaveData.activeChallenges[j].challenge != null && challengeSaveData.activeChallenges[j].challenge.challengeName == challenges[i].challengeName)
                         {
                             duplicate = true;
                             break;
@@ -527,8 +527,8 @@ namespace DailyChallenges
                 ResetRerolls();
             }
 
-            // The array length comes from the current config. A later config change does not
-            // resize the saved array.
+            // The array length comes from the current config. A later rise in the configured count
+            // is filled in when the save is loaded.
             challengeSaveData.activeChallenges = new ActiveChallenge[ChallengeData.Instance.AmountOfDailyChallenges];
             for (int i = 0; i < ChallengeData.Instance.AmountOfDailyChallenges; i++)
             {
@@ -642,6 +642,12 @@ namespace DailyChallenges
 
             if (challengeSaveData != null && challengeSaveData.activeChallenges != null && challengeSaveData.activeChallenges.Length > 0)
             {
+                // A save written with fewer slots than configured gets the missing slots added.
+                if (challengeSaveData.activeChallenges.Length < ChallengeData.Instance.AmountOfDailyChallenges)
+                {
+                    Array.Resize(ref challengeSaveData.activeChallenges, ChallengeData.Instance.AmountOfDailyChallenges);
+                }
+
                 //Regenerate any challenge slots that are missing or incomplete in the loaded data
                 for (int i = 0; i < ChallengeData.Instance.AmountOfDailyChallenges; i++)
                 {
@@ -655,6 +661,7 @@ namespace DailyChallenges
                         if (challengeSaveData.activeChallenges[i] == null)
                         {
                             challengeSaveData.activeChallenges[i] = new ActiveChallenge();
+                            challengeSaveData.activeChallenges[i].challengeID = i;
                         }
                         
                         GetNewChallenge(challengeSaveData.activeChallenges[i]);

@@ -292,6 +292,9 @@ namespace DailyChallenges
             {
                 isHiddenCount = 0;
                 isHidden = false;
+                // A hide that is still waiting to play or to deactivate must not undo this show.
+                CancelInvoke("PlayHideAnimation");
+                CancelInvoke("DisableGameObject");
 
                 gameObject.SetActive(true);
 

@@ -122,6 +122,7 @@ namespace Alrenix.Baseball
 
             hasStoppedMovingBefore = false;
             samePositionStreak = 0;
+            nearPositionStreak = 0;
 
             // dragUpgrade 0.25 divides drag by 1.25. bounceUpgrade multiplies bounciness directly,
             // so 1 leaves it unchanged.
@@ -264,8 +265,8 @@ namespace Alrenix.Baseball
 
                 Vibration.Vibrate(Vibration.VibrationType.Light);
                 if (this.coll.material.bounciness > 0.5f) {
-                    if (rigid.velocity.x < 0.1f) {
-                        if (rigid.velocity.z < 0.1f) {
+                    if (Mathf.Abs(rigid.velocity.x) < 0.1f) {
+                        if (Mathf.Abs(rigid.velocity.z) < 0.1f) {
                             rigid.velocity = new Vector3(rigid.velocity.x, rigid.velocity.y / 2, rigid.velocity.z);
                         }
                     }

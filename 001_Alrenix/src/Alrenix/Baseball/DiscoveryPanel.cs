@@ -219,11 +219,11 @@ namespace Alrenix.Baseball
             }
             if (unlockAnimation)
             {
-                if(panelType == PanelType.Bat && !isPremium)
+                if(panelType == PanelType.Bat && !isPremium && HUDExpandedPanelExtra.Instance)
                 {
                     // Only non-premium bats auto-close the menu, after the animation plus
                     // autoCloseDelay. With delay 0.2, duration 0.8 and autoCloseDelay 1, it closes
-                    // after 2s.
+                    // after 2s. Without the extra panel there is no menu to close.
                     Invoke("DelayCloseMenu", unlockAnimation.delay + unlockAnimation.duration + HUDExpandedPanelExtra.Instance.autoCloseDelay);
                 }
                 unlockAnimation.DORestart();

@@ -202,7 +202,9 @@ namespace Alrenix.Baseball
         /// </summary>
         public void ShowButton()
         {
-            // The object is activated first so the reversed "hide" tween is visible.
+            // The object is activated first so the reversed "hide" tween is visible, and a pending
+            // disable from HideButton is dropped.
+            CancelInvoke("DisableGameObject");
             gameObject.SetActive(true);
             DOTween.PlayBackwards(gameObject, "hide");
         }

@@ -18,9 +18,7 @@ namespace Alrenix.Baseball
 		/// <returns><c>true</c>, if the Value exceeds the cost of the supplied value <c>false</c> otherwise.</returns>
 		public bool CanUnlock(Value value)
 		{
-			// Both the mantissa and the exponent must reach the cost separately; the two parts are
-			// not combined into one number here.
-			return value.coreValue >= unlockValue.coreValue && value.coreExponent >= unlockValue.coreExponent;
+			return value >= unlockValue;
 		}
 	}
 
@@ -61,6 +59,8 @@ namespace Alrenix.Baseball
 			if(ES2.Exists("CurrentLevel") && !Settings.instance.isRestart)
             {
 				currentLevel = ES2.Load<int>("CurrentLevel");
+				// A saved level at or past the last one is the max level again, as LevelUp left it.
+				isMaxLevel = currentLevel >= LevelCollection.instance.levels.Length;
 				SetLevel(currentLevel);
             }
             else
@@ -122,7 +122,7 @@ namespace Alrenix.Baseball
 			{
 				return false;
 			}
-			return moneyEarned.coreValue >= currentLevel.unlockValue.coreValue && moneyEarned.coreExponent >= currentLevel.unlockValue.coreExponent;
+			return moneyEarned >= currentLevel.unlockValue;
 		}
 
 		public Level GetPreviousLevel()

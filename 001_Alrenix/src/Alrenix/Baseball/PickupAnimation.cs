@@ -28,9 +28,9 @@ namespace Alrenix.Baseball
 
         private void Awake()
         {
-            // A random phase from 0 to 60 spreads the checks across frames. A phase of exactly 60
-            // never matches the modulo, so that instance never checks.
-            t = Mathf.RoundToInt(UnityEngine.Random.value * updateTick);
+            // A random phase from 0 to 59 spreads the checks across frames; each one matches the
+            // modulo once every updateTick frames.
+            t = UnityEngine.Random.Range(0, updateTick);
         }
 
         public void DoUpdate()

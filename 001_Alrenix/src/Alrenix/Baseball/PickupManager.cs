@@ -38,7 +38,7 @@ namespace Alrenix.Baseball
         /// Snapshot of the last ground batch, taken before the queue is consumed;
         /// ResetCurrentPickups queues it again.
         /// </summary>
-        List<Pickup> groundPickupQueueCopy;
+        List<Pickup> groundPickupQueueCopy = new List<Pickup>();
 
         /// <summary>
         /// Counts queued ground entries down to the next spawn. It carries over between batches and
@@ -87,7 +87,7 @@ namespace Alrenix.Baseball
             pickupPool = new List<GameObject>();
             activePickups = new List<GameObject>();
             // Queues the last processed batch again so the next Update respawns it with the new
-            // types. The copy is only assigned in ProcessGroundPickupQueue.
+            // types. Before the first batch the copy is empty.
             groundPickupQueue = new List<Pickup>(groundPickupQueueCopy);
         }
 

@@ -82,8 +82,9 @@ namespace Alrenix.Baseball
 
         public void ForceUpdateUI()
         {
-            // Zeroing the timer makes this Update refresh at once and restart the interval.
-            timer = 0;
+            // A negative timer makes this Update refresh at once and restart the interval, even
+            // when the frame's delta time is zero.
+            timer = -1;
             Update();
         }
 

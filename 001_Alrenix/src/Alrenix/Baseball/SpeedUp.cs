@@ -55,6 +55,8 @@ namespace Alrenix.Baseball
                 bool activateButton = isActive > 0 && isEnabled && BalanceSettings.ActiveSettings.upgradeData.GetUpgrade("strength").level >= GameSettings.SpeedUpSettings.requiredStrengthLevel;
                 if (activateButton)
                 {
+                    // A hide still waiting on its out animation must not disable the button again.
+                    CancelInvoke("DisableButton");
                     buttonTransform.gameObject.SetActive(activateButton);
                     outAnimation.DORestart();
 
@@ -128,8 +130,10 @@ namespace Alrenix.Baseball
             StopAllCoroutines();
             speedupEnabled = false;
 
-            // Return to normal speed at once instead of ramping down.
+            // Return to normal speed at once instead of ramping down, as a finished ramp leaves it,
+            // so the next acceleration starts from the beginning of its curve.
             Time.timeScale = 1;
+            curveProgress = 1;
             resetState = true;
             arrowAnimation.gameObject.SetActive(false);
 

@@ -71,7 +71,7 @@ namespace Alrenix.Baseball
                 switch (activeMenu)
                 {
                     case MenuType.Settings:
-                        HUDSettingsPanel.instance.transform.SetSiblingIndex(activeSiblingIndex);
+                        HUDSettingsPanel.instance.transform.parent.SetSiblingIndex(activeSiblingIndex);
                         break;
                     case MenuType.IAPStore:
                         IAPStore.Instance.transform.SetSiblingIndex(activeSiblingIndex);

@@ -200,7 +200,7 @@ namespace Alrenix.Module.DoubleSpinner
                     item.itemText.text = currentLayer.Rewards[j].displayName;
                     if (item.typeImage != null && currentLayer.Rewards[j].type != RewardType.Null)
                     {
-                        Sprite image = GetSpinRewardTypeInfo(currentLayer.Rewards[j].type).image;
+                        Sprite image = GetSpinRewardTypeInfo(currentLayer.Rewards[j].type)?.image;
                         if (image == null)
                         {
                             item.typeImage.gameObject.SetActive(false);
@@ -295,7 +295,7 @@ namespace Alrenix.Module.DoubleSpinner
                     return rewardTypes[i];
                 }
             }
-            // Returns null for a type with no entry. Callers dereference the result directly.
+            // Returns null for a type with no entry.
             return null;
         }
 
@@ -502,9 +502,9 @@ namespace Alrenix.Module.DoubleSpinner
             Reward = cumulativeReward.Evaluate();
             if (CollectButtonImage != null)
             {
-                // The type is NullReward until a reward with a type lands. A null-typed result
-                // still looks up an entry here, so rewardTypes needs a Null entry.
-                Sprite image = GetSpinRewardTypeInfo(cumulativeReward.GetType()).image;
+                // The type is NullReward until a reward with a type lands. A type with no entry in
+                // rewardTypes shows no image.
+                Sprite image = GetSpinRewardTypeInfo(cumulativeReward.GetType())?.image;
                 if (image == null)
                 {
                     CollectButtonImage.gameObject.SetActive(false);
@@ -657,6 +657,9 @@ namespace Alrenix.Module.DoubleSpinner
                     RingTransform.Rotate(0f, 0f, spinSpeed);
                     yield return Wait;
                 }
+                // The approach turns no slower than the idle rotation, so a fall curve that ends at
+                // zero still brings the ring onto a slot.
+                spinSpeed = Mathf.Sign(originalSpinSpeed) * Mathf.Max(Mathf.Abs(spinSpeed), DoubleSpinner.Instance.SpinSpeedSlow * Time.fixedDeltaTime);
                 float targetRotation = 0f;
                 int optionCount = Rewards.Length;
                 float minAngleDiff = 360f; // Initialise to high value so that it's correctly updated
@@ -676,8 +679,7 @@ namespace Alrenix.Module.DoubleSpinner
                         spunReward = Rewards[i];
                     }
                 }
-                // Creeps at the final fall speed until the target is within one step. If that
-                // speed is zero, this never finishes.
+                // Creeps at the final fall speed until the target is within one step.
                 while(Mathf.MoveTowardsAngle(RingTransform.localEulerAngles.z, targetRotation, Mathf.Abs(spinSpeed)) != targetRotation)
                 {
                     RingTransform.Rotate(0f, 0f, spinSpeed);
