@@ -679,7 +679,7 @@ namespace Alrenix.Module.DoubleSpinner
                         spunReward = Rewards[i];
                     }
                 }
-                // Creeps at the final fall speed until the target is within one step.
+                // Creeps at that speed until the target is within one step.
                 while(Mathf.MoveTowardsAngle(RingTransform.localEulerAngles.z, targetRotation, Mathf.Abs(spinSpeed)) != targetRotation)
                 {
                     RingTransform.Rotate(0f, 0f, spinSpeed);
