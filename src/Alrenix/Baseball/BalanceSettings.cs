@@ -216,12 +216,12 @@ namespace Alrenix.Baseball
                     } else {
                         int distanceForLevel = DistanceForLevel[DistanceForLevel.Length - 1];
                         int increment = DefaultIncrement;
-                        int countUntilDouble = DistanceForLevel.Length - 1;
+                        int levelsInBlock = DistanceForLevel.Length - 1;
                         for (int i = DistanceForLevel.Length - 1; i < level; i++) {
                             distanceForLevel += increment;
-                            if (++countUntilDouble >= PerAmountLevels) {
+                            if (++levelsInBlock >= PerAmountLevels) {
                                 increment += AdditionalIncrement;
-                                countUntilDouble = 0;
+                                levelsInBlock = 0;
                             }
                         }
                         return distanceForLevel;
@@ -248,16 +248,16 @@ namespace Alrenix.Baseball
 
                     int maxDistance = DistanceForLevel[DistanceForLevel.Length - 1];
                     int increment = DefaultIncrement;
-                    int countUntilDouble = DistanceForLevel.Length - 1;
+                    int levelsInBlock = DistanceForLevel.Length - 1;
                     for (int i = 0; i < 99999; i++) {
                         maxDistance += increment;
                         if (maxDistance > distance) {
                             return i + DistanceForLevel.Length - 1;
                         }
 
-                        if (++countUntilDouble >= PerAmountLevels) {
+                        if (++levelsInBlock >= PerAmountLevels) {
                             increment += AdditionalIncrement;
-                            countUntilDouble = 0;
+                            levelsInBlock = 0;
                         }
                     }
                     return 99999;
@@ -290,20 +290,20 @@ namespace Alrenix.Baseball
                 public float GetBatStrength(int level)
                 {
                     int count = 0;
-                    int countUntilDouble = level - 1;
+                    int levelsLeft = level - 1;
                     float batStrength = StartBatStrength;
                     float increment = BatStrengthIncrementPerLevel;
                     int until = BatStrengthPerAmountLevels - 1;
 
-                    while (countUntilDouble >= until) {
-                        // A block length of 0 would never reduce countUntilDouble; this guard ends
+                    while (levelsLeft >= until) {
+                        // A block length of 0 would never reduce levelsLeft; this guard ends
                         // the loop.
                         if (++count >= 1000) {
                             break;
                         }
 
                         batStrength += increment * until;
-                        countUntilDouble -= until;
+                        levelsLeft -= until;
                         increment -= BatStrengthIncrementDecrease;
                         until = BatStrengthPerAmountLevels;
 
@@ -311,7 +311,7 @@ namespace Alrenix.Baseball
                             increment = BatStrengthMinimumIncrement;
                         }
                     }
-                    batStrength += increment * countUntilDouble;
+                    batStrength += increment * levelsLeft;
                                         
                     return batStrength;
                 }

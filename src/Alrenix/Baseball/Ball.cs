@@ -126,12 +126,12 @@ namespace Alrenix.Baseball
 
             // dragUpgrade 0.25 divides drag by 1.25. bounceUpgrade multiplies bounciness directly,
             // so 1 leaves it unchanged.
-            float drag = 1 + CharacterManager.Instance.runProperties.dragUpgrade;
-            rigid.drag = baseDrag / drag;
-            Debug.Log("Ball drag divided by " + drag);
-            float bounciness = CharacterManager.Instance.runProperties.bounceUpgrade;
-            coll.material.bounciness = baseBounciness * bounciness;
-            Debug.Log("Ball bounciness is multiplied by " + bounciness);
+            float dragDivisor = 1 + CharacterManager.Instance.runProperties.dragUpgrade;
+            rigid.drag = baseDrag / dragDivisor;
+            Debug.Log("Ball drag divided by " + dragDivisor);
+            float bouncinessMultiplier = CharacterManager.Instance.runProperties.bounceUpgrade;
+            coll.material.bounciness = baseBounciness * bouncinessMultiplier;
+            Debug.Log("Ball bounciness is multiplied by " + bouncinessMultiplier);
 
             StartCoroutine(InitCoroutine());
         }
@@ -256,7 +256,7 @@ namespace Alrenix.Baseball
         /// Every contact during active flight re-arms the jump and lets the fire check run next
         /// step.
         /// </summary>
-        void OnCollisionEnter (Collision coll)
+        void OnCollisionEnter (Collision collision)
         {
             if (isActive && !stoppedMoving) {
                 fireTimer = Time.fixedDeltaTime;
@@ -264,7 +264,7 @@ namespace Alrenix.Baseball
                 canJump = true;
 
                 Vibration.Vibrate(Vibration.VibrationType.Light);
-                if (this.coll.material.bounciness > 0.5f) {
+                if (coll.material.bounciness > 0.5f) {
                     if (Mathf.Abs(rigid.velocity.x) < 0.1f) {
                         if (Mathf.Abs(rigid.velocity.z) < 0.1f) {
                             rigid.velocity = new Vector3(rigid.velocity.x, rigid.velocity.y / 2, rigid.velocity.z);
@@ -277,14 +277,14 @@ namespace Alrenix.Baseball
             runData.AddBallHit(currentFixedFrame, new BallHit(transform.position, rigid.velocity));
         }
 
-        void OnCollisionStay (Collision coll)
+        void OnCollisionStay (Collision collision)
         {
             if (isActive && !stoppedMoving) {
                 canJump = true;
             }
         }
 
-        void OnCollisionExit (Collision coll)
+        void OnCollisionExit (Collision collision)
         {
             if (isActive && !stoppedMoving) {
                 canJump = false;
@@ -325,7 +325,7 @@ namespace Alrenix.Baseball
             jumpForce.y = baseJumpForce.y;
             jumpForce *= BalanceSettings.ActiveSettings.jumpProperties.JumpStrength[index] * jumpEffectMultiplier;
             rigid.AddForce(jumpForce);
-            StartCoroutine(SetVelocity());
+            StartCoroutine(RecordHitNextFrame());
             runData.AddBallHit(currentFixedFrame, new BallHit(transform.position, rigid.velocity));
 
             Invoke("DelayDisableJumpTrail", .5f);
@@ -341,17 +341,18 @@ namespace Alrenix.Baseball
 			// An angle of 0 pushes purely along z and 90 purely up. At 45 the direction is (0,
 			// 0.5, 0.5) normalized.
 			float weight = (BalanceSettings.ActiveSettings.pickupProperties.bouncerPickupProperties.bounceAngle / 90f);
-			Vector3 jumpD = new Vector3(0f, weight, 1f - weight).normalized * BalanceSettings.ActiveSettings.pickupProperties.bouncerPickupProperties.bounceStrength * upgradeFactor;
+			Vector3 bouncerForce = new Vector3(0f, weight, 1f - weight).normalized * BalanceSettings.ActiveSettings.pickupProperties.bouncerPickupProperties.bounceStrength * upgradeFactor;
 			Debug.Log(currentFixedFrame + "DoBouncerJump before:" + rigid.velocity);
-            rigid.AddForce(jumpD);
-            StartCoroutine(SetVelocity());
+            rigid.AddForce(bouncerForce);
+            StartCoroutine(RecordHitNextFrame());
         }
 
         /// <summary>
         /// Waits a frame so the added force shows in the velocity. The hit is logged one fixed
         /// frame before the counter's value at that point.
         /// </summary>
-        IEnumerator SetVelocity()
+        IEnumerator RecordHitNextFrame()
+
         {
             yield return null;
             runData.AddBallHit(currentFixedFrame - 1, new BallHit(transform.position, rigid.velocity));

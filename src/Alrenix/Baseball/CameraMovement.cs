@@ -158,7 +158,7 @@ namespace Alrenix.Baseball
           interpolationCurve.Evaluate(Mathf.InverseLerp(nearClipMinHeight, nearClipMaxHeight, transform.position.y)));
 
         // Writes the global Curved World bend, so this affects every curved material in the scene.
-        CurvedWorld_Controller.@get._V_CW_Bend_X = Mathf.Lerp(axisBendMin, axisBendMax,
+        CurvedWorld_Controller.get._V_CW_Bend_X = Mathf.Lerp(axisBendMin, axisBendMax,
           interpolationCurve.Evaluate(Mathf.InverseLerp(axisBendMinHeight, axisBendMaxHeight, transform.position.y)));
 
         LerpMovement();
@@ -179,11 +179,11 @@ namespace Alrenix.Baseball
       }
       else
       {
-        // The local variable shadows the field, so speed rises from lerpSpeed toward lerpSpeedMax
-        // as the camera climbs.
-        var lerpSpeed = Mathf.Lerp(this.lerpSpeed, this.lerpSpeedMax, interpolationCurve.Evaluate(Mathf.InverseLerp(lerpSpeedMinHeight, lerpSpeedMaxHeight, transform.position.y)));
-        transform.position = Vector3.Lerp(transform.position, targetPos, lerpSpeed);
-        transform.eulerAngles = Vector3.Lerp(transform.eulerAngles, targetAngles, lerpSpeed);
+        // Speed rises from lerpSpeed toward lerpSpeedMax as the camera climbs.
+        var heightLerpSpeed = Mathf.Lerp(lerpSpeed, lerpSpeedMax, interpolationCurve.Evaluate(Mathf.InverseLerp(lerpSpeedMinHeight, lerpSpeedMaxHeight, transform.position.y)));
+        transform.position = Vector3.Lerp(transform.position, targetPos, heightLerpSpeed);
+        transform.eulerAngles = Vector3.Lerp(transform.eulerAngles, targetAngles, heightLerpSpeed);
+
       }
     }
 

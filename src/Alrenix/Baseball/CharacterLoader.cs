@@ -63,9 +63,9 @@ namespace Alrenix.Baseball
                     resourcesAsync[5 * i + 3] = Resources.LoadAsync("Characters/" + GameSettings.CharacterProperties.characters[i].name + "_handRight", typeof(GameObject));
                     resourcesAsync[5 * i + 4] = Resources.LoadAsync("Characters/" + GameSettings.CharacterProperties.characters[i].name + "_head", typeof(GameObject));
 
-                    ResourceRequest resourceToLoad = resourcesAsync[5 * i];
                     // All five parts of a character get the same priority.
-                    resourceToLoad.priority = resourcesAsync[5 * i + 4].priority = resourcesAsync[5 * i + 3].priority = resourcesAsync[5 * i + 2].priority = resourcesAsync[5 * i + 1].priority = 1;
+                    resourcesAsync[5 * i].priority = resourcesAsync
+[5 * i + 4].priority = resourcesAsync[5 * i + 3].priority = resourcesAsync[5 * i + 2].priority = resourcesAsync[5 * i + 1].priority = 1;
                 }
                 else
                 {

@@ -67,9 +67,9 @@ namespace Alrenix.Baseball
             foreach (DOTweenAnimation ani in Animators)
             {
                 DOTweenAnimation[] anims = ani.GetComponents<DOTweenAnimation>();
-                foreach (DOTweenAnimation findAnims in anims)
+                foreach (DOTweenAnimation anim in anims)
                 {
-                    animators.Add(findAnims);
+                    animators.Add(anim);
                 }
             }
 
@@ -212,9 +212,7 @@ namespace Alrenix.Baseball
 
         public void IdleStance ()
         {
-            DOTweenAnimation[] animators = Animators;
-
-            foreach (DOTweenAnimation ani in animators)
+            foreach (DOTweenAnimation ani in Animators)
             {
                 ani.DORestartById("idle");
             }
@@ -348,9 +346,8 @@ namespace Alrenix.Baseball
             // 0.5 = 0.6. A zero duration skips the loop.
             while (timer < duration)
             {
-                float intermediate = Mathf.Lerp(startSpeed, targetSpeed, curve.Evaluate(timer / duration));
+                Time.timeScale = Mathf.Lerp(startSpeed, targetSpeed, curve.Evaluate(timer / duration));
 
-                Time.timeScale = intermediate;
 
                 timer = timer + Time.deltaTime;
 
@@ -383,9 +380,8 @@ namespace Alrenix.Baseball
 
             while (timer < duration)
             {
-                float intermediate = Mathf.Lerp(startSpeed, targetSpeed, curve.Evaluate(timer / duration));
+                Time.timeScale = Mathf.Lerp(startSpeed, targetSpeed, curve.Evaluate(timer / duration));
 
-                Time.timeScale = intermediate;
 
                 timer = timer + Time.deltaTime;
 

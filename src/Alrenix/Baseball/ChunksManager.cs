@@ -108,12 +108,9 @@ namespace Alrenix.Baseball
 			// length, so a larger chunkMax spawns earlier.
 			dist += (chunkMax - 3) * chunkSize;
 
-			float absChunkPos = chunkPos;
-
-
 			if (Ball.Instance.rigid.velocity.z > Mathf.Epsilon)
 			{
-				if (dist > absChunkPos + 10f)
+				if (dist > chunkPos + 10f)
 				{
 					AddChunk();
 				}
@@ -122,7 +119,7 @@ namespace Alrenix.Baseball
 			{
 				// Pieces are brought back only beyond 75 and only once the ball is more than a
 				// piece length plus 10 behind the front edge.
-				if (dist > 75f && dist < absChunkPos - chunkSize - 10f)
+				if (dist > 75f && dist < chunkPos - chunkSize - 10f)
 				{
 					RevertChunk();
 				}
@@ -176,10 +173,10 @@ namespace Alrenix.Baseball
 				}
 			}
 
-			StartCoroutine(LoadChunksC(chunkNameList));
+			StartCoroutine(LoadChunksCoroutine(chunkNameList));
 		}
 
-		private System.Collections.IEnumerator LoadChunksC(string[] chunkNameList)
+		private System.Collections.IEnumerator LoadChunksCoroutine(string[] chunkNameList)
 		{
 			chunks = new List<GameObject>();
 
@@ -425,11 +422,8 @@ namespace Alrenix.Baseball
 		{
 			// Too high means above 2500, not falling faster than moving forward, and forward speed
 			// above 100.
-			var test2 = Ball.Instance.rigid.position.y > 2500f && -Ball.Instance.rigid.velocity.y < Mathf.Abs(Ball.Instance.rigid.velocity.z) && Mathf.Abs(Ball.Instance.rigid.velocity.z) > 100f;
+			return Ball.Instance.rigid.position.y > 2500f && -Ball.Instance.rigid.velocity.y < Mathf.Abs(Ball.Instance.rigid.velocity.z) && Mathf.Abs(Ball.Instance.rigid.velocity.z) > 100f;
 
-
-
-			return test2;
 		}
 	}
 }

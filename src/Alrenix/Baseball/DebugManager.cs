@@ -73,8 +73,8 @@ namespace Alrenix.Baseball
         {
             get
             {
-                var check = true;
-                return Instance != null && Instance.EnableCustomChunkSets == check;
+                return Instance != null && Instance.EnableCustomChunkSets;
+
             }
         }
 

@@ -40,11 +40,11 @@ namespace Alrenix.Baseball
         /// <summary>
         /// float.MinValue marks that no height was given, so the ball height is used.
         /// </summary>
-        public void SetPosition(float f, float y = float.MinValue)
+        public void SetPosition(float distance, float y = float.MinValue)
         {
             if (y == float.MinValue)
                 y = Ball.Instance.transform.position.y;
-            transform.position = new Vector3(13.98f, y, f);
+            transform.position = new Vector3(13.98f, y, distance);
             // Started on the distance manager so the coroutine keeps running while this object is
             // deactivated.
             DistanceManager.Instance.StartCoroutine(ReEnable());
@@ -66,9 +66,10 @@ namespace Alrenix.Baseball
             transform.position = pos;
         }
 
-        public void SetValue(float t)
+        public void SetValue(float distance)
         {
-            DistanceText.text = t.ToString("N0") + Settings.distanceSuffix;
+            DistanceText.text = distance.ToString("N0")
+ + Settings.distanceSuffix;
         }
     }
 }

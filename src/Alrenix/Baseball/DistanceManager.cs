@@ -119,8 +119,7 @@ namespace Alrenix.Baseball
 				ES2.Save<float>(ball.transform.position.y, "DistancePositionY");
 				DistanceIndicator.BestIndicator.SetPosition(positionIndicator, float.MinValue);
 				DistanceIndicator.BestIndicator.SetValue(distance);
-				float ani = DistanceIndicator.BestIndicator.Animate();
-				animTime = ani;
+				animTime = DistanceIndicator.BestIndicator.Animate();
 				Leaderboards.instance.SubmitScore((long)DistanceRecord);
 				AudioController.Play("DistanceIndicatorHighscore");
 				// The run data for the best run is saved as JSON next to the record.
@@ -131,8 +130,7 @@ namespace Alrenix.Baseball
 				PreviousRecord = DistanceRecord;
 				DistanceIndicator.CurrentIndicator.SetPosition(positionIndicator, float.MinValue);
 				DistanceIndicator.CurrentIndicator.SetValue(distance);
-				float ani = DistanceIndicator.CurrentIndicator.Animate();
-                animTime = ani;
+				animTime = DistanceIndicator.CurrentIndicator.Animate();
                 AudioController.Play("DistanceIndicator");
 			}
 			Debug.Log("Dist = " + distance);
@@ -156,9 +154,10 @@ namespace Alrenix.Baseball
                 {
 					// Payout is distance × CurrencyPerDistanceGained × batCurrencyGain, e.g. 200 ×
 					// 0.5 × 1.2 = 120.
-					var dist = LastDistance * BalanceSettings.ActiveSettings.generalSettings.CurrencyPerDistanceGained * CharacterManager.Instance.runProperties.batCurrencyGain;
-					CurrencyGain.CurrencyGainedCount = dist;
-					Currency.instance.AddCurrencyWithDelay(dist, GameSettings.GeneralSettings.CurrencyAddDelay);
+					var payout = LastDistance * BalanceSettings.ActiveSettings.generalSettings.CurrencyPerDistanceGained * CharacterManager.Instance.runProperties.batCurrencyGain;
+					CurrencyGain.CurrencyGainedCount = payout;
+					Currency.instance.AddCurrencyWithDelay(payout, GameSettings.GeneralSettings.CurrencyAddDelay);
+
 					var g = Instantiate(currencyGain, ball.transform.position, Quaternion.identity);
 					Destroy(g, animTime);
 				}

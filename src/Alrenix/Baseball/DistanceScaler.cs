@@ -39,8 +39,9 @@ namespace Alrenix.Baseball
         void Update()
         {
             // Only the height above this root is tested, so no shift happens below 2500 units.
-            float worldDistance = Ball.Instance.transform.position.y - transform.position.y;
-            if (worldDistance > 2500)
+            float heightAboveRoot = Ball.Instance.transform.position.y - transform.position.y;
+            if (heightAboveRoot > 2500)
+
             {
                 // Offsets are whole multiples of step, e.g. z 23456 with step 10000 shifts by
                 // 20000.

@@ -147,20 +147,21 @@ namespace Alrenix.Baseball
         public const int ExponentMax = 309;
 
         /// <summary>
-        /// Returns the row for power of ten i, rounded down to a multiple of three. For example, i
-        /// = 7 gives index 2, "M" / "Million", and i = 2 gives the empty first row.
+        /// Returns the row for power of ten exponent, rounded down to a multiple of three. For example,
+        /// exponent 7 gives index 2, "M" / "Million", and exponent 2 gives the empty first row.
         /// </summary>
-        public static ExponentName GetExponent (long i)
+        public static ExponentName GetExponent (long exponent)
         {
             // Negative exponents and those above ExponentMax are rejected here with a plain
             // Exception, before the array is touched.
-            if (i < 0 || i > ExponentMax)
+            if (exponent < 0 || exponent > ExponentMax)
             {
-                throw new Exception(string.Format("Trying to access out-of-bounds exponent name! (Exponent = {0}", i));
+                throw new Exception(string.Format("Trying to access out-of-bounds exponent name! (Exponent = {0}", exponent));
             }
 
             // Integer division drops the remainder, so 12, 13 and 14 all map to "T".
-            return Exponents[i / 3];
+            return Exponents[exponent / 3];
+
         }
     }
 }

@@ -27,10 +27,11 @@ namespace Alrenix.Baseball
             instance.DoFadeScreen();
         }
 
-        public static void FadeDelayed(float f)
+        public static void FadeDelayed(float delay)
         {
             // Invoke looks the method up by name, so renaming DoFadeScreen stops the delayed fade.
-            instance.Invoke("DoFadeScreen", f);
+            instance.Invoke("DoFadeScreen", delay);
+
         }
     }
 }

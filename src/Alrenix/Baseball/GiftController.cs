@@ -99,9 +99,9 @@ namespace Alrenix.Baseball
             // Rounds to a multiple of 5, e.g. 37.4 -> 7.48 -> 35, and 38 -> 7.6 -> 40. The result
             // can fall up to 2.5 outside the min/max range: with a min of 12, a roll of 12.1 gives
             // 10.
-            int mmm = Mathf.RoundToInt(f / 5F) * 5;   // round to nearest 5
+            int giftValue = Mathf.RoundToInt(f / 5F) * 5;   // round to nearest 5
 
-            ES2.Save(mmm, "giftValue");
+            ES2.Save(giftValue, "giftValue");
             // The start time is saved rather than the unlock time, so a changed
             // secondsToClaimReward also applies to a countdown already running on the next load.
             ES2.Save(startTime.Ticks, "giftCountdownStartTime");
@@ -187,8 +187,8 @@ namespace Alrenix.Baseball
         /// </summary>
         private void UpdateGiftValue()
         {
-            int hardCy = ES2.Load<int>("giftValue");
-            claimableItem.SetValue(ClaimableItem.RewardType.CURRENCY_HARD, hardCy);
+            int giftValue = ES2.Load<int>("giftValue");
+            claimableItem.SetValue(ClaimableItem.RewardType.CURRENCY_HARD, giftValue);
         }
 
         /// <summary>

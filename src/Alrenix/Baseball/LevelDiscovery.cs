@@ -117,12 +117,12 @@ namespace Alrenix.Baseball
         {
 			// Read before the max check, which would otherwise return null here anyway; the level
 			// is only dereferenced once isMaxLevel is false.
-			Level currentLevel = GetCurrentLevel();
+			Level level = GetCurrentLevel();
 			if (isMaxLevel)
 			{
 				return false;
 			}
-			return moneyEarned >= currentLevel.unlockValue;
+			return moneyEarned >= level.unlockValue;
 		}
 
 		public Level GetPreviousLevel()
