@@ -29,14 +29,14 @@ public class DestructionManager : MonoBehaviour
     /// </summary>
     public bool TryDestroy(Destructible destructible, GameObject ball)
     {
-        var speed = ball.GetComponent<Rigidbody>().velocity;
+        var velocity = ball.GetComponent<Rigidbody>().velocity;
 
-        Debug.Log("Destructible: Ball velocity - " + speed.magnitude + " (threshold: "
+        Debug.Log("Destructible: Ball velocity - " + velocity.magnitude + " (threshold: "
                   + GameSettings.DestructionSettings.minimumBallVelocity + ")");
         if (Ball.Instance.isOnFire &&
-            speed.magnitude > GameSettings.DestructionSettings.minimumBallVelocity)
+            velocity.magnitude > GameSettings.DestructionSettings.minimumBallVelocity)
         {
-            DestroyObject(destructible, speed);
+            DestroyObject(destructible, velocity);
             return true;
         }
 
@@ -110,10 +110,10 @@ public class DestructionManager : MonoBehaviour
         meshRenderer.material = obj.GetComponent<MeshRenderer>().material;
         meshRenderer.enabled = false;
         meshExploder.SetupMeshExploder();
-        var main = meshExploder.Explode();
+        var exploded = meshExploder.Explode();
         // The mover on the exploded object takes its tuning from the prefab's MoveExplodingObject
         // and the ball's full velocity.
-        var move = main.AddComponent<MoveExplodingObject>();
+        var move = exploded.AddComponent<MoveExplodingObject>();
         move.SetDataAndMove(exp.GetComponent<MoveExplodingObject>(), velocity);
         // Disabled last, after its mesh and material have been read.
         destructible.Disable();

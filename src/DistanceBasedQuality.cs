@@ -24,7 +24,7 @@ public class DistanceBasedQuality : MonoBehaviour
     /// <summary>
     /// None forces the first check to apply a state, since neither Low nor High matches it.
     /// </summary>
-    private Quality currentQualty = Quality.None;
+    private Quality currentQuality = Quality.None;
 
     private Coroutine qualityRoutine = null;
 
@@ -59,18 +59,18 @@ public class DistanceBasedQuality : MonoBehaviour
         {
             if (isOutOfRange())
             {
-                if (currentQualty != Quality.Low)
+                if (currentQuality != Quality.Low)
                 {
                     lowQuality.SetActive(true);
                     highQuality.SetActive(false);
-                    currentQualty = Quality.Low;
+                    currentQuality = Quality.Low;
                 }
             }
-            else if (currentQualty != Quality.High)
+            else if (currentQuality != Quality.High)
             {
                 lowQuality.SetActive(false);
                 highQuality.SetActive(true);
-                currentQualty = Quality.High;
+                currentQuality = Quality.High;
             }
             yield return checkTime;
         }

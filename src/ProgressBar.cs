@@ -18,8 +18,8 @@ public class ProgressBar : MonoBehaviour {
 	void SetFillParticlePosition(){
 		// Maps the last settled fill to a local x, assuming a centre pivot: with width 200 and
 		// fill 0.25, x is 50 - 100 = -50.
-		float zeroPos = (previousFillValue * width) - (width / 2.0f);
-		fillParticleTransform.anchoredPosition = new Vector2 (zeroPos, fillParticleTransform.anchoredPosition.y);
+		float fillEdgeX = (previousFillValue * width) - (width / 2.0f);
+		fillParticleTransform.anchoredPosition = new Vector2 (fillEdgeX, fillParticleTransform.anchoredPosition.y);
 	}
 
 	public void SetFillValue(float newFillValue){
@@ -40,12 +40,12 @@ public class ProgressBar : MonoBehaviour {
 
 	IEnumerator AnimateFill(float fromValue, float toValue, float duration){
 		float curDuration = 0.0f;
-		float curValue = 0.0f;
+		float progress = 0.0f;
 		float difference = toValue - fromValue;
 		while (curDuration < duration){
 			curDuration += Time.deltaTime;
-			curValue = curDuration / duration;
-			progressBarFill.fillAmount = fromValue + (difference * curValue);
+			progress = curDuration / duration;
+			progressBarFill.fillAmount = fromValue + (difference * progress);
 			yield return new WaitForSeconds (0.01f);
 		}
 		previousFillValue = toValue;

@@ -52,24 +52,24 @@ namespace DailyChallenges
         
         public string GetChallengeName()
         {
-            string fullDescription = challenge.challengeName;
+            string fullName = challenge.challengeName;
             // Falls back to the raw name when the localization term has no translation.
             var loc = LocalizationManager.GetTermTranslation(challenge.challengeName);
             if (!string.IsNullOrEmpty(loc))
             {
-                fullDescription = loc;
+                fullName = loc;
             }
             
             // Both placeholder styles are replaced with the resolved goal. {Y} is filled only when
             // the challenge has a second value.
-            fullDescription = fullDescription.Replace("[value]", finalChallengeGoal.ToString());
-            fullDescription = fullDescription.Replace("{X}", finalChallengeGoal.ToString());
+            fullName = fullName.Replace("[value]", finalChallengeGoal.ToString());
+            fullName = fullName.Replace("{X}", finalChallengeGoal.ToString());
             if (challenge.hasSecondValue)
             {
-                fullDescription = fullDescription.Replace("{Y}", finalSecondValue.ToString());
+                fullName = fullName.Replace("{Y}", finalSecondValue.ToString());
             }
             
-            return fullDescription;
+            return fullName;
         }
         
         public string GetChallengeDescription()

@@ -70,11 +70,11 @@ namespace DailyChallenges
             // the source set.
             List<GameObject> allObjectsInMesh = GetComponent<MB3_TextureBaker>().GetObjectsToCombine();
 
-            foreach( GameObject component in allObjectsInMesh)
+            foreach( GameObject sourceObject in allObjectsInMesh)
             {
-                if(component.GetComponent<UpdateStatOnCollision>() != null)
+                if(sourceObject.GetComponent<UpdateStatOnCollision>() != null)
                 {
-                    GameObject duplicate = Instantiate(component);
+                    GameObject duplicate = Instantiate(sourceObject);
 
                     //Remove any components that aren't transform, mesh filter, mesh collider or UpdateStatOnCollision
                     Component[] allComponents = duplicate.GetComponents<Component>();
@@ -91,11 +91,11 @@ namespace DailyChallenges
                     }
 
                     //Account for parent offset; an object at the scene root has none
-                    if(component.transform.parent != null && component.transform.parent.position != Vector3.zero)
+                    if(sourceObject.transform.parent != null && sourceObject.transform.parent.position != Vector3.zero)
                     {
                         // Adds the source parent's world position because the copy is instantiated
                         // without that parent; rotation and scale of the parent are not applied.
-                        duplicate.transform.position += component.transform.parent.position;
+                        duplicate.transform.position += sourceObject.transform.parent.position;
                     }
                     
                     // Copies are put on layer 12 regardless of the source layer.

@@ -310,16 +310,17 @@ namespace DailyChallenges
 
             if (primaryPanel.rewardImage != null)
             {
-                RewardCustomValue rewardType = DailyChallengeManager.GetRewardValueByName(challenge.challenge.dailyReward.generalRewardData.rewardType);
+                RewardCustomValue rewardValue = DailyChallengeManager.GetRewardValueByName(challenge.challenge.dailyReward.generalRewardData.rewardType);
 
-                if (rewardType == null)
+                if (rewardValue == null)
                 {
                     // Rewards are found only while their component is registered in the scene.
                     Debug.LogWarning("Custom reward type :" + challenge.challenge.dailyReward.generalRewardData.rewardType + " could not be found, must be active in the scene");
                 }
                 else
                 {
-                    primaryPanel.rewardImage.sprite = rewardType.rewardIcon;
+                    primaryPanel.rewardImage.sprite = rewardValue.rewardIcon;
+
                 }
             }
 

@@ -24,7 +24,7 @@ namespace DailyChallenges
 
         /// <summary>
         /// Every public method returns early while this is false. The static constructor sets it to
-        /// true, so every shown path sees it as true.
+        /// true.
         /// </summary>
         private static bool challengesActive = false;
 
@@ -625,9 +625,6 @@ namespace DailyChallenges
             try
             {
                 string dataString = DataController.Load();
-                if(dataString.Length <= 1)
-                {
-                }
 
 
                 // A parse failure is caught below and leaves challengeSaveData null, which sends

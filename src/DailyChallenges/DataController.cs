@@ -22,7 +22,7 @@ namespace DailyChallenges
             // serialisable type.
             string json = JsonUtility.ToJson(saveObject, true);
 
-            json = Encypt(json);
+            json = Encrypt(json);
 
             try
             {
@@ -60,20 +60,16 @@ namespace DailyChallenges
         }
 
 
-        static string Encypt(string data)
+        static string Encrypt(string data)
         {
-            data = EncryptionHelper.Encrypt(data);
-
-            return data;
-
+            return EncryptionHelper.Encrypt(data);
         }
 
         static string Decrypt(string data)
         {
-            data = EncryptionHelper.Decrypt(data);
-
-            return data;
+            return EncryptionHelper.Decrypt(data);
         }
+
     }
 
     /// <summary>

@@ -13,7 +13,7 @@ namespace Alrenix.Baseball
         public static List<PickupAnimation> anims = new List<PickupAnimation>();
         private bool isAnimating;
 
-        int t;
+        int frameOffset;
         int updateTick = 60;
 
         private void OnEnable()
@@ -30,12 +30,12 @@ namespace Alrenix.Baseball
         {
             // A random phase from 0 to 59 spreads the checks across frames; each one matches the
             // modulo once every updateTick frames.
-            t = UnityEngine.Random.Range(0, updateTick);
+            frameOffset = UnityEngine.Random.Range(0, updateTick);
         }
 
         public void DoUpdate()
         {
-            if (Time.frameCount % updateTick == t)
+            if (Time.frameCount % updateTick == frameOffset)
             {
                 PeriodicCheck();
             }

@@ -110,17 +110,17 @@ namespace Alrenix.Baseball
 
             // Get all types of ground pickups
             var luckPickup = PickupUpgradeManager.Instance.GetPickupUpgrade(PickupUpgradeManager.PickupType.LUCK);
-            int ratio = 0;
+            int luckBonus = 0;
             // Level 0 gives no luck bonus. Level n reads Values[n - 1], truncated to int.
             if (luckPickup.CurrentUpgradeLevel > 0)
             {
-                ratio = (int)luckPickup.Values[luckPickup.CurrentUpgradeLevel - 1];
+                luckBonus = (int)luckPickup.Values[luckPickup.CurrentUpgradeLevel - 1];
             }
 
             groundPickupTypes = BalanceSettings.ActiveSettings.pickupProperties.GroundPickups;
             // Luck shortens the interval: a base of 5 with luck 2 spawns on every 3rd queued
             // entry. An interval of 1 or less spawns on every entry.
-            groundPickupInterval = BalanceSettings.ActiveSettings.pickupProperties.GroundPickupInterval - ratio;
+            groundPickupInterval = BalanceSettings.ActiveSettings.pickupProperties.GroundPickupInterval - luckBonus;
             groundPickupIntervalCounter = groundPickupInterval;
 
             // Get all types of air pickups
@@ -210,7 +210,7 @@ namespace Alrenix.Baseball
         [HideInInspector]
         public Vector3 pos;
 
-        #region FixedUpdate
+        #region Update
         void Update()
         {
             if (enabled)
@@ -311,7 +311,7 @@ namespace Alrenix.Baseball
 
             Vector3 p1 = start;
 
-            Vector3 finalPickupPos = start;
+            Vector3 lastPickupPos = start;
 
             Vector3 tmpVel = vel;
 
@@ -321,8 +321,8 @@ namespace Alrenix.Baseball
             // g·dt²)·(1 − dt·drag).
             float dragFactor = 1f - fdtime * Ball.Instance.rigid.drag;
 
-            Vector3 velChangeGravity = Physics.gravity * fdtime * fdtime * dragFactor;
-            Vector3 velChangeDrag = tmpVel * fdtime;
+            Vector3 gravityStep = Physics.gravity * fdtime * fdtime * dragFactor;
+            Vector3 stepDisplacement = tmpVel * fdtime;
 
             // Spacing regulation for air pickups
 
@@ -347,10 +347,10 @@ namespace Alrenix.Baseball
             // lands within 10000 steps, the limit stays at 10000.
             for (int i = 0; i < 10000; i++)
             {
-                velChangeDrag *= dragFactor;
-                velChangeDrag += velChangeGravity;
+                stepDisplacement *= dragFactor;
+                stepDisplacement += gravityStep;
 
-                p1 += velChangeDrag;
+                p1 += stepDisplacement;
 
                 if (p1.y < 0f)
                 {
@@ -360,42 +360,42 @@ namespace Alrenix.Baseball
             }
 
             PickupUpgradeManager.PickupUpgrade luckPickup = PickupUpgradeManager.Instance.GetPickupUpgrade(PickupUpgradeManager.PickupType.LUCK);
-            int ratio = 0;
+            int luckBonus = 0;
             if (luckPickup.CurrentUpgradeLevel > 0)
             {
-                ratio = (int)luckPickup.Values[luckPickup.CurrentUpgradeLevel - 1];
+                luckBonus = (int)luckPickup.Values[luckPickup.CurrentUpgradeLevel - 1];
             }
 
-            int max = BalanceSettings.ActiveSettings.pickupProperties.AirPickupMax + ratio;
+            int max = BalanceSettings.ActiveSettings.pickupProperties.AirPickupMax + luckBonus;
 
             float dist = Vector3.Distance(p1, start);
             // Spreads the allowed count over the usable path. A landing distance of 120, a start
             // distance of 20 and a max of 5 give 20 between pickups, which replaces any smaller
             // minimum.
-            float afp = (dist - minRadiusDistance) / max;
+            float evenSpacing = (dist - minRadiusDistance) / max;
 
             // Adjust next minimum distance dynamically depending on trajectory
-            if (afp > minDistance)
+            if (evenSpacing > minDistance)
             {
-                minDistance = afp;
+                minDistance = evenSpacing;
             }
 
             // The second pass replays the same path from the start and stops before the step that
             // went below ground.
-            velChangeDrag = tmpVel * fdtime;
+            stepDisplacement = tmpVel * fdtime;
             p1 = start;
 
             for (int i = 0; i < stepLimit; i++)
             {
-                velChangeDrag *= dragFactor;
-                velChangeDrag += velChangeGravity;
+                stepDisplacement *= dragFactor;
+                stepDisplacement += gravityStep;
 
-                p1 += velChangeDrag;
+                p1 += stepDisplacement;
 
                 // A point qualifies when it is past the start distance, at least minDistance from
                 // the previous pickup (from the start for the first one), inside the world's x
                 // bounds and at or above the minimum height.
-                if (Vector3.Distance(start, p1) >= minRadiusDistance && Vector3.Distance(finalPickupPos, p1) >= minDistance && p1.x >= WorldBorder.MinX && p1.x <= WorldBorder.MaxX && p1.y >= pickupHeight)
+                if (Vector3.Distance(start, p1) >= minRadiusDistance && Vector3.Distance(lastPickupPos, p1) >= minDistance && p1.x >= WorldBorder.MinX && p1.x <= WorldBorder.MaxX && p1.y >= pickupHeight)
                 {
                     // Only every airPickupInterval-th qualifying point gets a pickup, counting
                     // again after each placement.
@@ -409,11 +409,11 @@ namespace Alrenix.Baseball
                         spawnedObject.transform.SetParent(AirHolder);
                         spawnedObject.name = "AirPickup" + (++pickupCount);
 
-                        finalPickupPos = p1;
+                        lastPickupPos = p1;
 
                         // Stops at AirPickupMax plus the luck bonus; otherwise placement ends at
                         // the landing step.
-                        if (pickupCount >= BalanceSettings.ActiveSettings.pickupProperties.AirPickupMax + ratio)
+                        if (pickupCount >= BalanceSettings.ActiveSettings.pickupProperties.AirPickupMax + luckBonus)
                         {
                             Debug.Log("Placed " + pickupCount + " pickups, done!");
                             break;

@@ -69,7 +69,7 @@ namespace Alrenix.Baseball
             canvasGroup.interactable = true;
             // Example: LastDistance 120, CurrencyPerDistanceGained 0.5 and batCurrencyGain 2 give
             // a payout of 120, so the doubled payout is 240.
-            CurrencyGainCount = (Value) (DistanceManager.Instance.LastDistance * BalanceSettings.ActiveSettings.generalSettings.CurrencyPerDistanceGained * CharacterManager.Instance.runProperties.batCurrencyGain);
+            CurrencyGainCount = DistanceManager.Instance.LastDistance * BalanceSettings.ActiveSettings.generalSettings.CurrencyPerDistanceGained * CharacterManager.Instance.runProperties.batCurrencyGain;
             doubleWordText.gameObject.SetActive(false);
             tripleWordText.gameObject.SetActive(false);
             quintWordText.gameObject.SetActive(false);
@@ -246,7 +246,8 @@ namespace Alrenix.Baseball
         {
             if (HardCurrency.instance.HardCurrencyValue >= doubleHardCurrencyPrice)
             {
-                HardCurrency.instance.AddCurrencyImmediate((Value) (-doubleHardCurrencyPrice));
+                HardCurrency.instance.AddCurrencyImmediate(-doubleHardCurrencyPrice);
+
                 if (canvasGroup.interactable)
                 {
                     CurrencyGain.CurrencyGainedCount = DoubleGainCount;

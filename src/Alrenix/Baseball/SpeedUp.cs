@@ -162,8 +162,8 @@ namespace Alrenix.Baseball
             {
                 // Both directions lerp between 1 and acceleratedTimeScale, so the deceleration
                 // curve's values decide the slowdown.
-                float intermediate = Mathf.Lerp(startSpeed, targetSpeed, curve.Evaluate(timer / duration));
-                Time.timeScale = intermediate;
+                Time.timeScale = Mathf.Lerp(startSpeed, targetSpeed, curve.Evaluate(timer / duration));
+
                 // Time.deltaTime is scaled by timeScale, so the ramp takes less real time as speed
                 // rises.
                 timer += Time.deltaTime;

@@ -18,7 +18,7 @@ namespace Alrenix.Baseball
 
 		public Button[] tabButtons;
 
-		Image[] tabColours;
+		Image[] tabButtonImages;
 		public Image[] tabImages;
 		public Image[] tabIndicators;
 		public Image tabIndicator;
@@ -98,10 +98,10 @@ namespace Alrenix.Baseball
 
 		void Start () 
 		{
-			tabColours = new Image[tabButtons.Length];
+			tabButtonImages = new Image[tabButtons.Length];
 			for (int i = 0; i < tabButtons.Length; i++ ) 
 			{
-				tabColours[i] = tabButtons[i].GetComponent<Image>();
+				tabButtonImages[i] = tabButtons[i].GetComponent<Image>();
 			}
 
 			if (ES2.Exists("SelectedPanelID"))
@@ -156,7 +156,7 @@ namespace Alrenix.Baseball
 
 			if (canBuy == 1)
 			{
-				upgradeButtonImage.color = tabColours[currentTab].color;
+				upgradeButtonImage.color = tabButtonImages[currentTab].color;
 				upgradeButton.interactable = true;
 			}
 			else
@@ -219,8 +219,7 @@ namespace Alrenix.Baseball
 
 		Upgrade GetUpgrade(int id)
 		{
-			Upgrade up = BalanceSettings.ActiveSettings.upgradeData.Upgrades[id];
-			return up;
+			return BalanceSettings.ActiveSettings.upgradeData.Upgrades[id];
 		}
 
 		public void Refresh()
@@ -337,11 +336,11 @@ namespace Alrenix.Baseball
 			Upgrade newUpgrade = GetUpgrade(currentTab);
 			// Affordability is checked before the purchase, while the old price still applies. A
 			// free upgrade forces it to true.
-			bool enough = Currency.instance.CheckCurrency(currentUpgrade.CurrentPrice);
+			bool canAfford = Currency.instance.CheckCurrency(currentUpgrade.CurrentPrice);
 
 			if (free)
 			{
-				enough = true;
+				canAfford = true;
 				newUpgrade.DoUpgradeFree();
 				freeUpgradeRunCounter = BalanceSettings.ActiveSettings.upgradeProperties.RunInterval;
 
@@ -378,7 +377,7 @@ namespace Alrenix.Baseball
 			
 			SetText(newUpgrade);
 
-			if(enough)
+			if(canAfford)
 			{
 				if (!free)
 				{

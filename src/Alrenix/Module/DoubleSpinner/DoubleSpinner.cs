@@ -313,16 +313,15 @@ namespace Alrenix.Module.DoubleSpinner
             if (WaitingForSpinResult)
             {
                 int layerCount = layers.Length;
-                // Despite the name, this is true while any layer is still spinning.
-                bool allSpinsAreComplete = false;
+                bool anyLayerSpinning = false;
                 for (int i = 0; i < layerCount; ++i)
                 {
                     if (layers[i].IsSpinning)
                     {
-                        allSpinsAreComplete = true;
+                        anyLayerSpinning = true;
                     }
                 }
-                if (!allSpinsAreComplete)
+                if (!anyLayerSpinning)
                 {
                     ButtonsActive = true;
                     WaitingForSpinResult = false;
@@ -504,7 +503,8 @@ namespace Alrenix.Module.DoubleSpinner
             {
                 // The type is NullReward until a reward with a type lands. A type with no entry in
                 // rewardTypes shows no image.
-                Sprite image = GetSpinRewardTypeInfo(cumulativeReward.GetType())?.image;
+                Sprite image = GetSpinRewardTypeInfo(cumulativeReward.GetRewardType()
+)?.image;
                 if (image == null)
                 {
                     CollectButtonImage.gameObject.SetActive(false);
@@ -555,9 +555,9 @@ namespace Alrenix.Module.DoubleSpinner
                 Addition = 0f;
                 Type = RewardType.Null;
             }
-            public void ApplyModification(RewardEffect type, float value)
+            public void ApplyModification(RewardEffect effect, float value)
             {
-                switch(type)
+                switch(effect)
                 {
                     case RewardEffect.Add:
                         Addition += value;
@@ -590,11 +590,7 @@ namespace Alrenix.Module.DoubleSpinner
             {
                 return Base * Modification + Addition;
             }
-            /// <summary>
-            /// This hides object.GetType. Calls on a CumulativeReward-typed reference get the
-            /// reward type instead.
-            /// </summary>
-            public RewardType GetType()
+            public RewardType GetRewardType()
             {
                 return Type;
             }
@@ -747,7 +743,8 @@ namespace Alrenix.Module.DoubleSpinner
         public void OnDoubleSpinnerReward(float value)
         {
             Debug.Log("Received reward: " + value);
-            if (cumulativeReward.GetType() == RewardType.HardCurrency)
+            if (cumulativeReward.GetRewardType()
+ == RewardType.HardCurrency)
                 Alrenix.Baseball.HardCurrency.instance.AddCurrency(value);
             else
                 Alrenix.Baseball.Currency.instance.AddCurrency(value);
