@@ -188,9 +188,9 @@ namespace Alrenix.Example
             extra.batsMarker = markers[0];
             extra.boysMarker = markers[1];
             extra.ballsMarker = markers[2];
-            bats.batScrollRect = List("BatsTab", menu);
-            extra.boyScrollRect = List("CharactersTab", menu);
-            extra.ballScrollRect = List("BallsTab", menu);
+            bats.batScrollRect = ScrollList("BatsTab", menu);
+            extra.boyScrollRect = ScrollList("CharactersTab", menu);
+            extra.ballScrollRect = ScrollList("BallsTab", menu);
             extra.batsTab = bats.batScrollRect.gameObject;
             extra.boysTab = extra.boyScrollRect.gameObject;
             extra.ballsTab = extra.ballScrollRect.gameObject;
@@ -206,7 +206,7 @@ namespace Alrenix.Example
             return marker;
         }
 
-        static ScrollRect List(string name, Transform parent)
+        static ScrollRect ScrollList(string name, Transform parent)
         {
             var scroll = Kit.Make<ScrollRect>(name, parent);
             scroll.horizontal = false;

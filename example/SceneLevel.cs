@@ -191,8 +191,8 @@ namespace Alrenix.Example
             ps.loop = false;
             ps.duration = 0.5f;
             ps.startLifetime = burst ? 0.6f : 1.5f;
-            ps.emissionEnabled = burst;
-            ps.rateOverTime = 60f;
+            ps.enableEmission = burst;
+            ps.emissionRate = 60f;
             ps.gameObject.AddComponent<DistanceScalerParticle>();
             return ps;
         }

@@ -60,15 +60,15 @@ namespace Alrenix.Example
             sky.material = new Material(Shader.Find("Skybox/6 Sided")) { name = "Sky" };
             cam.AddComponent<CurvedWorld_Controller>();
             cam.AddComponent<DebugCustomColor>();
-            var camera = cam.AddComponent<CameraInstance>();
-            camera.skybox = sky;
-            camera.skyboxXSpeed = 0.005f;
-            camera.chargeAnimation = Kit.Anim(cam, "zoomIn", 0.3f);
-            camera.chargeAnimation.animationType = DOTweenAnimation.AnimationType.CameraFieldOfView;
-            camera.chargeAnimation.endValueFloat = 50f;
-            camera.hitAnimation = Kit.Anim(cam, "zoomOut", 0.3f);
-            camera.hitAnimation.animationType = DOTweenAnimation.AnimationType.CameraFieldOfView;
-            camera.hitAnimation.endValueFloat = 60f;
+            var cameraInstance = cam.AddComponent<CameraInstance>();
+            cameraInstance.skybox = sky;
+            cameraInstance.skyboxXSpeed = 0.005f;
+            cameraInstance.chargeAnimation = Kit.Anim(cam, "zoomIn", 0.3f);
+            cameraInstance.chargeAnimation.animationType = DOTweenAnimation.AnimationType.CameraFieldOfView;
+            cameraInstance.chargeAnimation.endValueFloat = 50f;
+            cameraInstance.hitAnimation = Kit.Anim(cam, "zoomOut", 0.3f);
+            cameraInstance.hitAnimation.animationType = DOTweenAnimation.AnimationType.CameraFieldOfView;
+            cameraInstance.hitAnimation.endValueFloat = 60f;
 
             // The pitch: the ball rides this holder from the pitcher to the bat, then is hit from there
             GameObject pitch = Kit.Go("Pitch", world);

@@ -27,8 +27,8 @@ namespace UnityEngine
         /// A prefab asset: it and everything parented under it never run scripts and are not found in the scene.
         public static GameObject NewPrefab(string name)
         {
-            var go = new GameObject(name) { isAsset = true };
-            return go;
+            return new GameObject(name) { isAsset = true };
+
         }
         /// Makes `prefab` (marked as an asset) what Resources.Load returns for `resourcesPath`.
         public static void RegisterPrefab(string resourcesPath, GameObject prefab)

@@ -217,8 +217,8 @@ namespace UnityEngine
         internal static object Parse(string json)
         {
             int i = 0;
-            object result = ParseValue(json, ref i);
-            return result;
+            return ParseValue(json, ref i);
+
         }
 
         static void SkipWs(string s, ref int i) { while (i < s.Length && char.IsWhiteSpace(s[i])) i++; }

@@ -1,6 +1,6 @@
 // Stand-in for Unity's ParticleSystem (with its main and trigger modules) and
 // ParticleSystemRenderer. Particles are simulated lazily on the scaled clock whenever the system is read:
-// emitted at rateOverTime while playing (after startDelay, for duration unless looping) or by Emit, moved
+// emitted at emissionRate while playing (after startDelay, for duration unless looping) or by Emit, moved
 // by their velocity and removed when their lifetime runs out. Nothing is drawn.
 using System;
 using System.Collections.Generic;
@@ -63,11 +63,11 @@ namespace UnityEngine
         // Settings, as in the inspector.
         public float duration = 5f;
         public bool loop = true;
-        public MinMaxCurve startDelay = 0f, startLifetime = 5f, startSpeed = 5f, startSize = 1f, rateOverTime = 10f;
+        public MinMaxCurve startDelay = 0f, startLifetime = 5f, startSpeed = 5f, startSize = 1f, emissionRate = 10f;
         public MinMaxGradient startColor = Color.white;
         public int maxParticles = 1000;
         public ParticleSystemSimulationSpace simulationSpace = ParticleSystemSimulationSpace.Local;
-        public bool emissionEnabled = true;
+        public bool enableEmission = true;
         List<Component> triggerColliders = new List<Component>();
 
         List<Particle> particles = new List<Particle>();
@@ -81,7 +81,7 @@ namespace UnityEngine
         public bool isPaused { get { Tick(); return paused; } }
         public int particleCount { get { Tick(); return particles.Count; } }
 
-        bool Emitting => emitOn && emissionEnabled && elapsed >= startDelay.constant && (loop || elapsed < startDelay.constant + duration);
+        bool Emitting => emitOn && enableEmission && elapsed >= startDelay.constant && (loop || elapsed < startDelay.constant + duration);
 
         /// <summary>Brings the particles up to the current scaled time.</summary>
         void Tick()
@@ -98,10 +98,10 @@ namespace UnityEngine
             }
             float before = elapsed;
             elapsed += dt;
-            if (emitOn && emissionEnabled && elapsed > startDelay.constant)
+            if (emitOn && enableEmission && elapsed > startDelay.constant)
             {
                 float from = Mathf.Max(before, startDelay.constant), to = loop ? elapsed : Mathf.Min(elapsed, startDelay.constant + duration);
-                emitDebt += Mathf.Max(0f, to - from) * rateOverTime.constant;
+                emitDebt += Mathf.Max(0f, to - from) * emissionRate.constant;
                 int n = (int)emitDebt;
                 emitDebt -= n;
                 Spawn(n);
