@@ -320,7 +320,6 @@ namespace DailyChallenges
                 else
                 {
                     primaryPanel.rewardImage.sprite = rewardValue.rewardIcon;
-
                 }
             }
 

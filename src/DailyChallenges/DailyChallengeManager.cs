@@ -626,7 +626,6 @@ namespace DailyChallenges
             {
                 string dataString = DataController.Load();
 
-
                 // A parse failure is caught below and leaves challengeSaveData null, which sends
                 // the code into regeneration.
                 challengeSaveData = JsonUtility.FromJson<ChallengeSaveData>(dataString);

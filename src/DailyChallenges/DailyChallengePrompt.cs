@@ -371,8 +371,7 @@ namespace DailyChallenges
 
                 primaryPanel.mainRewardProgress.text = saveData.mainRewardProgress + "/" + saveData.currentReward.goal;
                 // A goal of zero divides to Infinity or NaN.
-                primaryPanel.mainRewardSlider.value = (float)saveData.mainRewardProgress / saveData.currentReward.goal
-;
+                primaryPanel.mainRewardSlider.value = (float)saveData.mainRewardProgress / saveData.currentReward.goal;
 
                 string rewardTitle = saveData.currentReward.rewardTitle;
                 string rewardTitleTerm = LocalizationManager.GetTermTranslation(rewardTitle);

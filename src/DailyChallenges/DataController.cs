@@ -69,7 +69,6 @@ namespace DailyChallenges
         {
             return EncryptionHelper.Decrypt(data);
         }
-
     }
 
     /// <summary>

@@ -28,7 +28,6 @@ namespace UnityEngine
         public static GameObject NewPrefab(string name)
         {
             return new GameObject(name) { isAsset = true };
-
         }
         /// Makes `prefab` (marked as an asset) what Resources.Load returns for `resourcesPath`.
         public static void RegisterPrefab(string resourcesPath, GameObject prefab)

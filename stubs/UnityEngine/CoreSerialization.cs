@@ -218,7 +218,6 @@ namespace UnityEngine
         {
             int i = 0;
             return ParseValue(json, ref i);
-
         }
 
         static void SkipWs(string s, ref int i) { while (i < s.Length && char.IsWhiteSpace(s[i])) i++; }

@@ -352,7 +352,6 @@ namespace Alrenix.Baseball
         /// frame before the counter's value at that point.
         /// </summary>
         IEnumerator RecordHitNextFrame()
-
         {
             yield return null;
             runData.AddBallHit(currentFixedFrame - 1, new BallHit(transform.position, rigid.velocity));

@@ -183,7 +183,6 @@ namespace Alrenix.Baseball
         var heightLerpSpeed = Mathf.Lerp(lerpSpeed, lerpSpeedMax, interpolationCurve.Evaluate(Mathf.InverseLerp(lerpSpeedMinHeight, lerpSpeedMaxHeight, transform.position.y)));
         transform.position = Vector3.Lerp(transform.position, targetPos, heightLerpSpeed);
         transform.eulerAngles = Vector3.Lerp(transform.eulerAngles, targetAngles, heightLerpSpeed);
-
       }
     }
 

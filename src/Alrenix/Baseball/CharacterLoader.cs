@@ -64,8 +64,7 @@ namespace Alrenix.Baseball
                     resourcesAsync[5 * i + 4] = Resources.LoadAsync("Characters/" + GameSettings.CharacterProperties.characters[i].name + "_head", typeof(GameObject));
 
                     // All five parts of a character get the same priority.
-                    resourcesAsync[5 * i].priority = resourcesAsync
-[5 * i + 4].priority = resourcesAsync[5 * i + 3].priority = resourcesAsync[5 * i + 2].priority = resourcesAsync[5 * i + 1].priority = 1;
+                    resourcesAsync[5 * i].priority = resourcesAsync[5 * i + 4].priority = resourcesAsync[5 * i + 3].priority = resourcesAsync[5 * i + 2].priority = resourcesAsync[5 * i + 1].priority = 1;
                 }
                 else
                 {

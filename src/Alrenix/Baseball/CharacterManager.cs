@@ -348,7 +348,6 @@ namespace Alrenix.Baseball
             {
                 Time.timeScale = Mathf.Lerp(startSpeed, targetSpeed, curve.Evaluate(timer / duration));
 
-
                 timer = timer + Time.deltaTime;
 
                 yield return waitForEndOfFrame;
@@ -381,7 +380,6 @@ namespace Alrenix.Baseball
             while (timer < duration)
             {
                 Time.timeScale = Mathf.Lerp(startSpeed, targetSpeed, curve.Evaluate(timer / duration));
-
 
                 timer = timer + Time.deltaTime;
 

@@ -423,7 +423,6 @@ namespace Alrenix.Baseball
 			// Too high means above 2500, not falling faster than moving forward, and forward speed
 			// above 100.
 			return Ball.Instance.rigid.position.y > 2500f && -Ball.Instance.rigid.velocity.y < Mathf.Abs(Ball.Instance.rigid.velocity.z) && Mathf.Abs(Ball.Instance.rigid.velocity.z) > 100f;
-
 		}
 	}
 }

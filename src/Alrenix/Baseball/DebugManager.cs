@@ -74,7 +74,6 @@ namespace Alrenix.Baseball
             get
             {
                 return Instance != null && Instance.EnableCustomChunkSets;
-
             }
         }
 

@@ -68,8 +68,7 @@ namespace Alrenix.Baseball
 
         public void SetValue(float distance)
         {
-            DistanceText.text = distance.ToString("N0")
- + Settings.distanceSuffix;
+            DistanceText.text = distance.ToString("N0") + Settings.distanceSuffix;
         }
     }
 }

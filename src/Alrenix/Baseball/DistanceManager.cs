@@ -157,7 +157,6 @@ namespace Alrenix.Baseball
 					var payout = LastDistance * BalanceSettings.ActiveSettings.generalSettings.CurrencyPerDistanceGained * CharacterManager.Instance.runProperties.batCurrencyGain;
 					CurrencyGain.CurrencyGainedCount = payout;
 					Currency.instance.AddCurrencyWithDelay(payout, GameSettings.GeneralSettings.CurrencyAddDelay);
-
 					var g = Instantiate(currencyGain, ball.transform.position, Quaternion.identity);
 					Destroy(g, animTime);
 				}

@@ -41,7 +41,6 @@ namespace Alrenix.Baseball
             // Only the height above this root is tested, so no shift happens below 2500 units.
             float heightAboveRoot = Ball.Instance.transform.position.y - transform.position.y;
             if (heightAboveRoot > 2500)
-
             {
                 // Offsets are whole multiples of step, e.g. z 23456 with step 10000 shifts by
                 // 20000.

@@ -147,8 +147,8 @@ namespace Alrenix.Baseball
         public const int ExponentMax = 309;
 
         /// <summary>
-        /// Returns the row for power of ten exponent, rounded down to a multiple of three. For example,
-        /// exponent 7 gives index 2, "M" / "Million", and exponent 2 gives the empty first row.
+        /// Returns the row for the power of ten given by exponent, rounded down to a multiple of three.
+        /// For example, exponent 7 gives index 2, "M" / "Million", and exponent 2 gives the empty first row.
         /// </summary>
         public static ExponentName GetExponent (long exponent)
         {
@@ -161,7 +161,6 @@ namespace Alrenix.Baseball
 
             // Integer division drops the remainder, so 12, 13 and 14 all map to "T".
             return Exponents[exponent / 3];
-
         }
     }
 }

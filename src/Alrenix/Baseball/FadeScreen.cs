@@ -31,7 +31,6 @@ namespace Alrenix.Baseball
         {
             // Invoke looks the method up by name, so renaming DoFadeScreen stops the delayed fade.
             instance.Invoke("DoFadeScreen", delay);
-
         }
     }
 }

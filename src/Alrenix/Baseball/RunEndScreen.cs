@@ -247,7 +247,6 @@ namespace Alrenix.Baseball
             if (HardCurrency.instance.HardCurrencyValue >= doubleHardCurrencyPrice)
             {
                 HardCurrency.instance.AddCurrencyImmediate(-doubleHardCurrencyPrice);
-
                 if (canvasGroup.interactable)
                 {
                     CurrencyGain.CurrencyGainedCount = DoubleGainCount;

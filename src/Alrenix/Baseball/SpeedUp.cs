@@ -163,7 +163,6 @@ namespace Alrenix.Baseball
                 // Both directions lerp between 1 and acceleratedTimeScale, so the deceleration
                 // curve's values decide the slowdown.
                 Time.timeScale = Mathf.Lerp(startSpeed, targetSpeed, curve.Evaluate(timer / duration));
-
                 // Time.deltaTime is scaled by timeScale, so the ramp takes less real time as speed
                 // rises.
                 timer += Time.deltaTime;

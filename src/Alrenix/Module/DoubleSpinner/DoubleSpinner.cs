@@ -503,8 +503,7 @@ namespace Alrenix.Module.DoubleSpinner
             {
                 // The type is NullReward until a reward with a type lands. A type with no entry in
                 // rewardTypes shows no image.
-                Sprite image = GetSpinRewardTypeInfo(cumulativeReward.GetRewardType()
-)?.image;
+                Sprite image = GetSpinRewardTypeInfo(cumulativeReward.GetRewardType())?.image;
                 if (image == null)
                 {
                     CollectButtonImage.gameObject.SetActive(false);
@@ -743,8 +742,7 @@ namespace Alrenix.Module.DoubleSpinner
         public void OnDoubleSpinnerReward(float value)
         {
             Debug.Log("Received reward: " + value);
-            if (cumulativeReward.GetRewardType()
- == RewardType.HardCurrency)
+            if (cumulativeReward.GetRewardType() == RewardType.HardCurrency)
                 Alrenix.Baseball.HardCurrency.instance.AddCurrency(value);
             else
                 Alrenix.Baseball.Currency.instance.AddCurrency(value);
